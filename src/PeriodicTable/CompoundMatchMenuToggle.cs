@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace PeriodicTable
+{
+    public class CompoundMatchMenuToggle : MonoBehaviour
+    {
+        void OnClick()
+        {
+            CompoundMatchMenu.i.ToggleMenu();
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+
+
+
+namespace PeriodicTable
+{
+
+
+
+	static class Extensions
+
+	{
+
+        public static bool IsLetter(this char c)
+
+		{
+
+            string letters = "abcdefghijklmnopqrstuvwxyzZYXWVUTSRQPONMLKJIHGFEDCBA";
+            return letters.Contains("" + c);
+		}
+
+        public static bool IsNumber(this char c)
+
+		{
+
+            string letters = "1234567890.";
+            return letters.Contains("" + c);
+        }
+
+	}
+
+
+
+}

@@ -1,0 +1,53 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace PeriodicTable {
+	public class LanguageButton : MonoBehaviour {
+
+		static List<LanguageButton> buttons;
+
+		public string language;
+	
+		UISprite mButton;
+	
+		void Awake () {
+			mButton = GetComponentInChildren<UISprite>();
+		}
+
+		void OnEnable()
+		{
+			if (buttons == null) {buttons = new List<LanguageButton>();}
+			buttons.Add(this);
+			UpdateButton();
+		}
+		
+		static void UpdateButtons()
+		{
+			foreach (LanguageButton button in buttons)
+			{
+				button.UpdateButton();
+			}
+		}
+		
+		void UpdateButton()
+		{
+			if (!mButton)
+				return;
+			
+			if (language == LanguageAssets.currentLanguage)
+			{
+				mButton.color = Color.green;
+			}
+			else
+			{
+				mButton.color = Color.white;
+			}
+		}
+	
+		void OnClick() //on click is sent by NGUI
+		{
+			LanguageAssets.SetLanguage(language);
+			UpdateButtons();
+		}
+	}
+}

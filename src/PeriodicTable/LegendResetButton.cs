@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace PeriodicTable
+{
+	public class LegendResetButton : MonoBehaviour
+	{
+		public ElementLegend legend;
+		
+		void OnClick()
+		{
+			legend.Reset();
+		}
+	}
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+
+
+namespace PeriodicTable
+{
+
+public class Shark : MonoBehaviour
+
+{
+	public GameObject pointer;
+
+	void OnEnable()
+	{
+		string name = "LASER SHARK";
+
+		EasterEggPopup.ShowPopup(name);
+		pointer.SetActive(false);
+
+
+		foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>())
+		{
+			p.Clear();
+		}
+	}
+
+	void OnDisable()
+	{
+		pointer.SetActive(true);
+	}
+
+	void Update()
+	{
+		if (!GetComponent<Animation>().isPlaying)
+		{
+			gameObject.SetActive(false);
+		}
+	}
+}
+
+}

@@ -1,0 +1,6 @@
+namespace PeriodicTable
+{
+	public class UIFilledSprite : UISprite
+	{
+	}
+}

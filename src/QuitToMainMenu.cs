@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class QuitToMainMenu : MonoBehaviour {
+
+	public void Quit () {
+		Application.LoadLevel(0);
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Sprite is a textured element in the UI hierarchy.
+/// </summary>
+
+[ExecuteInEditMode]
+public class UITiledSprite : UISlicedSprite
+{
+	public override UIBasicSprite.Type type { get { return UIBasicSprite.Type.Tiled; } }
+}
