@@ -1,0 +1,7 @@
+[System.Serializable]
+public class PuzzleDimensions
+{
+	public int pieceCount;
+	public int puzzleWidth;
+	public int puzzleHeight;
+}

@@ -1,0 +1,2 @@
+namespace DG.Tweening { class StandInMarker { } }
+namespace tDataStorage { class StandInMarker { } }

@@ -1,0 +1,51 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class MainMenuTests
+    {
+        [Fact]
+        public void StartShowsTheMainMenuAndSavesTheBundleVersion()
+        {
+            var s = new Scene();
+            Assert.Contains("PlayButton", s.Show());
+            Assert.Equal("1.7", PlayerPrefs.GetString("bundleversion"));
+        }
+
+        [Fact]
+        public void PlayAndBuildSwitchToTheirLists()
+        {
+            var s = new Scene().Do("tap PlayButton");
+            Assert.True(Scene.Active("SelectPuzzle"));
+            Assert.False(Scene.Active("MainMenu"));
+            s.Do("tap SelectPuzzle/BackButton", "tap BuildButton");
+            Assert.True(Scene.Active("SelectBuildPuzzle"));
+            Assert.False(Scene.Active("SelectPuzzle"));
+        }
+
+        [Fact]
+        public void TheFreePuzzleShowsItsConfirmationAndALockedOneTheUnlockScreen()
+        {
+            var s = new Scene().Do("tap PlayButton", "tap Insects");
+            Assert.True(Scene.Active("ExploreConfirmation"));
+            Assert.Equal("Insects", Scene.Text("ExploreConfirmation/Title"));
+            Assert.Equal("Defend the picnic from the bugs!", Scene.Text("ExploreConfirmation/Description"));
+            s.Do("tap ExploreConfirmation/CloseButton", "tap Basketball");
+            Assert.False(Scene.Active("ExploreConfirmation"));
+            Assert.True(Scene.Active("CodeRedemptionAndIAP"));
+            Assert.True(Scene.Active("Examples/Basketball"));
+            Assert.False(Scene.Active("Examples/Insects"));
+        }
+
+        [Fact]
+        public void ALanguageChoiceChangesTheLabelsAndOutlivesARestart()
+        {
+            var s = new Scene().Do("tap Spanish");
+            Assert.Equal("Jugar", Scene.Text("PlayButton/Label"));
+            s.Restart();
+            Assert.Equal("Jugar", Scene.Text("PlayButton/Label"));
+            Assert.Equal("Spanish", PlayerPrefs.GetString("currentLanguage"));
+        }
+    }
+}
