@@ -91,6 +91,7 @@ public class UILabel : UIWidget
     public Overflow overflowMethod;
     public bool supportEncoding = true;
     public Color effectColor = Color.black;
+    public Vector2 effectDistance = new Vector2(1, 1);
     public Vector3 relativeSize { get { return new Vector3(text.Length, 1, 1); } }
     public string text { get { return mText; } set { mText = value ?? ""; } }
 }

@@ -49,6 +49,20 @@ namespace UnityEngine
                 pixels[i] = new Color32(data[8 + i * 4], data[9 + i * 4], data[10 + i * 4], data[11 + i * 4]);
             return true;
         }
+        public Color GetPixelBilinear(float u, float v)
+        {
+            float x = u * width - 0.5f, y = v * height - 0.5f;
+            int x0 = Mathf.FloorToInt(x), y0 = Mathf.FloorToInt(y);
+            float fx = x - x0, fy = y - y0;
+            return Color.Lerp(Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), fx), Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), fx), fy);
+        }
+        public bool Resize(int w, int h) { Init(w, h); return true; }
+        // the screen holds no picture here: reading it gives the blank screen colour
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            for (int y = 0; y < (int)source.height; y++)
+                for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, Color.black);
+        }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
     }
@@ -162,7 +176,33 @@ namespace UnityEngine
         }
         public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z)); }
         public Vector3 WorldToViewportPoint(Vector3 w) { var s = WorldToScreenPoint(w); return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
+        public Matrix4x4 projectionMatrix = Matrix4x4.Perspective(60f, 16f / 9f, 0.3f, 1000f);
         public Ray ViewportPointToRay(Vector3 v) { return ScreenPointToRay(new Vector3(v.x * pixelWidth, v.y * pixelHeight, 0)); }
+    }
+
+    public static class RenderSettings
+    {
+        public static bool fog;
+    }
+
+    public static class Graphics
+    {
+        public static void DrawTexture(Rect screenRect, Texture texture) { }
+    }
+
+    /// The screen holds no picture here: a capture writes a blank image file in the stand-in's format.
+    public static class ScreenCapture
+    {
+        public static void CaptureScreenshot(string filename)
+        {
+            var path = System.IO.Path.IsPathRooted(filename) ? filename : System.IO.Path.Combine(Application.persistentDataPath, filename);
+            System.IO.File.WriteAllBytes(path, new Texture2D(Screen.width / 16, Screen.height / 16).EncodeToPNG());
+        }
+    }
+
+    public class MissingComponentException : Exception
+    {
+        public MissingComponentException(string message) : base(message) { }
     }
 
     public class AudioListener : Behaviour

@@ -81,6 +81,7 @@ namespace UnityEngine
             pendingScene = null; pendingOperation = null; currentScene = ""; currentSceneIndex = -1; frame = 0;
             Time.Reset();
             Input.Reset();
+            FingerGestures.Clear();
         }
 
         // ---- lifecycle ----
@@ -411,8 +412,8 @@ namespace UnityEngine
             foreach (var go in objects.ToList())
             {
                 if (!go.activeInHierarchy) continue;
-                foreach (var b in go.components.OfType<MonoBehaviour>().ToList())
-                    if (b.live && !b.destroyed && b.started) Call(b, name);
+                foreach (var b in go.components.OfType<Behaviour>().ToList())
+                    if (b.live && !b.destroyed && (b.started || !(b is MonoBehaviour))) Call(b, name);
             }
         }
 
@@ -426,6 +427,7 @@ namespace UnityEngine
             foreach (var go in objects.ToList())
                 foreach (var b in go.components.OfType<MonoBehaviour>().ToList())
                     if (b.live && !b.started && !b.destroyed) { b.started = true; Call(b, "Start"); }
+            Physics.Step(Time.deltaTime);
             CallAll("FixedUpdate");
             CallAll("Update");
             RunInvokes();
