@@ -198,7 +198,7 @@ public class RedemptionScreen : MonoBehaviour {
 
     public void RestoreIAP() {
         IAPHandler.OnRestoreFinished += HandleOnRestoreFinished;
-        IAPHandler.RestorePurchase(IAPHandler.productIDPrefix + puzzleType.ToString().ToLower());
+        IAPHandler.RestorePurchase(IAPHandler.productIDPrefix + puzzleStatsNode.puzzleType.ToString().ToLower());
     }
 
     void HandleOnRestoreFinished(bool wasSuccessful, string productID) {
