@@ -1,4 +1,6 @@
-// Scene "Main", its unlock part: the code / purchase screen (RedemptionScreen) and the store alerts (IAPHandler).
+// Scene "Main", its unlock part: the code / purchase screen (RedemptionScreen), the store alerts (IAPHandler),
+// the code screen with no puzzle chosen (RedemptionScreen_NoSelection) and the device key screen (AuthCheck).
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using static StandInPlayer.Kit;
@@ -12,6 +14,22 @@ namespace StandInPlayer
             var w = Go(name, parent, false);
             Label(w, "Message", text, key);
             return w;
+        }
+
+        static readonly string[] CodeWindowNames = { "CR_Busy", "CR_CodeValid", "CR_Bad_NoMoreUses", "CR_Bad_NoInternet", "CR_Bad_InvalidCode", "CR_Bad_CodeTooShort", "CR_Bad_CodeTooLong", "CR_Good_Success", "CR_Bad_ErrorRedeeming" };
+
+        /// The code check's windows, fields of the same names on both code screens; each bad one closes with its OK button.
+        static Dictionary<string, GameObject> CodeWindows(MonoBehaviour screen, GameObject parent)
+        {
+            var windows = CodeWindowNames.ToDictionary(n => n, n => Window(parent, n, "", n));
+            foreach (var w in windows)
+            {
+                Set(screen, w.Key, w.Value);
+                if (w.Key.StartsWith("CR_Bad")) Label(ShowHide(w.Value, "OkButton", null, new[] { w.Value }), "Label", "OK", "OK");
+            }
+            Set(screen, "CR_Label_CodeValid_TypeUses", Label(windows["CR_CodeValid"], "TypeUses"));
+            Set(screen, "CR_Label_GoodSuccess_Type", Label(windows["CR_Good_Success"], "Type"));
+            return windows;
         }
 
         static partial void BuildUnlock(MainController main, ContentManager content)
@@ -37,19 +55,7 @@ namespace StandInPlayer
             // code entry and its windows
             var code = r.Screen_CodeRedemption;
             r.codeInput = Add<UIInput>(Go("CodeInput", code), i => { i.label = Label(i.gameObject, "Label"); i.onSubmit.Add(Call(r, "EnterCode")); });
-            r.CR_Busy = Window(code, "CR_Busy", "Checking your code...", "CR_Busy");
-            r.CR_CodeValid = Window(code, "CR_CodeValid", "Code valid", "CR_CodeValid");
-            r.CR_Label_CodeValid_TypeUses = Label(r.CR_CodeValid, "TypeUses");
-            r.CR_Bad_NoMoreUses = Window(code, "CR_Bad_NoMoreUses", "This code has no more uses", "CR_Bad_NoMoreUses");
-            r.CR_Bad_NoInternet = Window(code, "CR_Bad_NoInternet", "No internet connection", "CR_Bad_NoInternet");
-            r.CR_Bad_InvalidCode = Window(code, "CR_Bad_InvalidCode", "Invalid code", "CR_Bad_InvalidCode");
-            r.CR_Bad_CodeTooShort = Window(code, "CR_Bad_CodeTooShort", "Code too short", "CR_Bad_CodeTooShort");
-            r.CR_Bad_CodeTooLong = Window(code, "CR_Bad_CodeTooLong", "Code too long", "CR_Bad_CodeTooLong");
-            r.CR_Good_Success = Window(code, "CR_Good_Success", "Success", "CR_Good_Success");
-            r.CR_Label_GoodSuccess_Type = Label(r.CR_Good_Success, "Type");
-            r.CR_Bad_ErrorRedeeming = Window(code, "CR_Bad_ErrorRedeeming", "Error redeeming the code", "CR_Bad_ErrorRedeeming");
-            foreach (var w in new[] { r.CR_Bad_NoMoreUses, r.CR_Bad_NoInternet, r.CR_Bad_InvalidCode, r.CR_Bad_CodeTooShort, r.CR_Bad_CodeTooLong, r.CR_Bad_ErrorRedeeming })
-                Label(ShowHide(w, "OkButton", null, new[] { w }), "Label", "OK", "OK");
+            CodeWindows(r, code);
 
             // purchase: the puzzle list to choose from, then buy or restore
             r.Screen_SelectIAP.SetActive(true);
@@ -89,6 +95,26 @@ namespace StandInPlayer
             Label(Button(iap.alertPurchaseNotFound, "OkButton", iap, "ButtonRestoreBad"), "Label", "OK", "OK");
             foreach (var w in new[] { iap.alertCannotPurchase, iap.alertPurchaseCancelled, iap.alertStoreListFail })
                 Label(Button(w, "OkButton", iap, "ButtonOtherBad"), "Label", "OK", "OK");
+
+            // the main menu's code button: the code screen with no puzzle chosen
+            var menu = main.screen_MainMenu;
+            var any = Go("CodeNoSelection", uiRoot, false);
+            var n = Add<RedemptionScreen_NoSelection>(any, x => x.mainController = main);
+            n.codeInput = Add<UIInput>(Go("CodeInput", any), i => { i.label = Label(i.gameObject, "Label"); i.onSubmit.Add(new EventDelegate(n, "EnterCode") { parameters = new[] { new EventDelegate.Parameter(i, "value") } }); });
+            Label(Button(CodeWindows(n, any)["CR_CodeValid"], "RedeemButton", n, "RedeemCode"), "Label", "Redeem", "RedeemCode");
+            ShowHide(any, "CloseButton", new[] { menu }, new[] { any });
+            Label(ShowHide(menu, "EnterCodeButton", new[] { any }, new[] { menu }), "Label", "Code", "Code");
+
+            // the device key screen; no key list is shipped (internationalKeysSource none). The component is
+            // disabled as in the inspector: enabled, its OnEnable would authorise the device as soon as shown.
+            var device = Go("DeviceKey", uiRoot, false);
+            Label(device, "Title", "", "DeviceKeyTitle");
+            var auth = Add<AuthCheck>(device, a => a.enabled = false);
+            auth.codeEntry = Add<UIInput>(Go("KeyInput", device), i => { i.label = Label(i.gameObject, "Label"); i.onSubmit.Add(Call(auth, "OnCodeSubmit")); });
+            Label(Button(device, "PurchaseKeyButton", auth, "PurchaseKey"), "Label", "Buy", "Buy");
+            Label(Button(device, "RestoreKeyButton", auth, "RestoreKey"), "Label", "Restore", "Restore");
+            ShowHide(device, "CloseButton", new[] { menu }, new[] { device });
+            Label(ShowHide(menu, "DeviceKeyButton", new[] { device }, new[] { menu }), "Label", "Device key", "DeviceKey");
         }
     }
 }
