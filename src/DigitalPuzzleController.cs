@@ -205,10 +205,10 @@ public class DigitalPuzzleController : MonoBehaviour
 		if (pieceCountSlider.value != targetValue)
 		{
 			pieceCountSlider.value = targetValue;
-
-			PlayerPrefs.SetInt("SavedPieceCount", currentPieceCount);
-			PlayerPrefs.Save();
 		}
+
+		PlayerPrefs.SetInt("SavedPieceCount", currentPieceCount);
+		PlayerPrefs.Save();
 	}
 
 	public void FullscreenOn()

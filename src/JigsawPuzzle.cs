@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 public class JigsawPuzzle : MonoBehaviour
@@ -76,11 +77,6 @@ public class JigsawPuzzle : MonoBehaviour
 		return slots[piece];
 	}
 
-	public bool IsLoose (GameObject piece)
-	{
-		return piece.transform.parent == piecesParent.transform;
-	}
-
 	//a piece let go at a position: every drop is a move; near its slot the piece is placed
 	public bool DropPiece (GameObject piece, Vector3 position)
 	{
@@ -100,8 +96,15 @@ public class JigsawPuzzle : MonoBehaviour
 		stats_PiecesPlaced++;
 
 		if (stats_RemainingPieces == 0)
-			FindObjectOfType<DigitalPuzzleGUI>().GameEnded(Time.time - startTime, stats_MovesUsed);
+			StartCoroutine(EndGame(Time.time - startTime));
 		return true;
+	}
+
+	//the end is told a frame later, once the puzzle GUI shows the last move
+	IEnumerator EndGame (float _time)
+	{
+		yield return null;
+		FindObjectOfType<DigitalPuzzleGUI>().GameEnded(_time, stats_MovesUsed);
 	}
 
 	public void ToggleSampleImage (bool _show)

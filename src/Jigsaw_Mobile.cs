@@ -43,8 +43,10 @@ public class Jigsaw_Mobile : MonoBehaviour
 
 	Vector3 PointerWorldPosition ()
 	{
-		Vector3 world = puzzleCamera.ScreenToWorldPoint(Input.mousePosition);
-		world.z = 0;
+		Vector3 screen = Input.mousePosition;
+		screen.z = puzzle.transform.position.z - puzzleCamera.transform.position.z; //the board's distance from the camera
+		Vector3 world = puzzleCamera.ScreenToWorldPoint(screen);
+		world.z = puzzle.transform.position.z;
 		return world;
 	}
 
