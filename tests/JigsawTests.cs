@@ -20,6 +20,10 @@ namespace Tests
             var s = SetUp();
             Assert.Equal("Insects", Scene.Text("SetUpPuzzle/PuzzleName"));
             Assert.Equal("Pieces: 36", Scene.Text("SetUpPuzzle/PieceCount"));
+            s.Do("tap FullscreenButton");
+            Assert.True(Scene.Active("Fullscreen/Preview"));
+            s.Do("tap Fullscreen/CloseButton");
+            Assert.False(Scene.Active("Fullscreen"));
             s.Do("slide PieceCountSlider 1");
             Assert.Equal("Pieces: 150", Scene.Text("SetUpPuzzle/PieceCount"));
             s.Do("slide PieceCountSlider 0");
