@@ -151,7 +151,8 @@ namespace StandInPlayer
 
         static void Describe(Transform t, int depth, StringBuilder sb)
         {
-            if (!t.gameObject.activeInHierarchy) return;
+            var rect = t.GetComponent<UIRect>();
+            if (!t.gameObject.activeInHierarchy || rect != null && rect.alpha <= 0) return;
             var what = new List<string>();
             var label = t.GetComponent<UILabel>();
             if (label != null && label.enabled) what.Add("\"" + label.text.Replace("\n", "\\n") + "\"");
