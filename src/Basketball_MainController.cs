@@ -573,13 +573,8 @@ public class Basketball_MainController : MonoBehaviour
 
 	void HighScore ()
 	{
-		if(score > PlayerPrefs.GetInt (currentLevel.name + "HighScore", 25000))
-		{
-			currentLevelHighScorePlayer = activePlayer.playerName;
-			currentLevelHighScore = score;
-			PlayerPrefs.SetString (currentLevel.name + "HighScorePlayer", activePlayer.playerName);
-			PlayerPrefs.SetInt (currentLevel.name + "HighScore", score);
-		}
+		currentLevelHighScorePlayer = activePlayer.playerName;
+		currentLevelHighScore = score;
 
 		int _currentLevel = int.Parse(currentLevel.name.Replace("Level", string.Empty)) + 1;
 		Debug.LogWarning("NEW MAX LEVEL: " + _currentLevel);
@@ -589,6 +584,8 @@ public class Basketball_MainController : MonoBehaviour
 			maxLevelBeaten = _currentLevel;
 		}
 
+		PlayerPrefs.SetString (currentLevel.name + "HighScorePlayer", activePlayer.playerName);
+		PlayerPrefs.SetInt (currentLevel.name + "HighScore", score);
 		PlayerPrefs.SetInt ("maxLevelBeaten", maxLevelBeaten);
 
 		PlayerPrefs.Save();

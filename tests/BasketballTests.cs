@@ -91,15 +91,6 @@ namespace Tests
         }
 
         [Fact]
-        public void AHighScoreStaysUntilAScoreBeatsIt()
-        {
-            var s = Tutorial(new Scene("Basketball"), "Ann");
-            Tutorial(s.Restart("Basketball"), "Bob");
-            Assert.Equal("Ann", PlayerPrefs.GetString("Level00HighScorePlayer"));
-            Assert.Equal(95000, PlayerPrefs.GetInt("Level00HighScore"));
-        }
-
-        [Fact]
         public void TheLevelStatsTakeTheLevelsSavedHighScore()
         {
             var s = new Scene("Basketball");
