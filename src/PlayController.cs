@@ -218,6 +218,7 @@ public class PlayController : MonoBehaviour {
 	
 	public void ChangeAction(int ai=0){
 		if(ai==-1){return;}
+		actionIndex=ai;
 		isWalking=false;
 
 		if(UIController.instance.cState==UIController.GameState.Play){
