@@ -70,6 +70,7 @@ namespace StandInPlayer
                 Console.WriteLine("unknown command: " + parts[0] + " (commands: " + string.Join(", ", commands.Keys) + ")");
                 return false;
             }
+            StandIn.RunStarts();
             try { command(parts); }
             catch (PlayerException e) { Console.WriteLine(e.Message); return false; }
             catch (TargetInvocationException e) when (e.InnerException is PlayerException) { Console.WriteLine(e.InnerException.Message); return false; }

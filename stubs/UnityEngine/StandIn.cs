@@ -424,9 +424,7 @@ namespace UnityEngine
             Time.Advance();
             StandInWww.Tick();
             foreach (var a in later.ToList()) { later.Remove(a); a(); }
-            foreach (var go in objects.ToList())
-                foreach (var b in go.components.OfType<MonoBehaviour>().ToList())
-                    if (b.live && !b.started && !b.destroyed) { b.started = true; Call(b, "Start"); }
+            RunStarts();
             Physics.Step(Time.deltaTime);
             CallAll("FixedUpdate");
             CallAll("Update");
@@ -444,6 +442,14 @@ namespace UnityEngine
                 LoadScene(name);
                 if (op != null) op.Finish();
             }
+        }
+
+        /// Start for every live script that has not started: before the first Update, and before input reaches a newly shown object.
+        public static void RunStarts()
+        {
+            foreach (var go in objects.ToList())
+                foreach (var b in go.components.OfType<MonoBehaviour>().ToList())
+                    if (b.live && !b.started && !b.destroyed) { b.started = true; Call(b, "Start"); }
         }
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
