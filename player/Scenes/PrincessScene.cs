@@ -58,7 +58,7 @@ namespace StandInPlayer
             // the doll
             var doll = Go("AllPrincess");
             var anim = Add<Animation>(doll);
-            foreach (var clip in Actions.Concat(new[] { "idle_01", "walk", "twirl" })) anim.AddClip(new AnimationClip(), clip);
+            foreach (var clip in Actions.Concat(new[] { "idle_01", "walk", "twirl" })) anim.AddClip(new AnimationClip { wrapMode = WrapMode.Loop }, clip);
             var agent = Add<NavMeshAgent>(doll, a => a.enabled = false);
             var hand = Go("BalloonHit", doll);
             hand.transform.localPosition = new Vector3(0, 0.8f, 0);
