@@ -110,13 +110,7 @@ namespace StandInPlayer
             {
                 var b = Button(m, dress ? "DressButton" : "PlayButton");
                 Add<ChangeStateOnClick>(b, c => c.newState = dress ? UIController.GameState.Dress : UIController.GameState.Play);
-                Add<PrincessHideShow>(b, h =>
-                {
-                    h.hideThese = h.showThese = new GameObject[0];
-                    h.showAfterSeconds = 0;
-                    h.showSingle = dress ? new[] { dressUI, dressing } : new[] { playUI, playing };
-                    h.hideSingle = dress ? new[] { menu, stage, playUI, playing } : new[] { menu, stage, dressUI, dressing };
-                });
+                HideShow(b, dress ? new[] { dressUI, dressing } : new[] { playUI, playing }, menu, stage, dress ? playUI : dressUI, dress ? playing : dressing);
             }
 
             // dress mode: the choice panels
@@ -138,13 +132,7 @@ namespace StandInPlayer
                 c.printText = Label(dressChoices, "PrintText", "Choose a print");
             });
             foreach (var tab in new[] { styles, patterns, prints })
-                Add<PrincessHideShow>(Button(dressChoices, tab.name + "Tab"), h =>
-                {
-                    h.hideThese = h.showThese = new GameObject[0];
-                    h.showAfterSeconds = 0;
-                    h.hideSingle = new[] { styles, patterns, prints }.Where(p => p != tab).ToArray();
-                    h.showSingle = new[] { tab };
-                });
+                HideShow(Button(dressChoices, tab.name + "Tab"), new[] { tab }, new[] { styles, patterns, prints }.Where(p => p != tab).ToArray());
             Choices(styles, "DRESS", 3, GroupHighlight.Group.DressStyle);
             Choices(patterns, "DRESSPATTERN", 3, GroupHighlight.Group.DressPatternStyle);
             Choices(prints, "DRESSPRINT", 3, GroupHighlight.Group.DressPrintStyle);
@@ -172,16 +160,15 @@ namespace StandInPlayer
             var cameraMode = Go("CameraMode", dressUI, false);
             Button(cameraMode, "Photo", dressController, "TakeScreenShot");
             var dressPanels = new[] { top, lower, dressChoices, hairChoices, skinChoices, shoeChoices };
-            Add<PrincessHideShow>(Button(top, "CameraButton"), h => { h.hideThese = h.showThese = new GameObject[0]; h.showAfterSeconds = 0; h.showSingle = new[] { cameraMode }; h.hideSingle = dressPanels; });
-            Add<PrincessHideShow>(Button(cameraMode, "CloseCamera"), h => { h.hideThese = h.showThese = new GameObject[0]; h.showAfterSeconds = 0; h.showSingle = new[] { top, lower, dressChoices }; h.hideSingle = new[] { cameraMode }; });
+            HideShow(Button(top, "CameraButton"), new[] { cameraMode }, dressPanels);
+            HideShow(Button(cameraMode, "CloseCamera"), new[] { top, lower, dressChoices }, cameraMode);
 
             // saving and loading princesses
             var data = Go("DataChoices", ui, false);
             var grid = Go("Grid", data);
-            var slot = Button(grid, "NewPrincess");
+            var slot = SendOnTap(grid, "NewPrincess", data, "SavePrincessSlot");
             Label(slot, "Label");
             Add<PrincessSaveNode>(slot);
-            Add<SendMessageOnTap>(slot, s => { s.messageReceiver = data; s.message = "SavePrincessSlot"; });
             Add<DataController>(data, d =>
             {
                 d.NewPrincessButton = slot;
@@ -198,10 +185,8 @@ namespace StandInPlayer
             });
 
             // play mode
-            var effectsTab = Sprite(playUI, "EffectsTab", "tab");
-            var actionsTab = Sprite(playUI, "ActionsTab", "tab");
-            Add<SendMessageOnTap>(effectsTab.gameObject, s => { s.messageReceiver = playing; s.message = "SelectEffect"; });
-            Add<SendMessageOnTap>(actionsTab.gameObject, s => { s.messageReceiver = playing; s.message = "SelectAction"; });
+            var effectsTab = Add<UISprite>(SendOnTap(playUI, "EffectsTab", playing, "SelectEffect"), t => t.spriteName = "tab");
+            var actionsTab = Add<UISprite>(SendOnTap(playUI, "ActionsTab", playing, "SelectAction"), t => t.spriteName = "tab");
             Choices(playUI, "EFFECT", 3, GroupHighlight.Group.Effects);
             Choices(playUI, "ACTION", Actions.Length, GroupHighlight.Group.Actions);
             Add<AudioSource>(playing, a => a.playOnAwake = false);
@@ -259,12 +244,13 @@ namespace StandInPlayer
                 s.whiteFlash = whiteFlash;
             });
             Button(photoButtons, "SaveLocal", sharing, "SaveLocal");
-            Add<PrincessHideShow>(Button(photoButtons, "ClosePhoto", sharing, "ClosePrompt"), h =>
-            {
-                h.hideThese = h.showThese = h.showSingle = new GameObject[0];
-                h.showAfterSeconds = 0;
-                h.hideSingle = new[] { preview, border, whiteFlash };
-            });
+            HideShow(Button(photoButtons, "ClosePhoto", sharing, "ClosePrompt"), new GameObject[0], preview, border, whiteFlash);
+        }
+
+        /// A button with the app's PrincessHideShow: shows and hides these objects themselves, at once.
+        static void HideShow(GameObject button, GameObject[] show, params GameObject[] hide)
+        {
+            Add<PrincessHideShow>(button, h => { h.hideThese = h.showThese = new GameObject[0]; h.showAfterSeconds = 0; h.showSingle = show; h.hideSingle = hide; });
         }
 
         static Texture2D Tex(string name) { return new Texture2D(2, 2) { name = name }; }
