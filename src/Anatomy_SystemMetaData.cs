@@ -14,7 +14,7 @@ public class Anatomy_SystemMetaData : MonoBehaviour
     public GameObject[] armObjects;
     public GameObject[] legObjects;
     public Transform[] pivotPositions;
-    public RotateObject objectRotation; 
+    public RotateOverTime objectRotation; 
     
     public bool hasMaleFemaleParts = true;
     public bool hasPieces = true;

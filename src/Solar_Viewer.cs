@@ -25,7 +25,7 @@ public class Solar_Viewer : MonoBehaviour
 
     //Planet
     private Solar_Stats stats;
-    public Solar_AnimatePanel planetSelectionPanel;
+    public AnimatePanel planetSelectionPanel;
     public Transform viewedObjectParent, satelliteParent, planetParent;
     private GameObject spawnedPlanet, spawnedSatellite;
     public bool viewerIsActive;
@@ -48,7 +48,7 @@ public class Solar_Viewer : MonoBehaviour
 
     //Planet Rotation
     private bool planetRotationEnabled;
-    private List<RotateObject> planetRotater;
+    private List<RotateOverTime> planetRotater;
 
     private bool lastToggleWasPlanet;
     private bool isTweening, fullscreenActive, listenersActive;
@@ -143,7 +143,7 @@ public class Solar_Viewer : MonoBehaviour
     {
         if (spawnedPlanet)
         {
-            foreach (RotateObject _rotate in planetRotater)
+            foreach (RotateOverTime _rotate in planetRotater)
             {
                 _rotate.enabled = planetRotationEnabled;
             }
@@ -181,7 +181,7 @@ public class Solar_Viewer : MonoBehaviour
         spawnedPlanet.transform.ResetTransform();
 
         //Find all rotation behaviors
-        planetRotater = new List<RotateObject>();
+        planetRotater = new List<RotateOverTime>();
         FindPlanetRotation(spawnedPlanet);
 
         dayNightToggle.value = false;
@@ -209,8 +209,8 @@ public class Solar_Viewer : MonoBehaviour
 
     private void FindPlanetRotation(GameObject go)
     {
-        if (go.GetComponent<RotateObject>())
-            planetRotater.Add(go.GetComponent<RotateObject>());
+        if (go.GetComponent<RotateOverTime>())
+            planetRotater.Add(go.GetComponent<RotateOverTime>());
 
         foreach (Transform child in go.transform)
             FindPlanetRotation(child.gameObject);

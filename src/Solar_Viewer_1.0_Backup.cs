@@ -22,7 +22,7 @@ public class Solar_Viewer_Backup : MonoBehaviour
     private Transform viewerPos, camPos;
 
     //Angle change button
-    public Solar_AnimatePanel planetSelectionPanel;
+    public AnimatePanel planetSelectionPanel;
 
 	private bool isTweening;
 
