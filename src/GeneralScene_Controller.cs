@@ -254,6 +254,7 @@ public class GeneralScene_Controller : MonoBehaviour {
                         }
 
                         cNodeData = centerPlatterNode;
+                        objectIndex = dataObjects.IndexOf(cNodeData);
                         OpenViewer();
                         openViewerTapMe.SetActive(false);
 

@@ -125,6 +125,7 @@ namespace UnityEngine
                     var factory = StandInServers.AssetFactory;
                     o = factory != null ? factory(name) : null;
                     if (o == null) o = StandIn.Prefab(new GameObject(name));
+                    DontDestroyOnLoad(o); // an asset of the bundle, not an object of the scene
                     break;
             }
             o.name = name;
