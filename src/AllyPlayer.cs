@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AllyPlayer : MonoBehaviour
+{
+	public bool hasBall;
+
+	public bool playerControlled;
+}
