@@ -7,7 +7,7 @@ public class MultiplayerBall : MonoBehaviour
 	//! Whether the ball freezes the goalie when it hits him
 	public bool isIceball = false;
 	//! How long a kicked ball stays in play
-	public float lifeTime = 3f;
+	public float lifeTime = 1f;
 	//! The flaming ball particles
 	public GameObject fireParticles;
 	//! The icy ball particles

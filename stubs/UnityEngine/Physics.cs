@@ -119,7 +119,7 @@ namespace UnityEngine
             {
                 float d;
                 var b = c.bounds;
-                if (!b.IntersectRay(ray, out d)) continue;
+                if (b.Contains(ray.origin) || !b.IntersectRay(ray, out d)) continue; // as Unity: not the collider the ray starts in
                 d = Mathf.Max(d, 0);
                 if (d > maxDistance) continue;
                 var p = ray.GetPoint(d);
