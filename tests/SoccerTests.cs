@@ -41,7 +41,10 @@ namespace Tests
             Assert.True(Scene.Find("Ball(Clone)").GetComponent<Rigidbody>().velocity.x > 0);
             s.Do("hit Ball(Clone) Goal", "wait 1.5", "drag Ball(Clone) 0 200", "wait 1.5");
             Assert.Equal("Score: 1", Scene.Text("M_Score"));
-            s.Do("wait 45");
+            s.Do("wait 37");
+            Assert.StartsWith("[ff0000]", Scene.Text("M_Timer"));
+            Assert.True(Get<Animation>("AlarmClock").isPlaying);
+            s.Do("wait 8");
             Assert.True(Scene.Active("WinScreenMulti1"));
             Assert.Equal(("Great job, ALICE!", "1", "50%", "00:45"), (Scene.Text("P1Name"), Scene.Text("P1Score"), Scene.Text("P1Accuracy"), Scene.Text("P1Time")));
             s.Restart("Soccer");
@@ -112,7 +115,7 @@ namespace Tests
             Assert.True(Scene.Active("PowerupNotification/" + sprite));
             Assert.Equal(10f, InGameState_Script.instance.nextPowerupTimer, 1);
 
-            s.Do("hit Ball Goal_Away", "hit Ball Goal_Home", "hit Ball Goal_Away", "wait 80");
+            s.Do("hit Ball Goal_Away", "hit Ball Goal_Home", "hit Ball Goal_Away", "wait 50");
             Assert.True(Scene.Active("WinScreen/GameOver"));
             Assert.False(Scene.Active("WinScreen/Winner"));
             Assert.Equal(("1", "2"), (Scene.Text("HomePoints"), Scene.Text("AwayPoints")));
@@ -157,14 +160,14 @@ namespace Tests
             var s = new Scene("Soccer").Do("touch Ally1", "wait 2");
             Assert.True(Get<AllyPlayer>("Ally1").hasBall && Get<AllyPlayer>("Ally1").playerControlled);
             Assert.False(Get<AllyPlayer>("AllyGoalie").hasBall);
-            s.Do("touch EnemyGoal", "wait 6");
+            s.Do("touch EnemyGoal", "wait 3.5");
             Assert.Equal(1, SinglePlayer.instance.playerScore);
             Assert.Equal(SinglePlayer.PlayState.Defending, SinglePlayer.instance.cState);
             for (int i = 1; i < 10; i++)
             {
-                s.Do("wait 12");
+                s.Do("wait 6");
                 Assert.Equal((i, SinglePlayer.PlayState.Attacking), (SinglePlayer.instance.enemyScore, SinglePlayer.instance.cState));
-                s.Do("touch EnemyGoal", "wait 7");
+                s.Do("touch EnemyGoal", "wait 3.5");
             }
             Assert.Equal(0, SinglePlayer.instance.playerScore);
             Assert.False(Scene.Active("SoccerField(Clone)"));

@@ -216,7 +216,7 @@ namespace StandInPlayer
                 k.goalHome = Box(At("Goal_Home", level, 50, 0, 0), 4, 10, 20, true).gameObject;
                 k.goalAway = Box(At("Goal_Away", level, -50, 0, 0), 4, 10, 20, true).gameObject;
                 k.powerupPrefab = powerup;
-                k.timeToEnd = 90f;
+                k.timeToEnd = 60f;
                 k.gameController = main;
             });
             var stick = At("Joystick", level, 0, -20, 0);
@@ -234,15 +234,15 @@ namespace StandInPlayer
         static void TapGame()
         {
             var field = Prefab("SoccerField");
-            var allyGoal = At("AllyGoal", field, 200, 80, -65);
-            Box(At("EnemyGoal", field, 200, 80, 65, "Goal"), 4, 20, 4);
-            foreach (var a in new[] { At("AllyGoalie", field, 200, 80, -55, "AllyGoalie"), At("Ally1", field, 200, 60, -25, "AllyPlayer"), At("Ally2", field, 200, 100, -10, "AllyPlayer") })
+            var allyGoal = At("AllyGoal", field, 200, 80, -35);
+            Box(At("EnemyGoal", field, 200, 80, 35, "Goal"), 4, 20, 4);
+            foreach (var a in new[] { At("AllyGoalie", field, 200, 80, -30, "AllyGoalie"), At("Ally1", field, 200, 60, -12, "AllyPlayer"), At("Ally2", field, 200, 100, -5, "AllyPlayer") })
             {
                 Go("BallHolder", a);
                 Box(a, 4, 4, 4);
                 Add<AllyPlayer>(a);
             }
-            foreach (var e in new[] { At("EnemyGoalie", field, 200, 80, 55, "EnemyGoalie"), At("Enemy1", field, 200, 60, 20, "EnemyPlayer"), At("Enemy2", field, 200, 100, 20, "EnemyPlayer") })
+            foreach (var e in new[] { At("EnemyGoalie", field, 200, 80, 30, "EnemyGoalie"), At("Enemy1", field, 200, 60, 10, "EnemyPlayer"), At("Enemy2", field, 200, 100, 10, "EnemyPlayer") })
             {
                 Go("BallHolder", e);
                 Add<EnemyPlayer>(e, p => p.allyGoal = allyGoal.transform);
