@@ -34,8 +34,8 @@ namespace StandInPlayer
             // menu and name entry
             var menu = Go("Menu", ui);
             main.Tutorials = new[] { Label(menu, "Tutorial", "Swipe the ball into the goal!").gameObject };
-            Start(menu, "WorldCupButton", main, "StartGame_WorldCup");
-            Start(menu, "MinigameButton", main, "StartGame_Minigame");
+            StartButton(menu, "WorldCupButton", main, "StartGame_WorldCup");
+            StartButton(menu, "MinigameButton", main, "StartGame_Minigame");
             Button(menu, "BackButton", main, "BackToMainMenu");
             var notifications = Add<UIToggle>(Go("PowerupNotifications", menu));
             notifications.onChange.Add(Bound(opts, "PowerupNotificationsCheckbox", notifications));
@@ -80,7 +80,7 @@ namespace StandInPlayer
         }
 
         /// A start button: calls the controller and hides the menu (the button's HideShow).
-        static void Start(GameObject menu, string name, MonoBehaviour main, string method)
+        static void StartButton(GameObject menu, string name, MonoBehaviour main, string method)
         {
             ShowHide(menu, name, null, new[] { menu }).GetComponent<UIButton>().onClick.Add(Call(main, method));
         }
