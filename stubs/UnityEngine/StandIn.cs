@@ -77,7 +77,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var root in Roots().ToList()) DestroyNow(root);
-            objects.Clear(); StandInWww.running.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); later.Clear();
+            objects.Clear(); StandInWww.running.Clear(); AssetBundle.open.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); later.Clear();
             pendingScene = null; pendingOperation = null; currentScene = ""; currentSceneIndex = -1; frame = 0;
             Time.Reset();
             Input.Reset();

@@ -95,7 +95,7 @@ namespace UnityEngine
 
     public class AssetBundle : Object
     {
-        static readonly List<AssetBundle> open = new List<AssetBundle>();
+        internal static readonly List<AssetBundle> open = new List<AssetBundle>();
         string scene;
         readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
