@@ -50,7 +50,7 @@ public class AllyController : MonoBehaviour {
 		
 		//automatic destroy
 		Destroy(gameObject, 20f);
-		if (Insects_MainController.instance.currentDifficulty == Insects_MainController.Difficulty.Casual)
+		if (Insects_MainController.instance.currentDifficulty == Insects_MainController.Difficulty.Easy)
 		{
 			canSmash = true;
 			canSlice = true;

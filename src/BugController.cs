@@ -74,7 +74,7 @@ public class BugController : MonoBehaviour
 			InvokeRepeating("SpawnBaby", 5f, 2f);
 			Insects_MainController.instance.SetMusic(true);
 		}
-		if (Insects_MainController.instance.currentDifficulty == Insects_MainController.Difficulty.Casual)
+		if (Insects_MainController.instance.currentDifficulty == Insects_MainController.Difficulty.Easy)
 		{
 			canSmash = true;
 			canSlice = true;

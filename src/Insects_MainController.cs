@@ -159,7 +159,7 @@ public class Insects_MainController : MonoBehaviour {
 	}
 	
 	public void BackToMainMenu(){
-		Application.LoadLevel(1);
+		Application.LoadLevel(0);
 	}
 	private void Update (){
 
