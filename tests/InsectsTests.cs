@@ -64,7 +64,7 @@ namespace Tests
             s.Do("drag Spider(Clone) 5 0");
             Assert.Equal("4", Scene.Text("Score"));
             var mosquito = Spawn(s, 2);
-            s.Do("wait 6", "pinch 10");
+            s.Do("wait 6", "pinch 10"); // it has walked to the food at the table's centre, where the pinch lands
             Assert.Equal(3, Kills);
             Assert.True(mosquito.GetComponentInChildren<Animation>().IsPlaying("mosquito_death"));
         }
@@ -122,15 +122,17 @@ namespace Tests
         public void EachTutorialWaitsForItsGestureThenPlayResumes()
         {
             var s = Open().Do("tap PlayButton", "track ImageTarget found", "frames 3");
+            int tutorial = 0;
             foreach (var (kills, wrong, right) in new[] { (0, "pinch 10", "touch Tutorial0"), (16, "touch Tutorial1", "drag Tutorial1 50 0"),
                 (31, "touch Tutorial2", "pinch 10"), (46, "drag Tutorial3 50 0", "touch Tutorial3") })
             {
                 Main.bugsSmashed = kills;
                 s.Do("frames 1", "wait 3.1", wrong, "wait 3.1");
-                Assert.True(Scene.Active("Tutorial" + Main.activeTut));
+                Assert.Equal(tutorial, Main.activeTut);
+                Assert.True(Scene.Active("Tutorial" + tutorial));
                 Assert.Empty(Main.knownBugs);
                 s.Do(right, "wait 3.1");
-                Assert.False(Scene.Active("Tutorial" + Main.activeTut));
+                Assert.False(Scene.Active("Tutorial" + tutorial++));
                 Assert.NotEmpty(Main.knownBugs);
             }
         }
