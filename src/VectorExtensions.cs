@@ -5,7 +5,6 @@ public static class VectorExtensions {
 		v.y = y;
 		return v;
 	}
-
 	public static Vector3 WithZ(this Vector3 v, float z) {
 		v.z = z;
 		return v;
