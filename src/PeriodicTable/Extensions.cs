@@ -27,6 +27,13 @@ namespace PeriodicTable
             return letters.Contains("" + c);
         }
 
+        public static T BetterCast<T>(this UnityEngine.Collider collider) where T : UnityEngine.Collider
+
+		{
+
+            return collider as T;
+        }
+
 	}
 
 

@@ -1,0 +1,10 @@
+namespace PeriodicTable
+{
+	public enum MainMusicType
+	{
+		Upbeat,
+		Synth,
+		Energetic,
+		Smooth
+	}
+}
