@@ -241,6 +241,7 @@ namespace StandInPlayer
             // element detail view
             var viewGo = Go("ElementView", ui, false);
             var viewer = elementController.viewer = graphController.evm = Add<ElementViewMenu>(viewGo);
+            Add<PT.ResizeByScreen>(Go("Backdrop", viewGo), r => { r.scaleWidth = true; r.setHeightToWidth = true; });
             var data = Go("Data", viewGo);
             L(data, "1-Name");
             Add<MeshRenderer>(Go("SymbolCube", data));
@@ -290,6 +291,8 @@ namespace StandInPlayer
             Add<CompoundMatchMenu>(matchGo, m => m.temporaryItems = new System.Collections.Generic.List<GameObject>());
             var list = Go("ScrollView", matchGo);
             Add<UIScrollView>(list);
+            Add<UIPanel>(list, p => p.clipping = UIDrawCall.Clipping.SoftClip);
+            Add<PT.ResizeByScreen>(list, r => { r.scaleHeight = true; r.heightPadding = 200; });
             var item = Go("Item", list);
             foreach (var n in new[] { "Formula", "Formula2", "Name" }) L(item, n);
             Add<CompoundMatchMenuItem>(item);

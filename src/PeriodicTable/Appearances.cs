@@ -100,7 +100,7 @@ namespace PeriodicTable {
 				rend.material = rockShiny[Random.Range(0, rockShiny.Length)];
 			}
 			else {
-				rend.material = rockNormal[Random.Range(0, rockShiny.Length)];
+				rend.material = rockNormal[Random.Range(0, rockNormal.Length)];
 			}
 			if (rend != null) {
 				rend.material.color = color;
@@ -117,7 +117,7 @@ namespace PeriodicTable {
 					gen.material = rockShiny[Random.Range(0, rockShiny.Length)];
 				}
 				else {
-					gen.material = rockNormal[Random.Range(0, rockShiny.Length)];
+					gen.material = rockNormal[Random.Range(0, rockNormal.Length)];
 				}
 				gen.material.color = color;
 			}
@@ -131,7 +131,7 @@ namespace PeriodicTable {
 				rend.material = rockShiny[Random.Range(0, rockShiny.Length)];
 			}
 			else {
-				rend.material = rockNormal[Random.Range(0, rockShiny.Length)];
+				rend.material = rockNormal[Random.Range(0, rockNormal.Length)];
 			}
 			rend.material.color = color;
 		}
@@ -144,7 +144,7 @@ namespace PeriodicTable {
 					gen.material = rockShiny[Random.Range(0, rockShiny.Length)];
 				}
 				else {
-					gen.material = rockNormal[Random.Range(0, rockShiny.Length)];
+					gen.material = rockNormal[Random.Range(0, rockNormal.Length)];
 				}
 				gen.material.color = color;
 			}

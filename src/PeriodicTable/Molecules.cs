@@ -235,6 +235,7 @@ namespace PeriodicTable
 				{
 					if (!parenCollection)
 					{
+						if (currentToken != string.Empty) { m.AddElement(currentToken, 1f); currentToken = string.Empty; }
 						parenCollection = true;
 						currentCollection = new Molecule();
 						continue;

@@ -36,11 +36,11 @@ namespace PeriodicTable
 			}
 			
 			if(widget != null && panel == null) {
-				ResizeMeWidget();
+				CheckSizeWidget();
 			} else if(panel != null) {
-				ResizeMe();
-			} else {
 				CheckSizePanel();
+			} else {
+				CheckSize();
 			}
 		}
 		
