@@ -147,6 +147,7 @@ namespace Tests
                 var right = new[] { "" + known.number, known.symbol, known.atomicMass_Str, known.name }[Array.IndexOf(new[] { "HiddenNumber", "HiddenSymbol", "HiddenMass", "HiddenName" }, hidden[0])];
                 var choice = Enumerable.Range(1, 4).First(i => (Scene.Text("Choice" + i + "/Label") == right) == (round == 0));
                 s.Do("tap Choice" + choice);
+                Assert.Equal(1f, Get<UISprite>(round == 0 ? "Check" : "Cross").alpha);
             }
             Assert.Equal("1 / 2", Scene.Text("Score"));
             s.Do("tap MatchingGame/ResetButton");

@@ -35,12 +35,6 @@ namespace StandInPlayer
             return go;
         }
 
-        static T Set<T>(T component, params (string field, object value)[] fields)
-        {
-            foreach (var f in fields) Kit.Set(component, f.field, f.value);
-            return component;
-        }
-
         static AudioClip Clip(string name) { return Resources.Load<AudioClip>("audio/" + name); }
         static Texture2D Tex(string name) { return new Texture2D(4, 4) { name = name }; }
         static UITexture UiTex(GameObject parent, string name) { return Texture(parent, name, name); }
