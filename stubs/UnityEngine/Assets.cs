@@ -167,7 +167,7 @@ namespace UnityEngine
             float nx = screen.x / pixelWidth * 2 - 1, ny = screen.y / pixelHeight * 2 - 1;
             if (orthographic)
             {
-                var origin = transform.position + transform.rotation * new Vector3(nx * orthographicSize * aspect, ny * orthographicSize, 0);
+                var origin = transform.position + transform.rotation * new Vector3(nx * orthographicSize * aspect, ny * orthographicSize, nearClipPlane);
                 return new Ray(origin, transform.forward);
             }
             float t = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
