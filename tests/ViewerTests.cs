@@ -66,6 +66,17 @@ namespace Tests
         }
 
         [Fact]
+        public void OpenedDirectlyWithoutABundleTheSceneUsesItsOwnPlattersAndViewerModels()
+        {
+            var s = new Scene("Dinosaurs").Do("tap Tutorial/CloseButton", "track ImageTarget found", "frames 3", "touch Stegosaurus", "frames 3");
+            Assert.False(Scene.Active("PlatterParent/Platter_Triceratops"));
+            Assert.True(Scene.Active("PlatterParent/Platter_Stegosaurus"));
+            s.Do("touch CenterPlatter", "wait 2");
+            Assert.Equal("Stegosaurus", Scene.Text("MainUI/Title"));
+            Assert.Equal("Viewer_Toy_Stegosaurus(Clone)", Child("Model").name);
+        }
+
+        [Fact]
         public void VRModeTapOpensTheViewerAndARModeGoesBack()
         {
             var s = Bundled("Dinosaurs").Do("tap VRButton", "gyro 90 0 0", "frames 20", "touch VR_Tyrannosaurus", "wait 2");

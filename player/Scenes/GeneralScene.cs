@@ -26,7 +26,9 @@ namespace StandInPlayer
         public static void Build(string scene)
         {
             var uiRoot = SceneRoot(scene);
-            var c = Add<GeneralScene_Controller>(Go("GeneralScene_Controller"), g => { g.loadAssetsWithAssetBundle = true; g.toggleFog = true; });
+            // the shipped scene loads its art from the bundle the main menu downloaded; opened directly, the editor's copy holds it
+            var bundled = AssetBundleReference.i != null && AssetBundleReference.i.bundle != null;
+            var c = Add<GeneralScene_Controller>(Go("GeneralScene_Controller"), g => { g.loadAssetsWithAssetBundle = bundled; g.toggleFog = true; });
             var arCamera = c.arCamera = Camera("ARCamera", true);
             arCamera.transform.position = new Vector3(0, 0, -10);
 
@@ -50,13 +52,14 @@ namespace StandInPlayer
                 node.transform.localPosition = new Vector3((i - (names.Length - 1) / 2f) * 3, -2, 0);
                 Add<BoxCollider>(node);
                 labels.Add(Label(node, "Label", n.name));
-                var data = Add<NodeData>(node, d => { d.objectName = n.name; d.funFact = n.fact; d.objectIndex = i; d.funFactKey = n.name.Replace(" ", string.Empty) + "_FunFact"; });
+                var data = Add<NodeData>(node, d => { d.objectName = n.name; d.funFact = n.fact; d.objectIndex = i; d.funFactKey = Key(n.name) + "_FunFact"; });
                 Add<Node>(node, x => x.myNodeData = data);
                 return data;
             }).ToList();
             c.startingNode = c.dataObjects[0].GetComponent<Node>();
             c.coloredLabels = labels.ToArray();
-            c.particles = c.platters = c.vineObjects = new GameObject[0];
+            c.particles = c.vineObjects = new GameObject[0];
+            c.platters = bundled ? new GameObject[0] : names.Select(n => Add<AudioSource>(Go("Platter_" + Key(n.name), c.platterParent.gameObject)).gameObject).ToArray();
             c.texturePlatforms = new Renderer[0];
 
             // the screens
@@ -72,7 +75,7 @@ namespace StandInPlayer
             c.loadingScreen = Go("Loading", uiRoot, false);
             c.ARDepthCull = Go("ARDepthCull", null, false);
             c.screen_Pause = PauseScreen(uiRoot, c);
-            c.viewer = GeneralViewer(uiRoot, c);
+            c.viewer = GeneralViewer(uiRoot, c, bundled ? null : names.Select(n => Key(n.name)).ToArray());
             c.vrModeObject = VRMode(uiRoot, c);
             VCard(c.screen_GUI, uiRoot, scene);
         }
@@ -111,9 +114,19 @@ namespace StandInPlayer
             return pause;
         }
 
-        static Viewer_General GeneralViewer(GameObject uiRoot, GeneralScene_Controller c)
+        static string Key(string name) { return name.Replace(" ", string.Empty); }
+
+        /// The viewer; without a bundle (keys given) its inspector arrays hold each node's toy, platter and voice.
+        static Viewer_General GeneralViewer(GameObject uiRoot, GeneralScene_Controller c, string[] keys)
         {
-            var v = Add<Viewer_General>(Go("Viewer_General", uiRoot, false));
+            var v = Add<Viewer_General>(Go("Viewer_General", uiRoot, false), x => x.loadAssetsWithAssetBundle = keys == null);
+            if (keys != null)
+            {
+                v.nonAssetBundleModels = keys.Select(k => Prefab("Viewer_Toy_" + k)).ToArray();
+                v.nonAssetBundlePlatters = keys.Select(k => Prefab("Viewer_Platter_" + k)).ToArray();
+                v.nonAssetBundleNameAudio = keys.Select(k => new AudioClip { name = k + "-n" }).ToArray();
+                v.nonAssetBundleFunFactAudio = keys.Select(k => new AudioClip { name = k + "-ff" }).ToArray();
+            }
             var main = Viewer(v, c.screen_GUI, "animationPanel", "PlayObjectName", new[] { "ModelTab", "SetModel", "PlatterTab", "SetPlatter" });
             v.modelParent = Go("Model", v.viewedObjectParent.gameObject).transform;
             v.platterParent = Go("Platter", v.viewedObjectParent.gameObject).transform;
@@ -219,7 +232,7 @@ namespace StandInPlayer
             {
                 var data = Add<VCardData>(Go(n.name, card.selection_LabelObjects), d => { d.text_Name = n.name; d.text_funFact = n.fact; });
                 Label(data.gameObject, "PartLabel", n.name);
-                var b = ShowHide(gui, "Card_" + n.name.Replace(" ", string.Empty), new[] { card.gameObject }, null);
+                var b = ShowHide(gui, "Card_" + Key(n.name), new[] { card.gameObject }, null);
                 b.GetComponent<UIButton>().onClick.Add(Call(card, "SetData", i));
                 return data;
             }).ToArray();
