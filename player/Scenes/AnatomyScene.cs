@@ -10,6 +10,7 @@ namespace StandInPlayer
         public static void Build(string scene)
         {
             var uiRoot = GeneralScene.SceneRoot(scene);
+            QuitButton(uiRoot);
             Camera("MainCamera", true).transform.position = new Vector3(0, 1, -5);
             var body = Go("Skeleton");
             var m = Add<Anatomy_SystemMetaData>(body);

@@ -10,6 +10,7 @@ namespace StandInPlayer
         public static void Build(string scene)
         {
             var uiRoot = GeneralScene.SceneRoot(scene);
+            QuitButton(uiRoot);
             Camera("MainCamera", true);
             var select = Go("PlanetSelection", uiRoot);
             var v = Add<Solar_Viewer>(Go("Solar_Viewer", uiRoot));

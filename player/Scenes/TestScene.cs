@@ -18,6 +18,7 @@ namespace StandInPlayer
             test.assetBundleVersionNumber = 1;
             test.buttons = Go("Buttons", root);
             foreach (var load in new[] { "LoadDinosaurs", "LoadInsects", "LoadSeaLife", "LoadSolar" }) Button(test.buttons, load, test, load);
+            QuitButton(test.buttons);
             test.loadingBar = Go("LoadingBar", root, false);
             Add<SceneLoadProgressBar>(test.loadingBar, p =>
             {
