@@ -296,7 +296,7 @@ namespace UnityEngine
         static bool Serialized(FieldInfo f)
         {
             if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
-            return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+            return f.IsPublic;
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map)
