@@ -75,22 +75,14 @@ public class UIWidget : UIRect
     public int width = 100, height = 100;
     public Pivot pivot = Pivot.Center;
     public AspectRatioSource keepAspectRatio;
-    public float aspectRatio = 1f;
-    public Vector2 localSize { get { return new Vector2(width, height); } }
     public void MarkAsChanged() { }
     public void ResizeCollider() { }
-    public void SetDimensions(int w, int h) { width = w; height = h; }
     public virtual void MakePixelPerfect() { }
 }
 
 public class UILabel : UIWidget
 {
-    public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
     string mText = "";
-    public int fontSize = 16;
-    public Overflow overflowMethod;
-    public bool supportEncoding = true;
-    public Color effectColor = Color.black;
     public Vector2 effectDistance = new Vector2(1, 1);
     public Vector3 relativeSize { get { return new Vector3(text.Length, 1, 1); } }
     public string text { get { return mText; } set { mText = value ?? ""; } }
@@ -99,20 +91,14 @@ public class UILabel : UIWidget
 public class UIBasicSprite : UIWidget
 {
     public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
-    public enum FillDirection { Horizontal, Vertical, Radial90, Radial180, Radial360 }
     Type mType = Type.Simple;
     public virtual Type type { get { return mType; } set { mType = value; } }
-    public FillDirection fillDirection;
     public float fillAmount = 1f;
-    public bool invert;
 }
-
-public class UIAtlas : MonoBehaviour { }
 
 public class UISprite : UIBasicSprite
 {
     public string spriteName = "";
-    public UIAtlas atlas;
 }
 
 public class UITexture : UIBasicSprite
@@ -133,27 +119,17 @@ public class UIPanel : UIRect
     public UIDrawCall.Clipping clipping = UIDrawCall.Clipping.None;
     public Vector4 clipRange;
     public Vector4 baseClipRegion;
-    public Vector2 clipSoftness;
     public void Refresh() { }
 }
 
 public class UIRoot : MonoBehaviour
 {
-    public enum Scaling { Flexible, Constrained, ConstrainedOnMobiles }
-    public Scaling scalingStyle = Scaling.Constrained;
     public int manualHeight = 720, minimumHeight = 320, maximumHeight = 1536, manualWidth = 1280;
     public bool fitWidth, fitHeight = true;
     public int activeHeight { get { return manualHeight; } }
-    public float pixelSizeAdjustment { get { return (float)manualHeight / Screen.height; } }
 }
 
-public class UIButtonColor : MonoBehaviour
-{
-    public GameObject tweenTarget;
-    public Color defaultColor = Color.white, hover = Color.white, pressed = Color.gray, disabledColor = Color.gray;
-}
-
-public class UIButton : UIButtonColor
+public class UIButton : MonoBehaviour
 {
     public static UIButton current;
     public List<EventDelegate> onClick = new List<EventDelegate>();
@@ -218,7 +194,6 @@ public class UIProgressBar : MonoBehaviour
 {
     public static UIProgressBar current;
     public int numberOfSteps;
-    public UIWidget foregroundWidget;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     float mValue = 1f;
 
@@ -273,7 +248,6 @@ public class UIInput : MonoBehaviour
         }
     }
     public string text { get { return value; } set { this.value = value; } }
-    public bool isSelected;
     public void UpdateLabel() { if (label != null) label.text = mValue.Length > 0 ? mValue : defaultText; }
 
     public void Submit()
@@ -309,24 +283,13 @@ public class UIPopupList : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-    public float cellWidth = 200f, cellHeight = 200f;
+    public float cellWidth = 200f;
     public bool repositionNow;
-    public bool hideInactive = true;
-    public void Reposition()
-    {
-        int i = 0;
-        foreach (Transform child in transform)
-        {
-            if (hideInactive && !child.gameObject.activeSelf) continue;
-            child.localPosition = new Vector3(0, -cellHeight * i++, 0);
-        }
-    }
 }
 
 public class UIScrollView : MonoBehaviour
 {
     public void ResetPosition() { }
-    public void UpdatePosition() { }
 }
 
 public class UIDragScrollView : MonoBehaviour
@@ -337,9 +300,7 @@ public class UIDragScrollView : MonoBehaviour
 public class UICamera : MonoBehaviour
 {
     public static Camera mainCamera { get { var c = FindObjectOfType<UICamera>(); return c != null ? c.GetComponent<Camera>() : null; } }
-    public static Camera currentCamera { get { return mainCamera; } }
     public static GameObject hoveredObject;
-    public static Vector2 lastTouchPosition;
 }
 
 public static class NGUITools
@@ -353,12 +314,6 @@ public static class NGUITools
         return null;
     }
     public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
-    public static GameObject AddChild(GameObject parent, GameObject prefab)
-    {
-        var go = UnityEngine.Object.Instantiate(prefab, parent.transform);
-        go.layer = parent.layer;
-        return go;
-    }
 }
 
 public static class RealTime

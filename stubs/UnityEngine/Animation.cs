@@ -32,7 +32,6 @@ namespace UnityEngine
         public bool enabled;
         public WrapMode wrapMode;
         public float length { get { return clip.length; } }
-        public float normalizedTime { get { return clip.length > 0 ? time / clip.length : 1; } set { time = value * clip.length; } }
     }
 
     public class Animation : Behaviour
@@ -48,8 +47,6 @@ namespace UnityEngine
             states[name] = new AnimationState { clip = c, name = name, wrapMode = c.wrapMode };
             if (clip == null) clip = c;
         }
-        public AnimationClip GetClip(string name) { AnimationState s; return states.TryGetValue(name, out s) ? s.clip : null; }
-        public int GetClipCount() { return states.Count; }
         public AnimationState this[string name]
         {
             get
@@ -78,8 +75,6 @@ namespace UnityEngine
         public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name); }
         public void Stop() { foreach (var s in states.Values) s.enabled = false; }
         public void Stop(string name) { AnimationState s; if (states.TryGetValue(name, out s)) s.enabled = false; }
-        public void Rewind() { foreach (var s in states.Values) s.time = 0; }
-        public void Sample() { }
 
         void Start() { if (playAutomatically && clip != null && !isPlaying) Play(clip.name); }
 

@@ -20,10 +20,7 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static string loadedLevelName { get { return StandIn.currentScene; } }
-        public static int loadedLevel { get { return StandIn.currentSceneIndex; } }
-        public static int targetFrameRate = -1;
         public static event Action<string> onOpenURL;
 
         public static void LoadLevel(string name) { StandIn.RequestLoad(name, null); }
@@ -54,7 +51,6 @@ namespace UnityEngine
         public static int frameCount;
         internal static float levelStart;
         public static float timeSinceLevelLoad { get { return time - levelStart; } }
-        public static float fixedTime { get { return time; } }
         internal static void Advance()
         {
             unscaledDeltaTime = StandIn.FrameStep;
@@ -68,14 +64,11 @@ namespace UnityEngine
     }
 
     public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public static class Screen
     {
         public static int width = 1280, height = 720;
-        public static float dpi = 160;
         public static int sleepTimeout;
-        public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
         public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
     }
 
@@ -110,8 +103,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) { var v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
         public static float GetFloat(string key, float defaultValue = 0) { var v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
         /// The stand-in's listing for the player's `prefs` command.
         public static IEnumerable<string> Listing() { return Values.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => p.Key + " = " + p.Value.Substring(1)); }
@@ -170,12 +161,10 @@ namespace UnityEngine
             return r;
         }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
-        public static void UnloadAsset(Object o) { }
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild = false;
         public static void Log(object message) { Console.WriteLine(message); }
         public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
@@ -183,7 +172,6 @@ namespace UnityEngine
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void DrawLine(Vector3 a, Vector3 b) { }
         public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
         public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }

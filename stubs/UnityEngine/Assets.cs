@@ -87,7 +87,6 @@ namespace UnityEngine
         public void SetColor(string property, Color c) { colors[property] = c; }
         public Texture GetTexture(string property) { Texture t; return textures.TryGetValue(property, out t) ? t : null; }
         public void SetTexture(string property, Texture t) { textures[property] = t; }
-        public bool HasProperty(string property) { return true; }
     }
 
     public class AudioClip : Object
@@ -101,7 +100,6 @@ namespace UnityEngine
         bool shared = true;
         public bool enabled = true;
         public Material sharedMaterial { get { return materials_[0]; } set { materials_[0] = value; } }
-        public Material[] sharedMaterials { get { return materials_; } set { materials_ = value; } }
         public Material material
         {
             get { if (shared) { materials_[0] = new Material(materials_[0]); shared = false; } return materials_[0]; }
@@ -136,7 +134,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera[] allCameras { get { return Object.FindObjectsOfType<Camera>(); } }
         public float aspect { get { return (float)pixelWidth / pixelHeight; } }
         public int pixelWidth { get { return (int)(Screen.width * rect.width); } }
         public int pixelHeight { get { return (int)(Screen.height * rect.height); } }
@@ -174,10 +171,7 @@ namespace UnityEngine
             var dir = transform.rotation * new Vector3(nx * t * aspect, ny * t, 1);
             return new Ray(transform.position, dir);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z)); }
-        public Vector3 WorldToViewportPoint(Vector3 w) { var s = WorldToScreenPoint(w); return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
         public Matrix4x4 projectionMatrix = Matrix4x4.Perspective(60f, 16f / 9f, 0.3f, 1000f);
-        public Ray ViewportPointToRay(Vector3 v) { return ScreenPointToRay(new Vector3(v.x * pixelWidth, v.y * pixelHeight, 0)); }
     }
 
     public static class RenderSettings
@@ -222,7 +216,6 @@ namespace UnityEngine
         public void Play() { playing = true; startedAt = Time.time; }
         public void Stop() { playing = false; }
         public void Pause() { playing = false; }
-        public void UnPause() { playing = true; }
         public void PlayOneShot(AudioClip c) { Debug.Log("[sound] " + (c != null ? c.name : "none")); }
         public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
         void Awake() { if (playOnAwake && clip != null) Play(); }

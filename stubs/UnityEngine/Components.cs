@@ -16,21 +16,15 @@ namespace UnityEngine
         public void Play() { playing = true; }
         public void Stop() { playing = false; }
         public void Clear() { }
-        public void Emit(int count) { }
     }
 
     public class LineRenderer : Renderer
     {
         readonly List<Vector3> points = new List<Vector3>();
-        public bool useWorldSpace = true;
         public float startWidth = 1f, endWidth = 1f;
         public Color startColor = Color.white, endColor = Color.white;
-        public int positionCount { get { return points.Count; } set { SetVertexCount(value); } }
         public void SetVertexCount(int count) { while (points.Count < count) points.Add(Vector3.zero); if (points.Count > count) points.RemoveRange(count, points.Count - count); }
         public void SetPosition(int index, Vector3 p) { points[index] = p; }
-        public Vector3 GetPosition(int index) { return points[index]; }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
     }
 
     public class TrailRenderer : Renderer
@@ -51,13 +45,9 @@ namespace UnityEngine.AI
 
         public Vector3 destination { get { return target; } set { SetDestination(value); } }
         public bool SetDestination(Vector3 p) { target = p; hasPath = true; return true; }
-        public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, target) : 0; } }
-        public bool pathPending { get { return false; } }
         public Vector3 velocity { get { return hasPath && !isStopped ? (target - transform.position).normalized * speed : Vector3.zero; } }
         public void Stop() { isStopped = true; }
         public void Resume() { isStopped = false; }
-        public void ResetPath() { hasPath = false; }
-        public bool Warp(Vector3 p) { transform.position = p; return true; }
 
         void Update()
         {

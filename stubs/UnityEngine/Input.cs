@@ -1,50 +1,30 @@
-// Stand-in for UnityEngine.Input (Unity is not available here): mouse, touches, keys and gyro as the
+// Stand-in for UnityEngine.Input (Unity is not available here): mouse, keys and gyro as the
 // console player sets them for a frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public struct Touch
-    {
-        public int fingerId;
-        public Vector2 position;
-        public Vector2 deltaPosition;
-        public TouchPhase phase;
-        public int tapCount;
-    }
 
     public class Gyroscope
     {
         public bool enabled;
         public Quaternion attitude = Quaternion.identity;
-        public Vector3 rotationRate;
-        public Vector3 rotationRateUnbiased;
         public Vector3 gravity = new Vector3(0, -1, 0);
-        public Vector3 userAcceleration;
-        public float updateInterval;
     }
 
     public static class Input
     {
         static readonly HashSet<int> buttons = new HashSet<int>(), down = new HashSet<int>(), up = new HashSet<int>();
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        static Touch[] touchList = new Touch[0];
         public static Vector3 mousePosition;
         public static Vector3 acceleration = new Vector3(0, -1, 0);
         public static readonly Gyroscope gyro = new Gyroscope();
-        public static bool multiTouchEnabled = true;
 
         public static bool GetMouseButton(int b) { return buttons.Contains(b); }
         public static bool GetMouseButtonDown(int b) { return down.Contains(b); }
         public static bool GetMouseButtonUp(int b) { return up.Contains(b); }
         public static bool GetKeyDown(KeyCode k) { return keysDown.Contains(k); }
-        public static bool GetKey(KeyCode k) { return keysDown.Contains(k); }
-        public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
-        public static int touchCount { get { return touchList.Length; } }
-        public static Touch GetTouch(int i) { return touchList[i]; }
 
         /// The player's input for the coming frame.
         public static void SetMouse(Vector3 position, bool pressed)
@@ -53,10 +33,8 @@ namespace UnityEngine
             if (pressed && !buttons.Contains(0)) { buttons.Add(0); down.Add(0); }
             if (!pressed && buttons.Contains(0)) { buttons.Remove(0); up.Add(0); }
         }
-        public static void SetTouches(params Touch[] t) { touchList = t; }
-        public static void PressKey(KeyCode k) { keysDown.Add(k); }
 
         internal static void EndFrame() { down.Clear(); up.Clear(); keysDown.Clear(); }
-        internal static void Reset() { EndFrame(); buttons.Clear(); touchList = new Touch[0]; mousePosition = Vector3.zero; }
+        internal static void Reset() { EndFrame(); buttons.Clear(); mousePosition = Vector3.zero; }
     }
 }

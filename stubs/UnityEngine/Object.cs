@@ -194,7 +194,6 @@ namespace UnityEngine
             }
             return StandIn.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag) { return StandIn.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return StandIn.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
     }
@@ -243,13 +242,10 @@ namespace UnityEngine
                 if (gameObjectRef != null) StandIn.RefreshComponent(this);
             }
         }
-        public bool isActiveAndEnabled { get { return enabledState && gameObjectRef.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) { return StandIn.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)

@@ -88,9 +88,6 @@ namespace UnityEngine
             float dt = Time.fixedDeltaTime;
             velocity += mode == ForceMode.Force ? force * dt / mass : mode == ForceMode.Impulse ? force / mass : mode == ForceMode.Acceleration ? force * dt : force;
         }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
 
         internal void Step(float dt)
         {

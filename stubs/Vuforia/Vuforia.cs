@@ -16,11 +16,8 @@ namespace Vuforia
 
         readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
         Status status = Status.NOT_FOUND;
-        public string TrackableName { get { return name; } }
-        public Status CurrentStatus { get { return status; } }
 
         public void RegisterTrackableEventHandler(ITrackableEventHandler handler) { handlers.Add(handler); }
-        public bool UnregisterTrackableEventHandler(ITrackableEventHandler handler) { return handlers.Remove(handler); }
 
         /// The player's `track` command: the target is seen or lost by the camera.
         public void SetStatus(Status newStatus)
