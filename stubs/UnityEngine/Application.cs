@@ -63,7 +63,6 @@ namespace UnityEngine
         internal static void Reset() { time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = unscaledTime = levelStart = 0; timeScale = 1; frameCount = 0; }
     }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 
     public static class Screen
     {

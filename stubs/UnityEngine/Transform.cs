@@ -39,7 +39,6 @@ namespace UnityEngine
         public int GetChildCount() { return children.Count; }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-        public void SetSiblingIndex(int index) { if (parentRef != null) { parentRef.children.Remove(this); parentRef.children.Insert(System.Math.Min(index, parentRef.children.Count), this); } }
         public Transform Find(string path)
         {
             Transform t = this;
