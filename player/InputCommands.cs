@@ -19,7 +19,7 @@ namespace StandInPlayer
         [Player.Command("touch")]
         static void Touch(string[] a)
         {
-            var pos = ScreenPoint(Player.Find(a[1]));
+            var pos = a.Length > 1 ? ScreenPoint(Player.Find(a[1])) : new Vector2(Screen.width / 2f, Screen.height / 2f);
             Input.SetMouse(pos, true);
             FingerGestures.Touch(pos);
             StandIn.Frame();

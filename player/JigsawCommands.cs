@@ -22,15 +22,6 @@ namespace StandInPlayer
             Finger(to, false);
         }
 
-        /// `press`: a finger taps the middle of the screen.
-        [Player.Command("press")]
-        static void Press(string[] a)
-        {
-            var middle = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-            Finger(middle, true);
-            Finger(middle, false);
-        }
-
         static float Px(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
         static void Finger(Vector3 at, bool down)

@@ -138,7 +138,7 @@ namespace Tests
         [Fact]
         public void ATapSkipsTheWinSequenceAndNextShowsTheWinScreen()
         {
-            var s = Solve().Do("press", "tap NextButton", "wait 4");
+            var s = Solve().Do("touch", "tap NextButton", "wait 4");
             Assert.True(Scene.Active("WinScreen"));
             Assert.Equal(Vector3.one, Scene.Find("Piece_1_0_B").transform.localScale);
         }
