@@ -124,8 +124,7 @@ public class UIPanel : UIRect
 
 public class UIRoot : MonoBehaviour
 {
-    public int manualHeight = 720, minimumHeight = 320, maximumHeight = 1536, manualWidth = 1280;
-    public bool fitWidth, fitHeight = true;
+    public int manualHeight = 720;
     public int activeHeight { get { return manualHeight; } }
 }
 
@@ -133,7 +132,6 @@ public class UIButton : MonoBehaviour
 {
     public static UIButton current;
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    public string normalSprite, hoverSprite, pressedSprite, disabledSprite;
     bool buttonEnabled = true;
     public bool isEnabled { get { return buttonEnabled && enabled; } set { buttonEnabled = value; } }
     protected virtual void OnClick()
@@ -227,7 +225,6 @@ public class UIInput : MonoBehaviour
     public static UIInput current;
     public UILabel label;
     public string defaultText = "";
-    public int characterLimit;
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
     string mValue = "";
@@ -237,7 +234,6 @@ public class UIInput : MonoBehaviour
         get { return mValue; }
         set
         {
-            if (characterLimit > 0 && value != null && value.Length > characterLimit) value = value.Substring(0, characterLimit);
             if (mValue == value) return;
             mValue = value ?? "";
             if (label != null) label.text = mValue.Length > 0 ? mValue : defaultText;

@@ -28,7 +28,7 @@ namespace UnityEngine
     {
         public AnimationClip clip;
         public string name;
-        public float time, speed = 1f, weight = 1f;
+        public float time, speed = 1f;
         public bool enabled;
         public WrapMode wrapMode;
         public float length { get { return clip.length; } }

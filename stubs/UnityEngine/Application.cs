@@ -45,7 +45,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time, deltaTime, unscaledDeltaTime, realtimeSinceStartup, unscaledTime;
+        public static float time, deltaTime, unscaledDeltaTime, realtimeSinceStartup;
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount;
@@ -57,10 +57,9 @@ namespace UnityEngine
             deltaTime = StandIn.FrameStep * timeScale;
             time += deltaTime;
             realtimeSinceStartup += StandIn.FrameStep;
-            unscaledTime = realtimeSinceStartup;
             frameCount++;
         }
-        internal static void Reset() { time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = unscaledTime = levelStart = 0; timeScale = 1; frameCount = 0; }
+        internal static void Reset() { time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = levelStart = 0; timeScale = 1; frameCount = 0; }
     }
 
 
@@ -68,7 +67,6 @@ namespace UnityEngine
     {
         public static int width = 1280, height = 720;
         public static int sleepTimeout;
-        public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
     }
 
     public static class PlayerPrefs

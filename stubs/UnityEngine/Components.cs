@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         bool playing;
         public Color startColor = Color.white;
-        public float startSize = 1f, startLifetime = 1f, startSpeed = 1f;
+        public float startSize = 1f;
         public bool loop = true;
         public bool enableEmission = true;
         public bool isPlaying { get { return playing; } }
@@ -38,7 +38,7 @@ namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f, stoppingDistance, radius = 0.5f;
+        public float speed = 3.5f, stoppingDistance;
         public bool isStopped, updateRotation = true;
         bool hasPath;
         Vector3 target;
