@@ -48,7 +48,6 @@ namespace UnityEngine
         public static float time, deltaTime, unscaledDeltaTime, realtimeSinceStartup;
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-        public static int frameCount;
         internal static float levelStart;
         public static float timeSinceLevelLoad { get { return time - levelStart; } }
         internal static void Advance()
@@ -57,9 +56,8 @@ namespace UnityEngine
             deltaTime = StandIn.FrameStep * timeScale;
             time += deltaTime;
             realtimeSinceStartup += StandIn.FrameStep;
-            frameCount++;
         }
-        internal static void Reset() { time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = levelStart = 0; timeScale = 1; frameCount = 0; }
+        internal static void Reset() { time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = levelStart = 0; timeScale = 1; }
     }
 
 

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         bool playing;
         public Color startColor = Color.white;
-        public float startSize = 1f;
         public bool loop = true;
         public bool enableEmission = true;
         public bool isPlaying { get { return playing; } }
