@@ -119,7 +119,7 @@ namespace UnityEngine
 
     public static class Resources
     {
-        static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase); // Unity finds a path whatever its letter case
         public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         /// Registers an object the player builds (a prefab) under a Resources path.
@@ -131,8 +131,7 @@ namespace UnityEngine
         {
             Object o;
             if (registered.TryGetValue(path, out o)) return type.IsInstanceOfType(o) ? o : (o as GameObject)?.GetComponent(type);
-            var dir = Path.GetDirectoryName(Path.Combine(root, path));
-            var file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
+            var file = Directory.Exists(root) ? Directory.EnumerateFiles(root, "*.*", SearchOption.AllDirectories).FirstOrDefault(f => string.Equals(Path.ChangeExtension(Path.GetRelativePath(root, f), null).Replace('\\', '/'), path, StringComparison.OrdinalIgnoreCase)) : null;
             if (file != null && (type == typeof(Object) || type == typeof(TextAsset))) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
             return Placeholder(type, path);
         }
