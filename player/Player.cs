@@ -20,6 +20,7 @@ namespace StandInPlayer
             StandIn.Reset();
             Application.persistentDataPath = dataFolder ?? Application.persistentDataPath;
             RegisterScenes();
+            StandInServers.AssetFactory = GeneralScene.BundleArt;
             commands["frames"] = a => StandIn.Frames(int.Parse(a[1]));
             commands["wait"] = a => StandIn.Wait(Float(a[1]));
             commands["tap"] = a => Tap(Arg(a, 1));

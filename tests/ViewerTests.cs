@@ -58,6 +58,8 @@ namespace Tests
             Assert.Equal("Stegosaurus", Scene.Text("MainUI/Title"));
             Assert.Equal("Stegosaurus had a brain the size of a walnut.", Scene.Text("Description"));
             Assert.Equal("Viewer_Toy_Stegosaurus(Clone)", Child("Model").name);
+            s.Do("toggle LabelsToggle on");
+            Assert.True(Scene.Active("Viewer_Toy_Stegosaurus(Clone)/Labels"));
             s.Do("tap NextButton", "frames 2");
             Assert.Equal("Triceratops", Scene.Text("MainUI/Title"));
             Assert.Equal("Triceratops had three horns and a big bony frill.", Scene.Text("Description"));

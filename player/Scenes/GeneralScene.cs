@@ -116,13 +116,36 @@ namespace StandInPlayer
 
         static string Key(string name) { return name.Replace(" ", string.Empty); }
 
+        /// The bundles' GameObject art (StandInServers.AssetFactory): "NN_<puzzle>" the jigsaw's fun fact of node NN,
+        /// "Viewer_Toy_X" the viewer model with its labels (the part names); null (a blank template) for the rest.
+        public static Object BundleArt(string name)
+        {
+            var parts = name.Split('_');
+            int index;
+            if (parts.Length == 2 && int.TryParse(parts[0], out index) && Nodes.ContainsKey(parts[1]))
+            {
+                var node = Nodes[parts[1]][index].name;
+                var fact = Prefab(name);
+                Add<PuzzleFunFactObject>(fact, f => { f.objectName = node; f.funFactKeys = new[] { Key(node) + "_FunFact" }; });
+                return fact;
+            }
+            return name.StartsWith("Viewer_Toy_") ? Toy(name) : null;
+        }
+
+        static GameObject Toy(string name)
+        {
+            var toy = Prefab(name);
+            Label(Go("Labels", toy), "Label", name.Substring("Viewer_Toy_".Length));
+            return toy;
+        }
+
         /// The viewer; without a bundle (keys given) its inspector arrays hold each node's toy, platter and voice.
         static Viewer_General GeneralViewer(GameObject uiRoot, GeneralScene_Controller c, string[] keys)
         {
             var v = Add<Viewer_General>(Go("Viewer_General", uiRoot, false), x => x.loadAssetsWithAssetBundle = keys == null);
             if (keys != null)
             {
-                v.nonAssetBundleModels = keys.Select(k => Prefab("Viewer_Toy_" + k)).ToArray();
+                v.nonAssetBundleModels = keys.Select(k => Toy("Viewer_Toy_" + k)).ToArray();
                 v.nonAssetBundlePlatters = keys.Select(k => Prefab("Viewer_Platter_" + k)).ToArray();
                 v.nonAssetBundleNameAudio = keys.Select(k => new AudioClip { name = k + "-n" }).ToArray();
                 v.nonAssetBundleFunFactAudio = keys.Select(k => new AudioClip { name = k + "-ff" }).ToArray();
