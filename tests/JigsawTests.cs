@@ -6,7 +6,7 @@ namespace Tests
 {
     public class JigsawTests
     {
-        static Scene SetUp(Scene s = null) { return (s ?? new Scene()).Do("tap BuildButton", "tap Insects", "tap InsectsPuzzle"); }
+        static Scene SetUp(Scene s = null, string puzzle = "Insects") { return (s ?? new Scene()).Do("tap BuildButton", "tap " + puzzle, "tap " + puzzle + "Puzzle"); }
 
         /// The free puzzle launched with the slider at the given step.
         static Scene Launch(string step) { return SetUp().Do("slide PieceCountSlider " + step, "tap LaunchButton", "frames 2"); }
@@ -133,6 +133,32 @@ namespace Tests
             Assert.False(Scene.Active("PuzzleGUI/GUI"));
             Assert.Equal("Ladybug", Scene.Text("FunFact/Info/Title"));
             Assert.Contains("ladybug", Scene.Text("FunFact/Info/FunFact"));
+        }
+
+        /// A puzzle owned as a purchase leaves it, solved at 6 pieces (its fun facts downloaded first when they are in its bundle).
+        static void SolveOwned(int index, string puzzle)
+        {
+            var s = new Scene();
+            ContentManager.i.UnlockProduct(index);
+            SetUp(s, puzzle).Do("slide PieceCountSlider 0", "tap LaunchButton", "wait 1");
+            foreach (var piece in Loose) s.Do("drop " + piece);
+            s.Do("wait 5");
+        }
+
+        [Fact]
+        public void AnOwnedBundlePuzzleWinsWithTheFunFactOfItsBundle()
+        {
+            SolveOwned(3, "Construction");
+            Assert.Equal("Bulldozer", Scene.Text("FunFact/Info/Title"));
+            Assert.Equal("A bulldozer pushes earth with its blade.", Scene.Text("FunFact/Info/FunFact"));
+        }
+
+        [Fact]
+        public void AnOwnedResourcesPuzzleWinsWithItsPremiumFunFactFromItsTexts()
+        {
+            SolveOwned(4, "Princess");
+            Assert.Equal("Crown", Scene.Text("FunFact/Info/Title"));
+            Assert.Contains("2,868 diamonds", Scene.Text("FunFact/Info/FunFact"));
         }
 
         [Fact]

@@ -1,5 +1,5 @@
 // Scene "Main", its build part: the puzzle set-up screen, the jigsaw and its camera, the puzzle GUI,
-// the win sequence and win screen, and the free puzzle's fun-fact prefab.
+// the win sequence and win screen, and the Resources fun-fact prefabs.
 using System.Linq;
 using UnityEngine;
 using static StandInPlayer.Kit;
@@ -96,10 +96,26 @@ namespace StandInPlayer
             w.funFactLabel = Label(info, "FunFact");
             Label(Button(info, "NextButton", w, "NextButton"), "Label", "Next");
 
-            // the free puzzle's fun fact (Resources "Premium_Insects": Insects is always unlocked)
-            var fact = Prefab("Premium_Insects");
-            Add<PuzzleFunFactObject>(fact, f => { f.objectName = "Ladybug"; f.funFactKeys = new[] { "Ladybug_Fact1", "Ladybug_Fact2" }; });
-            Resources.Register(fact.name, fact);
+            // the fun facts of the puzzles that keep them in Resources ("Free_"/"Premium_<name>" by the unlock state)
+            foreach (var p in FunFacts)
+                foreach (var prefix in new[] { "Free_", "Premium_" })
+                {
+                    var fact = Prefab(prefix + p.name);
+                    Add<PuzzleFunFactObject>(fact, f => { f.objectName = p.title; f.funFactKeys = p.facts; });
+                    Resources.Register(fact.name, fact);
+                }
         }
+
+        /// Each Resources fun fact: the puzzle, its title key and fact keys in the puzzle's texts.
+        static readonly (string name, string title, string[] facts)[] FunFacts =
+        {
+            ("Anatomy", "Skeleton", new[] { "Skeleton_FunFact" }),
+            ("Periodic", "Hydrogen", new[] { "Hydrogen_FunFact" }),
+            ("Solar", "Sun", new[] { "Sun_FunFact" }),
+            ("Princess", "Crown", new[] { "Crown_FunFact" }),
+            ("Insects", "Ladybug", new[] { "Ladybug_Fact1", "Ladybug_Fact2" }),
+            ("Basketball", "Hoop", new[] { "Hoop_FunFact" }),
+            ("Soccer", "Goal", new[] { "Goal_FunFact" }),
+        };
     }
 }
