@@ -154,8 +154,9 @@ namespace Tests
             var s = Dress();
             Prime31.EtceteraAndroid.galleryFolder = Path.Combine(s.data, "Gallery");
             s.Do("tap CameraButton", "tap Photo", "frames 3");
-            Assert.True(Scene.Active("PhotoPreview"));
+            Assert.True(Scene.Active("PhotoPreview") && Scene.Active("WhiteFlash"));
             s.Do("tap SaveLocal", "frames 2");
+            Assert.False(Scene.Active("WhiteFlash"));
             Assert.True(File.Exists(Path.Combine(s.data, "Gallery", "DressDesignAR Princess.png")));
             Assert.True(Scene.Active("Saved"));
         }

@@ -28,6 +28,7 @@ namespace StandInPlayer
             head.transform.localPosition = new Vector3(0, -1, 0.6024181f);
             var cull = Go("CullField");
             var whiteFlash = Go("WhiteFlash", null, false);
+            Add<WhiteFlash>(whiteFlash, w => w.flash = Add<UISprite>(whiteFlash, f => f.spriteName = "white"));
 
             // the image target with the floor and the party scenery
             var target = Go("ImageTarget");
