@@ -271,6 +271,7 @@ public class DressupHandler : MonoBehaviour {
 		SetFace(faceIndex);
 		
 		activeShoeColor = newShoeColor;
+		UpdateShoeColor();
 
         dressModeObject.ResetDoll();
         EtceteraBridge.AlertMessage("Load Success");

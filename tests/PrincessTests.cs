@@ -77,10 +77,11 @@ namespace Tests
         [Fact]
         public void ASavedPrincessLoadsBackAfterARestart()
         {
-            var s = Dress().Do(Outfit).Do("tap SAVEDRESS", "tap SaveButton", "tap NewPrincess", "answer Belle");
+            var s = Dress().Do(Outfit).Do("tap SHOWSHOE", "touch ShoeColorPicker/Green", "tap SAVEDRESS", "tap SaveButton", "tap NewPrincess", "answer Belle");
             s = s.Restart("Princess").Do("tap DressButton", "tap SAVEDRESS", "tap LoadButton");
             Assert.Contains("Load Success", Output(s, "tap z_Belle", "answer OK"));
             AssertOutfit();
+            Near(Color.green, Mat(Doll.Shoes[0]).color);
             Assert.True(Scene.Active("TopChoices"));
             Assert.False(Scene.Active("DataChoices"));
         }
