@@ -310,6 +310,8 @@ public class Soccer_MainController : MonoBehaviour
 
 	private void LoadHighScores()
 	{
+		this.oldSinglePlayerBestScore = PlayerPrefs.GetFloat("oldSinglePlayerBestScore", 0f);
+		this.singlePlayerBestScoreName = PlayerPrefs.GetString("singlePlayerBestScoreName", "TOP DOG");
 		this.oldPlayerBestScore = PlayerPrefs.GetFloat("oldPlayerBestScore", 0f);
 		this.playerBestScoreName = PlayerPrefs.GetString("playerBestScoreName", "TOP DOG");
 		this.oldPlayerBestPowerups = PlayerPrefs.GetFloat("oldPlayerBestPowerups", 0f);

@@ -186,13 +186,14 @@ namespace Tests
         {
             var s = new Scene("Soccer");
             Main.player1Name = "ALICE";
-            Main.player1BestScore = 3;
+            Main.player1BestScore = Main.singlePlayerBestScore = 3;
             Call(Main, "CheckHighScores");
             Main.player2Name = "BOB";
             Main.player2BestScore = 2;
             Main.player2BestAccuracy = 80;
             Call(Main, "CheckHighScores");
             s.Restart("Soccer");
+            Assert.Equal((3f, "ALICE"), (Main.oldSinglePlayerBestScore, Main.singlePlayerBestScoreName));
             Assert.Equal((3f, "ALICE", 80f, "BOB"), (Main.oldPlayerBestScore, Main.playerBestScoreName, Main.oldPlayerBestAccuracy, Main.playerBestAccuracyName));
         }
     }
