@@ -77,10 +77,11 @@ namespace Tests
         [Fact]
         public void ASavedPrincessLoadsBackAfterARestart()
         {
-            var s = Dress().Do(Outfit).Do("tap SAVEDRESS", "tap SaveButton", "tap NewPrincess", "answer Belle");
+            var s = Dress().Do(Outfit).Do("tap SHOWSHOE", "touch ShoeColorPicker/Green", "tap SAVEDRESS", "tap SaveButton", "tap NewPrincess", "answer Belle");
             s = s.Restart("Princess").Do("tap DressButton", "tap SAVEDRESS", "tap LoadButton");
             Assert.Contains("Load Success", Output(s, "tap z_Belle", "answer OK"));
             AssertOutfit();
+            Near(Color.green, Mat(Doll.Shoes[0]).color);
             Assert.True(Scene.Active("TopChoices"));
             Assert.False(Scene.Active("DataChoices"));
         }
@@ -154,8 +155,9 @@ namespace Tests
             var s = Dress();
             Prime31.EtceteraAndroid.galleryFolder = Path.Combine(s.data, "Gallery");
             s.Do("tap CameraButton", "tap Photo", "frames 3");
-            Assert.True(Scene.Active("PhotoPreview"));
+            Assert.True(Scene.Active("PhotoPreview") && Scene.Active("WhiteFlash"));
             s.Do("tap SaveLocal", "frames 2");
+            Assert.False(Scene.Active("WhiteFlash"));
             Assert.True(File.Exists(Path.Combine(s.data, "Gallery", "DressDesignAR Princess.png")));
             Assert.True(Scene.Active("Saved"));
         }
