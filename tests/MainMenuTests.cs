@@ -47,5 +47,15 @@ namespace Tests
             Assert.Equal("Jugar", Scene.Text("PlayButton/Label"));
             Assert.Equal("Spanish", PlayerPrefs.GetString("currentLanguage"));
         }
+
+        [Fact]
+        public void ASavedLanguageTheMenuDoesNotOfferStartsInEnglish()
+        {
+            var s = new Scene();
+            PlayerPrefs.SetString("currentLanguage", "French");
+            s.Restart();
+            Assert.Equal("Play", Scene.Text("PlayButton/Label"));
+            Assert.Equal("English", PlayerPrefs.GetString("currentLanguage"));
+        }
     }
 }

@@ -34,12 +34,12 @@ namespace StandInPlayer
 
         public static void Build(string scene)
         {
+            var managers = Go("Managers"); // before the UI Root: LanguageAssets wakes before the labels read texts
             uiRoot = Go("UI Root");
             Add<UIRoot>(uiRoot);
             Add<UIPanel>(uiRoot);
             UICamera(uiRoot);
 
-            var managers = Go("Managers");
             var language = Add<LanguageAssets>(Go("LanguageAssets", managers));
             var music = Go("AppMusic", managers);
             Add<AudioSource>(music, a => { a.clip = Resources.Load<AudioClip>("audio/MainMusic"); a.loop = true; a.volume = 0.8f; });
