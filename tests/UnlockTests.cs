@@ -72,9 +72,29 @@ namespace Tests
             GoogleIAB.TestOnly_AddOwnedProduct(BasketballProduct);
             var s = LockedBasketball().Do("tap BuyButton", "tap PurchaseButton", "frames 3", "tap AlertPurchaseSuccessful/OkButton");
             Assert.Equal(1, PlayerPrefs.GetInt("Basketball_IsUnlocked"));
-            s.Do("tap CodeRedemptionAndIAP/CloseButton", "tap PlayButton", "tap Basketball");
+            s.Do("tap CodeRedemptionAndIAP/CloseButton", "tap Basketball");
             Assert.True(Scene.Active("ExploreConfirmation"));
             Assert.Equal("Basketball", Scene.Text("ExploreConfirmation/Title"));
+        }
+
+        [Fact]
+        public void CloseReturnsToThePuzzleListAndTheScreenReopensOnItsChoice()
+        {
+            var s = LockedBasketball().Do("tap BuyButton", "tap CodeRedemptionAndIAP/CloseButton");
+            Assert.True(Scene.Active("SelectPuzzle"));
+            Assert.False(Scene.Active("MainMenu"));
+            s.Do("tap Soccer");
+            Assert.True(Scene.Active("CodeOrIAP"));
+            Assert.False(Scene.Active("IAP"));
+        }
+
+        [Fact]
+        public void TheMenusBuyButtonListsThePuzzlesToChooseOneToBuy()
+        {
+            new Scene().Do("tap BuyPuzzleButton", "tap SoccerIAP");
+            Assert.False(Scene.Active("SelectIAP"));
+            Assert.True(Scene.Active("PurchaseButton"));
+            Assert.True(Scene.Active("Examples/Soccer"));
         }
 
         [Fact]

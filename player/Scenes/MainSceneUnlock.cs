@@ -50,7 +50,8 @@ namespace StandInPlayer
             r.Screen_UnlockSuccess = Go("UnlockSuccess", screen, false);
             Label(ShowHide(r.Screen_CodeOrIAP, "CodeButton", new[] { r.Screen_CodeRedemption }, new[] { r.Screen_CodeOrIAP }), "Label", "Code", "Code");
             Label(ShowHide(r.Screen_CodeOrIAP, "BuyButton", new[] { r.Screen_IAP }, new[] { r.Screen_CodeOrIAP }), "Label", "Buy", "Buy");
-            ShowHide(screen, "CloseButton", new[] { main.screen_MainMenu }, new[] { screen });
+            ShowHide(screen, "CloseButton", null, new[] { screen });
+            Add<ToggleChildrenOnEnable>(screen, t => { t.showThese = new[] { r.Screen_CodeOrIAP }; t.hideThese = new[] { r.Screen_CodeRedemption, r.Screen_IAP, r.Screen_SelectIAP, r.Screen_UnlockSuccess }; });
 
             // code entry and its windows
             var code = r.Screen_CodeRedemption;
@@ -103,6 +104,7 @@ namespace StandInPlayer
             n.codeInput = Add<UIInput>(Go("CodeInput", any), i => { i.label = Label(i.gameObject, "Label"); i.onSubmit.Add(new EventDelegate(n, "EnterCode") { parameters = new[] { new EventDelegate.Parameter(i, "value") } }); });
             Label(Button(CodeWindows(n, any)["CR_CodeValid"], "RedeemButton", n, "RedeemCode"), "Label", "Redeem", "RedeemCode");
             ShowHide(any, "CloseButton", new[] { menu }, new[] { any });
+            Label(ShowHide(menu, "BuyPuzzleButton", new[] { screen, r.Screen_SelectIAP }, new[] { r.Screen_CodeOrIAP }), "Label", "Buy", "Buy");
             Label(ShowHide(menu, "EnterCodeButton", new[] { any }, new[] { menu }), "Label", "Code", "Code");
 
             // the device key screen; no key list is shipped (internationalKeysSource none). The component is
