@@ -49,7 +49,9 @@ namespace Tests
             {
                 var s = ToInsectsConfirmation(new Scene()).Do("tap DownloadButton", "wait 1");
                 Assert.True(Scene.Active("CannotConnectPrompt"));
-                s.Do("tap CannotConnectPrompt/OkButton", "tap PlayButton");
+                s.Do("tap CannotConnectPrompt/OkButton");
+                Assert.False(Scene.Active("ExploreConfirmation"));
+                s.Do("tap PlayButton");
                 Assert.True(Scene.Active("SelectPuzzle"));
                 Assert.Equal("Main", Application.loadedLevelName);
             }

@@ -115,7 +115,7 @@ namespace StandInPlayer
             main.ui_LoadingProgressBar = Add<UIProgressBar>(Go("ProgressBar", loading));
             var cannotConnect = bundles.cannotConnectToInternetPrompt = Go("CannotConnectPrompt", uiRoot, false);
             Label(cannotConnect, "Message", "Cannot connect to the internet", "CannotConnect");
-            ShowHide(cannotConnect, "OkButton", new[] { menu }, new[] { cannotConnect, loading });
+            ShowHide(cannotConnect, "OkButton", new[] { menu }, new[] { cannotConnect, loading, confirm });
 
             BuildSelectBuildPuzzle(content);
             main.screen_SetUpPuzzle = Go("SetUpPuzzle", uiRoot, false);
