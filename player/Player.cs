@@ -168,6 +168,8 @@ namespace StandInPlayer
             if (bar != null) what.Add("value " + bar.value.ToString("0.00", CultureInfo.InvariantCulture));
             var input = t.GetComponent<UIInput>();
             if (input != null) what.Add("input \"" + input.value + "\"");
+            var audio = t.GetComponent<AudioSource>();
+            if (audio != null) what.Add("audio " + (audio.isPlaying ? "playing" : "stopped") + " volume " + audio.volume.ToString("0.00", CultureInfo.InvariantCulture));
             if (t.GetComponent<UIButton>() != null || t.GetComponent<UIWidget>() == null && HasMessage(t, "OnClick")) what.Add("button");
             bool shown = what.Count > 0 || t.childCount > 0 && depth < 2;
             if (shown) sb.Append(new string(' ', depth * 2)).Append(t.name).Append(what.Count > 0 ? ": " + string.Join(", ", what) : "").Append('\n');

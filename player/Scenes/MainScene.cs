@@ -43,11 +43,11 @@ namespace StandInPlayer
             var language = Add<LanguageAssets>(Go("LanguageAssets", managers));
             var music = Go("AppMusic", managers);
             Add<AudioSource>(music, a => { a.clip = Resources.Load<AudioClip>("audio/MainMusic"); a.loop = true; a.volume = 0.8f; });
-            Add<AppMusic>(music);
-            Add<AudioController>(Go("AudioController", managers));
+            var appMusic = Add<AppMusic>(music);
+            var audio = Add<AudioController>(Go("AudioController", managers));
             var options = Go("Options", managers);
             Add<AudioSource>(options);
-            Add<Options>(options);
+            var opts = Add<Options>(options);
             var content = Add<ContentManager>(Go("ContentManager", managers));
             var bundles = Add<AssetBundleReference>(Go("AssetBundleReference"));
             var stats = Add<PuzzleStatsController>(Go("PuzzleStatsController", managers));
@@ -81,6 +81,19 @@ namespace StandInPlayer
                 Add<LanguageButton>(b, l => l.language = lang);
             }
             Add<LanguageFlag>(Go("Flag", menu).AddComponent<UITexture>().gameObject);
+            // options: a toggle or slider per setting, handing on its value as the inspector binds onChange
+            var optionsPanel = Go("OptionsPanel", menu);
+            foreach (var (name, target, method) in new (string, MonoBehaviour, string)[] { ("MusicToggle", appMusic, "ToggleMusic"), ("BGMusicToggle", audio, "ToggleBGMusic"),
+                ("DisableMusicCheckbox", opts, "DisableMusicCheckbox"), ("FlipControlsCheckbox", opts, "FlipControlsCheckbox"), ("PowerupNotificationsCheckbox", opts, "PowerupNotificationsCheckbox") })
+            {
+                var toggle = Add<UIToggle>(Go(name, optionsPanel), t => t.startsActive = target != opts);
+                toggle.onChange.Add(Bound(target, method, toggle));
+            }
+            foreach (var method in new[] { "ChangeMusicSlider", "ChangeSoundSlider" })
+            {
+                var slider = Add<UISlider>(Go(method.Substring("Change".Length), optionsPanel));
+                slider.onChange.Add(Bound(audio, method, slider));
+            }
 
             // AR puzzle list
             var select = main.screen_SelectPuzzle = Go("SelectPuzzle", uiRoot, false);
