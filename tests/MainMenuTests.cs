@@ -59,6 +59,14 @@ namespace Tests
         }
 
         [Fact]
+        public void TheJigsawsPauseButtonsSpeakTheChosenLanguage()
+        {
+            new Scene().Do("tap Spanish", "tap BuildButton", "tap Insects", "tap InsectsPuzzle", "tap LaunchButton", "tap PauseButton");
+            Assert.Equal("Reanudar", Scene.Text("PauseMenu/ResumeButton/Label"));
+            Assert.Equal("Salir", Scene.Text("PauseMenu/QuitButton/Label"));
+        }
+
+        [Fact]
         public void TheOptionsSwitchTheMusicAndSetTheVolumesAndCheckBoxes()
         {
             var s = new Scene().Do("toggle MusicToggle off", "toggle DisableMusicCheckbox on", "toggle FlipControlsCheckbox on",

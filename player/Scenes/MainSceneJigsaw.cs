@@ -64,15 +64,15 @@ namespace StandInPlayer
             g.backgroundTextures = new[] { "Wood", "Felt", "Stars" }.Select(n => (Texture)new Texture2D(4, 4) { name = n }).ToArray();
             Button(bar, "PauseButton", g, "PauseGame");
             var pause = g.pauseObject = Go("PauseMenu", screen, false);
-            Label(Button(pause, "ResumeButton", g, "UnPauseGame"), "Label", "Resume");
-            Label(Button(pause, "RestartButton", g, "RestartPuzzle"), "Label", "Restart");
-            Label(Button(pause, "QuitButton", g, "QuitPuzzle"), "Label", "Quit");
+            Label(Button(pause, "ResumeButton", g, "UnPauseGame"), "Label", "Resume", "Resume");
+            Label(Button(pause, "RestartButton", g, "RestartPuzzle"), "Label", "Restart", "Restart");
+            Label(Button(pause, "QuitButton", g, "QuitPuzzle"), "Label", "Quit", "Quit");
             var win = g.winScreen = Go("WinScreen", screen, false);
             g.win_timeLabel = Label(win, "Time");
             g.win_movesLabel = Label(win, "Moves");
             g.win_hintsLabel = Label(win, "Hints");
-            Label(Button(win, "RestartButton", g, "RestartPuzzle"), "Label", "Restart");
-            Label(Button(win, "QuitButton", g, "QuitPuzzle"), "Label", "Quit");
+            Label(Button(win, "RestartButton", g, "RestartPuzzle"), "Label", "Restart", "Restart");
+            Label(Button(win, "QuitButton", g, "QuitPuzzle"), "Label", "Quit", "Quit");
 
             // the win sequence: board border, particles, fun fact in landscape and portrait
             var w = g.puzzleWinObject = Add<PuzzleWinSegment>(Go("WinSegment", puzzle.gameObject));
@@ -94,7 +94,7 @@ namespace StandInPlayer
             w.infoPanel = new[] { Add<UIPanel>(info) };
             w.titleLabel = Label(info, "Title");
             w.funFactLabel = Label(info, "FunFact");
-            Label(Button(info, "NextButton", w, "NextButton"), "Label", "Next");
+            Label(Button(info, "NextButton", w, "NextButton"), "Label", "Next", "Next");
 
             // the free puzzle's fun fact (Resources "Premium_Insects": Insects is always unlocked)
             var fact = Prefab("Premium_Insects");
