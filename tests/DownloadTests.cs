@@ -78,5 +78,27 @@ namespace Tests
             s.Do("wait 4");
             Assert.Equal("Insects", Application.loadedLevelName);
         }
+
+        [Fact]
+        public void TheTestSceneLoadsAPackageWithItsAdditionalAssets()
+        {
+            new Scene("TestScene").Do("tap LoadDinosaurs", "wait 5");
+            Assert.Equal("Dinosaurs", Application.loadedLevelName);
+            Assert.NotNull(AssetBundleReference.i.bundle.LoadAsset("Platter_Triceratops"));
+        }
+
+        [Fact]
+        public void AMissingTestPackageEndsInThePromptWhoseOkBringsBackTheButtons()
+        {
+            string file = Path.Combine(Application.streamingAssetsPath, "TestingPackages", "Solar.unity3d");
+            File.Move(file, file + ".away");
+            try
+            {
+                new Scene("TestScene").Do("tap LoadSolar", "wait 1", "tap CannotConnectPrompt/OkButton");
+                Assert.True(Scene.Active("LoadSolar"));
+                Assert.False(Scene.Active("LoadingBar"));
+            }
+            finally { File.Move(file + ".away", file); }
+        }
     }
 }

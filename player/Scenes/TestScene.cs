@@ -25,6 +25,8 @@ namespace StandInPlayer
                 p.percLabel = Label(test.loadingBar, "Percent");
                 p.fillBar = Add<UIProgressBar>(Go("Fill", test.loadingBar));
             });
+            var prompt = bundles.cannotConnectToInternetPrompt;
+            Label(ShowHide(prompt, "OkButton", new[] { test.buttons }, new[] { prompt, test.loadingBar }), "Label", "OK", "OK");
         }
     }
 }
