@@ -49,7 +49,9 @@ namespace Tests
             {
                 var s = ToInsectsConfirmation(new Scene()).Do("tap DownloadButton", "wait 1");
                 Assert.True(Scene.Active("CannotConnectPrompt"));
-                s.Do("tap CannotConnectPrompt/OkButton", "tap PlayButton");
+                s.Do("tap CannotConnectPrompt/OkButton");
+                Assert.False(Scene.Active("ExploreConfirmation"));
+                s.Do("tap PlayButton");
                 Assert.True(Scene.Active("SelectPuzzle"));
                 Assert.Equal("Main", Application.loadedLevelName);
             }
@@ -75,6 +77,28 @@ namespace Tests
             Assert.NotEqual("0%", Scene.Text("LoadingBar/Percent"));
             s.Do("wait 4");
             Assert.Equal("Insects", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void TheTestSceneLoadsAPackageWithItsAdditionalAssets()
+        {
+            new Scene("TestScene").Do("tap LoadDinosaurs", "wait 5");
+            Assert.Equal("Dinosaurs", Application.loadedLevelName);
+            Assert.NotNull(AssetBundleReference.i.bundle.LoadAsset("Platter_Triceratops"));
+        }
+
+        [Fact]
+        public void AMissingTestPackageEndsInThePromptWhoseOkBringsBackTheButtons()
+        {
+            string file = Path.Combine(Application.streamingAssetsPath, "TestingPackages", "Solar.unity3d");
+            File.Move(file, file + ".away");
+            try
+            {
+                new Scene("TestScene").Do("tap LoadSolar", "wait 1", "tap CannotConnectPrompt/OkButton");
+                Assert.True(Scene.Active("LoadSolar"));
+                Assert.False(Scene.Active("LoadingBar"));
+            }
+            finally { File.Move(file + ".away", file); }
         }
     }
 }

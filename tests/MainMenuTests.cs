@@ -47,5 +47,40 @@ namespace Tests
             Assert.Equal("Jugar", Scene.Text("PlayButton/Label"));
             Assert.Equal("Spanish", PlayerPrefs.GetString("currentLanguage"));
         }
+
+        [Fact]
+        public void ASavedLanguageTheMenuDoesNotOfferStartsInEnglish()
+        {
+            var s = new Scene();
+            PlayerPrefs.SetString("currentLanguage", "French");
+            s.Restart();
+            Assert.Equal("Play", Scene.Text("PlayButton/Label"));
+            Assert.Equal("English", PlayerPrefs.GetString("currentLanguage"));
+        }
+
+        [Fact]
+        public void TheJigsawsPauseButtonsSpeakTheChosenLanguage()
+        {
+            new Scene().Do("tap Spanish", "tap BuildButton", "tap Insects", "tap InsectsPuzzle", "tap LaunchButton", "tap PauseButton");
+            Assert.Equal("Reanudar", Scene.Text("PauseMenu/ResumeButton/Label"));
+            Assert.Equal("Salir", Scene.Text("PauseMenu/QuitButton/Label"));
+        }
+
+        [Fact]
+        public void TheOptionsSwitchTheMusicAndSetTheVolumesAndCheckBoxes()
+        {
+            var s = new Scene().Do("toggle MusicToggle off", "toggle DisableMusicCheckbox on", "toggle FlipControlsCheckbox on",
+                "toggle PowerupNotificationsCheckbox on", "slide SoundSlider 0.3", "slide MusicSlider 0.5", "frames 1");
+            Assert.False(AppMusic.i.GetComponent<AudioSource>().isPlaying);
+            Assert.False(Options.instance.GetComponent<AudioSource>().isPlaying);
+            Assert.Equal(0.3f, Options.instance.GetComponent<AudioSource>().volume);
+            Assert.Equal(0.5f, AudioController.instance.MusicVolume);
+            Assert.True(Options.instance.flipControls && Options.instance.powerupNotifications);
+            s.Do("toggle BGMusicToggle off");
+            Assert.Equal(0f, AudioController.instance.MusicVolume);
+            s.Do("toggle MusicToggle on", "toggle BGMusicToggle on");
+            Assert.True(AppMusic.i.GetComponent<AudioSource>().isPlaying);
+            Assert.Equal(0.5f, AudioController.instance.MusicVolume);
+        }
     }
 }
