@@ -80,6 +80,21 @@ namespace Tests
         }
 
         [Fact]
+        public void FluorineAndLutetiumOpenWithTheirRowsAndEveryElementHasAColourAndUses()
+        {
+            var s = Mode("ElementsButton").Do("touch F");
+            Assert.Equal("Fluorine", Scene.Text("1-Name"));
+            Assert.StartsWith("Used as fluoride", Scene.Text("16-Uses"));
+            s.Do("tap ElementView/CloseButton", "wait 1", "touch Lu");
+            Assert.Equal("3 / 6 / d", Scene.Text("7-Group"));
+            Assert.All(PT.MainController.i.allE.Where(e => e != null), e =>
+            {
+                Assert.Matches("^[0-9A-F]{6}$", e.aColorHex);
+                Assert.NotEmpty(PT.LanguageAssets.GetText(e.name + "_desc"));
+            });
+        }
+
+        [Fact]
         public void UncheckedLegendGroupsAreGreyedOutUntilReset()
         {
             var s = Mode("ElementsButton").Do("tap LegendButton", "frames 2", "toggle 01-NonMetals off");
