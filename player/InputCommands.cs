@@ -1,4 +1,4 @@
-// The player's touch, gesture, tracking, contact and prompt commands.
+// The player's touch, gesture, key, tracking, contact and prompt commands.
 using System.Globalization;
 using UnityEngine;
 
@@ -44,6 +44,15 @@ namespace StandInPlayer
         static void TwoTap(string[] a)
         {
             FingerGestures.TwoFingerTap(a.Length > 1 ? ScreenPoint(Player.Find(a[1])) : new Vector2(Screen.width / 2f, Screen.height / 2f));
+        }
+
+        [Player.Command("key")]
+        static void Key(string[] a)
+        {
+            KeyCode key;
+            if (a.Length < 2 || !System.Enum.TryParse(a[1], true, out key) || !System.Enum.IsDefined(typeof(KeyCode), key))
+                throw new Player.PlayerException("no key named " + (a.Length < 2 ? "" : a[1]) + " (keys: " + string.Join(", ", System.Enum.GetNames(typeof(KeyCode))) + ")");
+            Input.SetKeyDown(key);
         }
 
         [Player.Command("track")]

@@ -95,6 +95,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheBackKeyClosesTheCompoundView()
+        {
+            var s = Mode("CompoundsButton").Do("touch H", "touch O", "tap Item(Clone)", "frames 2");
+            Assert.True(Scene.Active("CompoundView"));
+            Assert.False(s.player.Run("key Esc"));
+            s.Do("key Escape");
+            Assert.False(Scene.Active("CompoundView"));
+            Assert.True(Scene.Active("CurrentCompound"));
+        }
+
+        [Fact]
         public void UncheckedLegendGroupsAreGreyedOutUntilReset()
         {
             var s = Mode("ElementsButton").Do("tap LegendButton", "frames 2", "toggle 01-NonMetals off");

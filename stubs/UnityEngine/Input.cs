@@ -34,6 +34,8 @@ namespace UnityEngine
             if (!pressed && buttons.Contains(0)) { buttons.Remove(0); up.Add(0); }
         }
 
+        public static void SetKeyDown(KeyCode k) { keysDown.Add(k); }
+
         internal static void EndFrame() { down.Clear(); up.Clear(); keysDown.Clear(); }
         internal static void Reset() { EndFrame(); buttons.Clear(); mousePosition = Vector3.zero; }
     }
