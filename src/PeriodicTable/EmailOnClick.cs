@@ -13,7 +13,7 @@ namespace PeriodicTable
 			choices[1] = LanguageAssets.GetText("btn_no");
 
 			EtceteraAndroidManager.alertButtonClickedEvent += HandleAlert;
-			EtceteraAndroid.showAlert(message, title, choices[0], choices[1]);
+			EtceteraAndroid.showAlert(title, message, choices[0], choices[1]);
 		}
 		void OpenEmail() {
 			string body = string.Empty;
