@@ -35,6 +35,14 @@ namespace StandInPlayer
             return go;
         }
 
+        /// A help page's buttons: the last tutorial again, and close (the page and the tutorial shown with it).
+        static void HelpButtons(GameObject help, MonoBehaviour controller, TutorialMenus tutorials)
+        {
+            B(help, "TutorialButton", null, (tutorials, "ShowLastTutorial", null));
+            var close = B(help, "CloseButton", null, (controller, "HideHelp", null));
+            Add<PT.HideShow>(close, h => { h.show = new GameObject[0]; h.hide = new[] { tutorials.ARTutorial, tutorials.VRTutorial }; h.UImode = true; });
+        }
+
         static AudioClip Clip(string name) { return Resources.Load<AudioClip>("audio/" + name); }
         static Texture2D Tex(string name) { return new Texture2D(4, 4) { name = name }; }
         static UITexture UiTex(GameObject parent, string name) { return Texture(parent, name, name); }
@@ -206,6 +214,7 @@ namespace StandInPlayer
             tutorials.VRLock = Go("VRLock", select, false);
             tutorials.VRUnlock = Go("VRUnlock", select);
             B(select, "ARButton", "AR", (tutorials, "SelectAR", null));
+            B(select, "BackButton", "Back", (tutorials, "RevertMainMenu", null));
             var digital = B(select, "DigitalButton", "Digital");
             Add<DigitalButton>(digital, d => { d.modeWindow = select; d.mediaWindow = vrTutorial; d.tutorial = tutorials; d.lockSymbol = tutorials.VRLock; });
             tutorials.arBackButton = B(arTutorial, "CloseButton", "Continue", (tutorials, "CloseTutorials", null));
@@ -230,6 +239,8 @@ namespace StandInPlayer
             elementController.elementSplash = Go("ElementSplash", overlay);
             B(elementController.elementSplash, "CloseButton", null, (elementController, "CloseSplash", null));
             elementController.helpMenu = Go("ElementHelp", overlay, false);
+            B(overlay, "HelpButton", null, (elementController, "ShowHelp", null));
+            HelpButtons(elementController.helpMenu, elementController, tutorials);
             elementController.selectElementAudio = graphController.selectElementAudio = Clip("SelectElement");
 
             // element detail view
@@ -319,7 +330,9 @@ namespace StandInPlayer
             compoundController.CompoundSplash = Go("CompoundSplash", ui, false);
             B(compoundController.CompoundSplash, "CloseButton", null, (compoundController, "CloseSplash", null));
             compoundController.helpMenu = Go("CompoundHelp", ui, false);
-            B(compoundController.helpMenu, "CloseButton", null, (compoundController, "HideHelp", null));
+            HelpButtons(compoundController.helpMenu, compoundController, tutorials);
+            B(current, "HelpButton", null, (compoundController, "ShowHelp", null));
+            Add<CompoundMatchMenuToggle>(B(matchGo, "ToggleButton", null));
             compoundController.audio_SelectElement = Clip("SelectElement");
             compoundController.audio_DeselectElement = Clip("DeselectElement");
             compoundController.selectionDecal = Tex("Selected");
@@ -341,7 +354,8 @@ namespace StandInPlayer
             Add<PT.HideShow>(graphBack, h => { h.show = new GameObject[0]; h.hide = new[] { graphMenuGo }; h.UImode = true; });
             B(home, "GraphButton", "Graphs", (main, "SetModeGraph", null));
             Add<PT.HideShow>(home.transform.Find("GraphButton").gameObject, h => { h.show = new[] { graphMenuGo }; h.hide = new GameObject[0]; h.UImode = true; });
-            Add<PT.HideShow>(graphIcon, h => { h.show = new[] { graphMenuGo }; h.hide = new GameObject[0]; });
+            Add<UIButton>(graphIcon).onClick.Add(Call(main, "SetModeGraph"));
+            Add<PT.HideShow>(graphIcon, h => { h.show = new[] { graphMenuGo }; h.hide = new GameObject[0]; h.UImode = true; });
 
             // matching quiz
             var board = Go("MatchingGame", ui, false);
@@ -387,6 +401,14 @@ namespace StandInPlayer
             Add<BoxCollider>(resetCamera, b => b.size = new Vector3(80, 80, 1));
             Sprite(resetCamera, "Icon", "reset");
             Add<ResetCameraButton>(resetCamera);
+            var helpIcon = Go("HelpIcon", table);
+            helpIcon.transform.localPosition = new Vector3(0, 0, 33);
+            Add<BoxCollider>(helpIcon, b => b.size = Vector3.one * 10);
+            Add<ChartHelpButton>(helpIcon, h =>
+            {
+                h.ARTutorial = arTutorial; h.DigitalTutorial = vrTutorial; h.arBackButton = tutorials.arBackButton; h.vrBackButton = tutorials.vrBackButton;
+                h.CompoundHelpMenu = compoundController.helpMenu; h.ElementHelpMenu = elementController.helpMenu;
+            });
             Add<PT.ManualCamera>(manualCamera.gameObject, m => m.overlay = Go("ManualOverlay", ui, false));
 
             var hints = Go("LookhereTutorials", ui);
