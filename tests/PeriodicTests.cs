@@ -226,6 +226,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TrackingUnauthorisedShowsTheKeyGateThatNoKeyOrStorePasses()
+        {
+            var s = Open(null, "tap ElementsButton", "tap ARButton", "frames 4", "track ChartTarget found", "frames 2");
+            Assert.True(Scene.Active("AuthCheck"));
+            s.Do("type KeyInput ABCD-1234", "tap PurchaseKeyButton", "wait 2");
+            Assert.Equal("Invalid", Scene.Text("KeyInput/Label"));
+            s.Do("tap AlertPurchaseFail/OkButton", "frames 2");
+            Assert.True(Scene.Active("AuthCheck"));
+            Assert.Equal(0, PlayerPrefs.GetInt("isAuthorizedDevice"));
+        }
+
+        [Fact]
         public void HelpPagerEasterEggAndSupportMail()
         {
             var s = Open(null, "tap Next", "frames 2");

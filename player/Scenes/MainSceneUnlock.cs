@@ -32,6 +32,41 @@ namespace StandInPlayer
             return windows;
         }
 
+        /// The store alerts (IAPHandler) under the UI root: shared with the periodic table's key gate.
+        internal static void StoreAlerts(GameObject parent)
+        {
+            var iap = Add<IAPHandler>(Go("IAPHandler"), h => h.mLocalMenu = Go("IAPAlerts", parent));
+            var alerts = iap.mLocalMenu;
+            iap.alertProcessing = Window(alerts, "AlertProcessing", "Processing...", "IAP_Processing");
+            iap.alertCheckingPurchase = Window(alerts, "AlertCheckingPurchase", "Checking your purchases...", "IAP_Checking");
+            iap.alertCannotPurchase = Window(alerts, "AlertCannotPurchase", "Purchases need an internet connection", "IAP_CannotPurchase");
+            iap.alertPurchaseFail = Window(alerts, "AlertPurchaseFail", "The purchase failed", "IAP_PurchaseFail");
+            iap.alertPurchaseCancelled = Window(alerts, "AlertPurchaseCancelled", "The purchase was cancelled", "IAP_PurchaseCancelled");
+            iap.alertPurchaseSuccessful = Window(alerts, "AlertPurchaseSuccessful", "Thank you for your purchase", "IAP_PurchaseSuccessful");
+            iap.alertPurchaseRestored = Window(alerts, "AlertPurchaseRestored", "Your purchase was restored", "IAP_PurchaseRestored");
+            iap.alertRestoreFailed = Window(alerts, "AlertRestoreFailed", "The restore failed", "IAP_RestoreFailed");
+            iap.alertPurchaseNotFound = Window(alerts, "AlertPurchaseNotFound", "No purchase of this puzzle was found", "IAP_PurchaseNotFound");
+            iap.alertStoreListFail = Window(alerts, "AlertStoreListFail", "The store list failed", "IAP_StoreListFail");
+            Label(Button(iap.alertPurchaseSuccessful, "OkButton", iap, "ButtonPurchaseGood"), "Label", "OK", "OK");
+            Label(Button(iap.alertPurchaseFail, "OkButton", iap, "ButtonPurchaseBad"), "Label", "OK", "OK");
+            Label(Button(iap.alertPurchaseRestored, "OkButton", iap, "ButtonRestoreGood"), "Label", "OK", "OK");
+            Label(Button(iap.alertRestoreFailed, "OkButton", iap, "ButtonRestoreBad"), "Label", "OK", "OK");
+            Label(Button(iap.alertPurchaseNotFound, "OkButton", iap, "ButtonRestoreBad"), "Label", "OK", "OK");
+            foreach (var w in new[] { iap.alertCannotPurchase, iap.alertPurchaseCancelled, iap.alertStoreListFail })
+                Label(Button(w, "OkButton", iap, "ButtonOtherBad"), "Label", "OK", "OK");
+        }
+
+        /// The device key screen's contents on an (inactive) object: its title, the key input and Buy/Restore.
+        internal static GameObject DeviceKey(GameObject device)
+        {
+            Label(device, "Title", "", "DeviceKeyTitle");
+            var auth = Add<AuthCheck>(device, a => a.enabled = false);
+            auth.codeEntry = Add<UIInput>(Go("KeyInput", device), i => { i.label = Label(i.gameObject, "Label"); i.onSubmit.Add(Call(auth, "OnCodeSubmit")); });
+            Label(Button(device, "PurchaseKeyButton", auth, "PurchaseKey"), "Label", "Buy", "Buy");
+            Label(Button(device, "RestoreKeyButton", auth, "RestoreKey"), "Label", "Restore", "Restore");
+            return device;
+        }
+
         static partial void BuildUnlock(MainController main, ContentManager content)
         {
             var screen = main.screen_CodeRedemptionAndIAP = Go("CodeRedemptionAndIAP", uiRoot, false);
@@ -76,25 +111,7 @@ namespace StandInPlayer
             r.buildPuzzleSelections = build.puzzleCategorySelections;
 
             // the store alerts
-            var iap = Add<IAPHandler>(Go("IAPHandler"), h => h.mLocalMenu = Go("IAPAlerts", uiRoot));
-            var alerts = iap.mLocalMenu;
-            iap.alertProcessing = Window(alerts, "AlertProcessing", "Processing...", "IAP_Processing");
-            iap.alertCheckingPurchase = Window(alerts, "AlertCheckingPurchase", "Checking your purchases...", "IAP_Checking");
-            iap.alertCannotPurchase = Window(alerts, "AlertCannotPurchase", "Purchases need an internet connection", "IAP_CannotPurchase");
-            iap.alertPurchaseFail = Window(alerts, "AlertPurchaseFail", "The purchase failed", "IAP_PurchaseFail");
-            iap.alertPurchaseCancelled = Window(alerts, "AlertPurchaseCancelled", "The purchase was cancelled", "IAP_PurchaseCancelled");
-            iap.alertPurchaseSuccessful = Window(alerts, "AlertPurchaseSuccessful", "Thank you for your purchase", "IAP_PurchaseSuccessful");
-            iap.alertPurchaseRestored = Window(alerts, "AlertPurchaseRestored", "Your purchase was restored", "IAP_PurchaseRestored");
-            iap.alertRestoreFailed = Window(alerts, "AlertRestoreFailed", "The restore failed", "IAP_RestoreFailed");
-            iap.alertPurchaseNotFound = Window(alerts, "AlertPurchaseNotFound", "No purchase of this puzzle was found", "IAP_PurchaseNotFound");
-            iap.alertStoreListFail = Window(alerts, "AlertStoreListFail", "The store list failed", "IAP_StoreListFail");
-            Label(Button(iap.alertPurchaseSuccessful, "OkButton", iap, "ButtonPurchaseGood"), "Label", "OK", "OK");
-            Label(Button(iap.alertPurchaseFail, "OkButton", iap, "ButtonPurchaseBad"), "Label", "OK", "OK");
-            Label(Button(iap.alertPurchaseRestored, "OkButton", iap, "ButtonRestoreGood"), "Label", "OK", "OK");
-            Label(Button(iap.alertRestoreFailed, "OkButton", iap, "ButtonRestoreBad"), "Label", "OK", "OK");
-            Label(Button(iap.alertPurchaseNotFound, "OkButton", iap, "ButtonRestoreBad"), "Label", "OK", "OK");
-            foreach (var w in new[] { iap.alertCannotPurchase, iap.alertPurchaseCancelled, iap.alertStoreListFail })
-                Label(Button(w, "OkButton", iap, "ButtonOtherBad"), "Label", "OK", "OK");
+            StoreAlerts(uiRoot);
 
             // the main menu's code button: the code screen with no puzzle chosen
             var menu = main.screen_MainMenu;
@@ -107,12 +124,7 @@ namespace StandInPlayer
 
             // the device key screen; no key list is shipped (internationalKeysSource none). The component is
             // disabled as in the inspector: enabled, its OnEnable would authorise the device as soon as shown.
-            var device = Go("DeviceKey", uiRoot, false);
-            Label(device, "Title", "", "DeviceKeyTitle");
-            var auth = Add<AuthCheck>(device, a => a.enabled = false);
-            auth.codeEntry = Add<UIInput>(Go("KeyInput", device), i => { i.label = Label(i.gameObject, "Label"); i.onSubmit.Add(Call(auth, "OnCodeSubmit")); });
-            Label(Button(device, "PurchaseKeyButton", auth, "PurchaseKey"), "Label", "Buy", "Buy");
-            Label(Button(device, "RestoreKeyButton", auth, "RestoreKey"), "Label", "Restore", "Restore");
+            var device = DeviceKey(Go("DeviceKey", uiRoot, false));
             ShowHide(device, "CloseButton", new[] { menu }, new[] { device });
             Label(ShowHide(menu, "DeviceKeyButton", new[] { device }, new[] { menu }), "Label", "Device key", "DeviceKey");
         }

@@ -99,7 +99,6 @@ namespace StandInPlayer
             main.ARCamera = arCamera.gameObject;
             main.ManualCamera = manualCamera.gameObject;
             var authCheck = Go("AuthCheck", null, false);
-            Add<AuthCheck>(authCheck);
             foreach (var target in new[] { "ChartTarget", "PlacematTarget" })
             {
                 var t = Go(target);
@@ -167,6 +166,10 @@ namespace StandInPlayer
             UICamera(ui);
             Add<PT.LanguageAssets>(Go("LanguageAssets", ui));
             main.loadingButton = Go("Loading", ui, false);
+            // the licence gate TrackerHandler shows while tracking unauthorised: the Main scene's device key screen
+            authCheck.transform.SetParent(ui.transform, false);
+            MainScene.DeviceKey(authCheck);
+            MainScene.StoreAlerts(ui);
 
             // main menu with help pages and options
             var menu = main.mainMenus = Go("MainMenu", ui);
