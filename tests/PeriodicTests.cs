@@ -80,6 +80,32 @@ namespace Tests
         }
 
         [Fact]
+        public void FluorineAndLutetiumOpenWithTheirRowsAndEveryElementHasAColourAndUses()
+        {
+            var s = Mode("ElementsButton").Do("touch F");
+            Assert.Equal("Fluorine", Scene.Text("1-Name"));
+            Assert.StartsWith("Used as fluoride", Scene.Text("16-Uses"));
+            s.Do("tap ElementView/CloseButton", "wait 1", "touch Lu");
+            Assert.Equal("3 / 6 / d", Scene.Text("7-Group"));
+            Assert.All(PT.MainController.i.allE.Where(e => e != null), e =>
+            {
+                Assert.Matches("^[0-9A-F]{6}$", e.aColorHex);
+                Assert.NotEmpty(PT.LanguageAssets.GetText(e.name + "_desc"));
+            });
+        }
+
+        [Fact]
+        public void TheBackKeyClosesTheCompoundView()
+        {
+            var s = Mode("CompoundsButton").Do("touch H", "touch O", "tap Item(Clone)", "frames 2");
+            Assert.True(Scene.Active("CompoundView"));
+            Assert.False(s.player.Run("key Esc"));
+            s.Do("key Escape");
+            Assert.False(Scene.Active("CompoundView"));
+            Assert.True(Scene.Active("CurrentCompound"));
+        }
+
+        [Fact]
         public void UncheckedLegendGroupsAreGreyedOutUntilReset()
         {
             var s = Mode("ElementsButton").Do("tap LegendButton", "frames 2", "toggle 01-NonMetals off");
@@ -197,6 +223,18 @@ namespace Tests
             Assert.Equal("Iron", Scene.Text("1-Name"));
             s.Do("track ChartTarget lost", "frames 2");
             Assert.Equal(1f, Get<UITexture>("Fade").alpha);
+        }
+
+        [Fact]
+        public void TrackingUnauthorisedShowsTheKeyGateThatNoKeyOrStorePasses()
+        {
+            var s = Open(null, "tap ElementsButton", "tap ARButton", "frames 4", "track ChartTarget found", "frames 2");
+            Assert.True(Scene.Active("AuthCheck"));
+            s.Do("type KeyInput ABCD-1234", "tap PurchaseKeyButton", "wait 2");
+            Assert.Equal("Invalid", Scene.Text("KeyInput/Label"));
+            s.Do("tap AlertPurchaseFail/OkButton", "frames 2");
+            Assert.True(Scene.Active("AuthCheck"));
+            Assert.Equal(0, PlayerPrefs.GetInt("isAuthorizedDevice"));
         }
 
         [Fact]

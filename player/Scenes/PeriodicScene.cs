@@ -35,6 +35,14 @@ namespace StandInPlayer
             return go;
         }
 
+        /// A help page's buttons: the last tutorial again, and close (the page and the tutorial shown with it).
+        static void HelpButtons(GameObject help, MonoBehaviour controller, TutorialMenus tutorials)
+        {
+            B(help, "TutorialButton", null, (tutorials, "ShowLastTutorial", null));
+            var close = B(help, "CloseButton", null, (controller, "HideHelp", null));
+            Add<PT.HideShow>(close, h => { h.show = new GameObject[0]; h.hide = new[] { tutorials.ARTutorial, tutorials.VRTutorial }; h.UImode = true; });
+        }
+
         static AudioClip Clip(string name) { return Resources.Load<AudioClip>("audio/" + name); }
         static Texture2D Tex(string name) { return new Texture2D(4, 4) { name = name }; }
         static UITexture UiTex(GameObject parent, string name) { return Texture(parent, name, name); }
@@ -91,7 +99,6 @@ namespace StandInPlayer
             main.ARCamera = arCamera.gameObject;
             main.ManualCamera = manualCamera.gameObject;
             var authCheck = Go("AuthCheck", null, false);
-            Add<AuthCheck>(authCheck);
             foreach (var target in new[] { "ChartTarget", "PlacematTarget" })
             {
                 var t = Go(target);
@@ -159,6 +166,10 @@ namespace StandInPlayer
             UICamera(ui);
             Add<PT.LanguageAssets>(Go("LanguageAssets", ui));
             main.loadingButton = Go("Loading", ui, false);
+            // the licence gate TrackerHandler shows while tracking unauthorised: the Main scene's device key screen
+            authCheck.transform.SetParent(ui.transform, false);
+            MainScene.DeviceKey(authCheck);
+            MainScene.StoreAlerts(ui);
 
             // main menu with help pages and options
             var menu = main.mainMenus = Go("MainMenu", ui);
@@ -206,6 +217,7 @@ namespace StandInPlayer
             tutorials.VRLock = Go("VRLock", select, false);
             tutorials.VRUnlock = Go("VRUnlock", select);
             B(select, "ARButton", "AR", (tutorials, "SelectAR", null));
+            B(select, "BackButton", "Back", (tutorials, "RevertMainMenu", null));
             var digital = B(select, "DigitalButton", "Digital");
             Add<DigitalButton>(digital, d => { d.modeWindow = select; d.mediaWindow = vrTutorial; d.tutorial = tutorials; d.lockSymbol = tutorials.VRLock; });
             tutorials.arBackButton = B(arTutorial, "CloseButton", "Continue", (tutorials, "CloseTutorials", null));
@@ -230,6 +242,8 @@ namespace StandInPlayer
             elementController.elementSplash = Go("ElementSplash", overlay);
             B(elementController.elementSplash, "CloseButton", null, (elementController, "CloseSplash", null));
             elementController.helpMenu = Go("ElementHelp", overlay, false);
+            B(overlay, "HelpButton", null, (elementController, "ShowHelp", null));
+            HelpButtons(elementController.helpMenu, elementController, tutorials);
             elementController.selectElementAudio = graphController.selectElementAudio = Clip("SelectElement");
 
             // element detail view
@@ -319,7 +333,9 @@ namespace StandInPlayer
             compoundController.CompoundSplash = Go("CompoundSplash", ui, false);
             B(compoundController.CompoundSplash, "CloseButton", null, (compoundController, "CloseSplash", null));
             compoundController.helpMenu = Go("CompoundHelp", ui, false);
-            B(compoundController.helpMenu, "CloseButton", null, (compoundController, "HideHelp", null));
+            HelpButtons(compoundController.helpMenu, compoundController, tutorials);
+            B(current, "HelpButton", null, (compoundController, "ShowHelp", null));
+            Add<CompoundMatchMenuToggle>(B(matchGo, "ToggleButton", null));
             compoundController.audio_SelectElement = Clip("SelectElement");
             compoundController.audio_DeselectElement = Clip("DeselectElement");
             compoundController.selectionDecal = Tex("Selected");
@@ -341,7 +357,8 @@ namespace StandInPlayer
             Add<PT.HideShow>(graphBack, h => { h.show = new GameObject[0]; h.hide = new[] { graphMenuGo }; h.UImode = true; });
             B(home, "GraphButton", "Graphs", (main, "SetModeGraph", null));
             Add<PT.HideShow>(home.transform.Find("GraphButton").gameObject, h => { h.show = new[] { graphMenuGo }; h.hide = new GameObject[0]; h.UImode = true; });
-            Add<PT.HideShow>(graphIcon, h => { h.show = new[] { graphMenuGo }; h.hide = new GameObject[0]; });
+            Add<UIButton>(graphIcon).onClick.Add(Call(main, "SetModeGraph"));
+            Add<PT.HideShow>(graphIcon, h => { h.show = new[] { graphMenuGo }; h.hide = new GameObject[0]; h.UImode = true; });
 
             // matching quiz
             var board = Go("MatchingGame", ui, false);
@@ -387,6 +404,14 @@ namespace StandInPlayer
             Add<BoxCollider>(resetCamera, b => b.size = new Vector3(80, 80, 1));
             Sprite(resetCamera, "Icon", "reset");
             Add<ResetCameraButton>(resetCamera);
+            var helpIcon = Go("HelpIcon", table);
+            helpIcon.transform.localPosition = new Vector3(0, 0, 33);
+            Add<BoxCollider>(helpIcon, b => b.size = Vector3.one * 10);
+            Add<ChartHelpButton>(helpIcon, h =>
+            {
+                h.ARTutorial = arTutorial; h.DigitalTutorial = vrTutorial; h.arBackButton = tutorials.arBackButton; h.vrBackButton = tutorials.vrBackButton;
+                h.CompoundHelpMenu = compoundController.helpMenu; h.ElementHelpMenu = elementController.helpMenu;
+            });
             Add<PT.ManualCamera>(manualCamera.gameObject, m => m.overlay = Go("ManualOverlay", ui, false));
 
             var hints = Go("LookhereTutorials", ui);
