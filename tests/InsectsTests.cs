@@ -64,7 +64,8 @@ namespace Tests
             s.Do("drag Spider(Clone) 5 0");
             Assert.Equal("4", Scene.Text("Score"));
             var mosquito = Spawn(s, 2);
-            s.Do("wait 6", "pinch 10"); // it has walked to the food at the table's centre, where the pinch lands
+            mosquito.transform.position = new Vector3(0, 4, 0);
+            s.Do("pinch 10"); // it hovers over the food at the table's centre, where the pinch lands
             Assert.Equal(3, Kills);
             Assert.True(mosquito.GetComponentInChildren<Animation>().IsPlaying("mosquito_death"));
         }
@@ -85,6 +86,14 @@ namespace Tests
             Assert.True(Scene.Active("StartScreen"));
             s.Restart("Insects");
             Assert.Equal("HIGH SCORE: 2", Scene.Text("HighScore"));
+        }
+
+        [Fact]
+        public void ARoundLeftAloneIsLostToTheBugsThatWalkOntoTheFood()
+        {
+            Playing("0.5").Do("touch FireAnt(Clone)", "wait 90");
+            Assert.True(Scene.Active("LoseScreen"));
+            Assert.Equal(2, PlayerPrefs.GetInt("highScore"));
         }
 
         [Fact]

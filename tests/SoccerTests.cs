@@ -39,7 +39,7 @@ namespace Tests
             Assert.Equal(MultiplayerController.MultiplayerState.Player1Turn, MultiplayerController.instance.mState);
             s.Do("drag Ball(Clone) 0 200");
             Assert.True(Scene.Find("Ball(Clone)").GetComponent<Rigidbody>().velocity.x > 0);
-            s.Do("hit Ball(Clone) Goal", "wait 1.5", "drag Ball(Clone) 0 200", "wait 1.5");
+            s.Do("hit Ball(Clone) Goal", "wait 1.5", "drag Ball(Clone) 200 0", "wait 1.5"); // the second kick goes wide
             Assert.Equal("Score: 1", Scene.Text("M_Score"));
             s.Do("wait 37");
             Assert.StartsWith("[ff0000]", Scene.Text("M_Timer"));

@@ -102,6 +102,7 @@ namespace StandInPlayer
             {
                 var ball = Go("Ball" + b, level);
                 ball.tag = "Ball";
+                ball.transform.localPosition = new Vector3(b, 0, -5); // on the rack, apart from the hoops
                 Add<SphereCollider>(ball);
                 Add<Rigidbody>(ball, r => r.isKinematic = true);
                 Add<Basketball_Ball>(ball);

@@ -152,6 +152,7 @@ namespace StandInPlayer
             var go = Prefab(name);
             go.transform.rotation = Quaternion.Euler(0, -90, 0); // facing the table's centre from its place on the ring
             Add<BoxCollider>(go, c => c.size = Vector3.one * size);
+            Add<Rigidbody>(go, r => r.isKinematic = true); // moved by its script; the food's trigger meets it
             Model(go, clips);
             Add<BugController>(go, b => { Animations(b, clips); b.canSmash = smash; b.canSlice = slice; b.canPinch = pinch; });
             return go;

@@ -1,6 +1,6 @@
 // Stand-in for Unity's physics (no solver here): colliders with simple world bounds for raycasts
-// and overlap tests; rigidbodies move by their velocity and gravity. Contacts a solver would find
-// are delivered by the console player's `hit` command (OnCollisionEnter / OnTriggerEnter).
+// and overlap tests; rigidbodies move by their velocity and gravity. Colliders that come to overlap get
+// OnTriggerEnter / OnCollisionEnter; other contacts a solver would find come from the player's `hit` command.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -141,21 +141,49 @@ namespace UnityEngine
             return Colliders(layerMask).Where(c => c.bounds.SqrDistance(position) <= radius * radius).ToArray();
         }
 
-        internal static void Step(float dt) { foreach (var r in Object.FindObjectsOfType<Rigidbody>()) r.Step(dt); }
+        static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+        /// Moves the rigidbodies, then sends Enter to both colliders of each pair that has begun to overlap, as
+        /// Unity's step does: a trigger needs a Rigidbody on one of the two, a collision a non-kinematic one.
+        internal static void Step(float dt)
+        {
+            foreach (var r in Object.FindObjectsOfType<Rigidbody>()) r.Step(dt);
+            var all = Colliders(AllLayers).Select(c => new { c, body = c.attachedRigidbody }).ToList();
+            var now = new HashSet<KeyValuePair<Collider, Collider>>();
+            var entered = new List<KeyValuePair<Collider, Collider>>();
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    var a = all[i]; var b = all[j];
+                    if (a.body == b.body) continue;
+                    bool trigger = a.c.isTrigger || b.c.isTrigger;
+                    if (!trigger && (a.body == null || a.body.isKinematic) && (b.body == null || b.body.isKinematic)) continue;
+                    if (!a.c.bounds.Intersects(b.c.bounds)) continue;
+                    var pair = new KeyValuePair<Collider, Collider>(a.c, b.c);
+                    now.Add(pair);
+                    now.Add(new KeyValuePair<Collider, Collider>(b.c, a.c));
+                    if (!touching.Contains(pair)) entered.Add(pair);
+                }
+            touching = now;
+            foreach (var p in entered)
+                if (Object.IsAlive(p.Key) && Object.IsAlive(p.Value)) Touch(p.Key, p.Value);
+        }
 
         /// The player's `hit A B`: the contact a solver would find, sent to both objects as Unity does.
         public static void Contact(GameObject a, GameObject b)
         {
+            Touch(a.GetComponent<Collider>() ?? a.AddComponent<BoxCollider>(), b.GetComponent<Collider>() ?? b.AddComponent<BoxCollider>());
+        }
+        static void Touch(Collider a, Collider b)
+        {
             Deliver(a, b);
             Deliver(b, a);
         }
-        static void Deliver(GameObject self, GameObject other)
+        static void Deliver(Collider mine, Collider theirs)
         {
-            var mine = self.GetComponent<Collider>();
-            var theirs = other.GetComponent<Collider>() ?? other.AddComponent<BoxCollider>();
-            if (mine != null && mine.isTrigger || theirs.isTrigger) StandIn.Send(self, "OnTriggerEnter", theirs);
-            else StandIn.Send(self, "OnCollisionEnter", new Collision { collider = theirs, relativeVelocity = VelocityOf(other) - VelocityOf(self) });
+            if (mine.isTrigger || theirs.isTrigger) StandIn.Send(mine.gameObject, "OnTriggerEnter", theirs);
+            else StandIn.Send(mine.gameObject, "OnCollisionEnter", new Collision { collider = theirs, relativeVelocity = VelocityOf(theirs) - VelocityOf(mine) });
         }
-        static Vector3 VelocityOf(GameObject g) { var r = g.GetComponent<Rigidbody>(); return r != null ? r.velocity : Vector3.zero; }
+        static Vector3 VelocityOf(Collider c) { var r = c.attachedRigidbody; return r != null ? r.velocity : Vector3.zero; }
     }
 }

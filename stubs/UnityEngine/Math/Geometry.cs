@@ -193,6 +193,14 @@ namespace UnityEngine
         }
 
 
+        public bool Intersects(Bounds bounds)
+        {
+            Vector3 lo = min, hi = max, otherLo = bounds.min, otherHi = bounds.max;
+            return lo.x <= otherHi.x && hi.x >= otherLo.x
+                && lo.y <= otherHi.y && hi.y >= otherLo.y
+                && lo.z <= otherHi.z && hi.z >= otherLo.z;
+        }
+
         public Vector3 ClosestPoint(Vector3 point)
         {
             Vector3 lo = min;
