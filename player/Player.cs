@@ -74,6 +74,7 @@ namespace StandInPlayer
             try { command(parts); }
             catch (PlayerException e) { Console.WriteLine(e.Message); return false; }
             catch (TargetInvocationException e) when (e.InnerException is PlayerException) { Console.WriteLine(e.InnerException.Message); return false; }
+            catch (Exception e) { StandIn.LogException(e is TargetInvocationException ? e.InnerException : e); }
             StandIn.Frame();
             return true;
         }

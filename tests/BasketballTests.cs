@@ -71,6 +71,16 @@ namespace Tests
         }
 
         [Fact]
+        public void AScriptExceptionFailsTheTestButThePlayerLogsItAndGoesOn()
+        {
+            var s = new Scene("Basketball").Do("tap SoloPlayButton", "track ImageTarget found").Do(Stages[0]);
+            // a hoop scored twice in the second stage: its fifth stamp has no shot icon
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => s.Do("hit Ball4 Hoop1", "hit Ball5 Hoop1", "hit Ball6 Hoop2", "hit Ball7 Hoop3", "hit Ball8 Hoop4"));
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => s.Do("wait 2.5")); // the fourth stamp's end checks five shots
+            Assert.StartsWith("Let's go a little more urban!", Scene.Text("HelpText"));
+        }
+
+        [Fact]
         public void ALevelCountsItsHoopsScoresEachOnceAndItsLastHoopEndsIt()
         {
             var s = Tutorial(new Scene("Basketball")).Do("tap NextRoundButton");

@@ -1,6 +1,7 @@
 // Test helper: a fresh player with its own data folder, started at a scene, driven by commands.
 using System;
 using System.IO;
+using System.Runtime.ExceptionServices;
 using StandInPlayer;
 using UnityEngine;
 using Xunit;
@@ -19,13 +20,22 @@ namespace Tests
             this.data = data ?? Path.Combine(Path.GetTempPath(), "ip-tests", Guid.NewGuid().ToString("N"));
             player = new Player(this.data);
             player.Start(scene);
+            Check();
         }
 
         /// Runs command lines; each must be known and must find its object.
         public Scene Do(params string[] lines)
         {
-            foreach (var line in lines) Assert.True(player.Run(line), "command failed: " + line);
+            foreach (var line in lines) { Assert.True(player.Run(line), "command failed: " + line); Check(); }
             return this;
+        }
+
+        /// A script exception the player logged and went on from fails the test.
+        static void Check()
+        {
+            var e = StandIn.lastException;
+            StandIn.lastException = null;
+            if (e != null) ExceptionDispatchInfo.Capture(e).Throw();
         }
 
         public string Show() { return Player.Show(); }

@@ -29,6 +29,11 @@ namespace UnityEngine
 
         public static void Later(Action action) { later.Add(action); }
 
+        /// The last script exception logged (the tests fail on it).
+        public static Exception lastException;
+        /// A script exception from a message, coroutine or event handler: logged with its stack, and the player goes on, as in Unity.
+        public static void LogException(Exception e) { lastException = e; Debug.LogException(e); }
+
         // ---- scenes ----
         public static void RegisterScene(string name, int buildIndex, Action builder) { scenes[name] = new KeyValuePair<int, Action>(buildIndex, builder); }
         public static string SceneName(int index) { return index < 0 ? null : scenes.FirstOrDefault(s => s.Value.Key == index).Key; }
@@ -78,7 +83,7 @@ namespace UnityEngine
         {
             foreach (var root in Roots().ToList()) DestroyNow(root);
             objects.Clear(); StandInWww.running.Clear(); AssetBundle.open.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); later.Clear();
-            pendingScene = null; pendingOperation = null; currentScene = ""; currentSceneIndex = -1; frame = 0;
+            pendingScene = null; pendingOperation = null; lastException = null; currentScene = ""; currentSceneIndex = -1; frame = 0;
             Time.Reset();
             Input.Reset();
             FingerGestures.Clear();
@@ -148,17 +153,12 @@ namespace UnityEngine
             if (m.GetParameters().Length == 1 && args == null) args = new[] { arg };
             object result;
             try { result = m.Invoke(c, args); }
-            catch (TargetInvocationException e) { throw Unwrap(e); }
+            catch (TargetInvocationException e) { LogException(e.InnerException); return true; }
             var routine = result as IEnumerator;
             if (routine != null && mb != null) StartCoroutine(mb, routine);
             return true;
         }
         static object DefaultOf(Type t) { return t.IsValueType ? Activator.CreateInstance(t) : null; }
-        static Exception Unwrap(TargetInvocationException e)
-        {
-            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-            return e;
-        }
 
         internal static bool SendToObject(GameObject go, string name, object value)
         {
@@ -360,7 +360,7 @@ namespace UnityEngine
                 var top = c.stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception e) { c.done = true; coroutines.Remove(c); Debug.LogException(e); return; }
+                catch (Exception e) { c.done = true; coroutines.Remove(c); LogException(e); return; }
                 if (c.done) return;
                 if (!more)
                 {
