@@ -413,7 +413,7 @@ namespace UnityEngine
             {
                 if (!go.activeInHierarchy) continue;
                 foreach (var b in go.components.OfType<Behaviour>().ToList())
-                    if (b.live && !b.destroyed && (b.started || !(b is MonoBehaviour))) Call(b, name);
+                    if (b.live && !b.destroyed && b.started) Call(b, name);
             }
         }
 
@@ -444,11 +444,12 @@ namespace UnityEngine
             }
         }
 
-        /// Start for every live script that has not started: before the first Update, and before input reaches a newly shown object.
+        /// Start for every live script (and engine behaviour, e.g. an Animation playing its clip) that has not started:
+        /// before the first Update, and before input reaches a newly shown object.
         public static void RunStarts()
         {
             foreach (var go in objects.ToList())
-                foreach (var b in go.components.OfType<MonoBehaviour>().ToList())
+                foreach (var b in go.components.OfType<Behaviour>().ToList())
                     if (b.live && !b.started && !b.destroyed) { b.started = true; Call(b, "Start"); }
         }
 
