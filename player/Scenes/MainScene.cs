@@ -42,7 +42,7 @@ namespace StandInPlayer
             var managers = Go("Managers");
             var language = Add<LanguageAssets>(Go("LanguageAssets", managers));
             var music = Go("AppMusic", managers);
-            Add<AudioSource>(music, a => { a.clip = Resources.Load<AudioClip>("audio/MainMusic"); a.loop = true; a.volume = 0.8f; });
+            Add<AudioSource>(music, a => { a.clip = new AudioClip { name = "MainMusic" }; a.loop = true; a.volume = 0.8f; });
             Add<AppMusic>(music);
             Add<AudioController>(Go("AudioController", managers));
             var options = Go("Options", managers);

@@ -35,7 +35,7 @@ namespace StandInPlayer
             return go;
         }
 
-        static AudioClip Clip(string name) { return Resources.Load<AudioClip>("audio/" + name); }
+        static AudioClip Clip(string name) { return new AudioClip { name = name }; }
         static Texture2D Tex(string name) { return new Texture2D(4, 4) { name = name }; }
         static UITexture UiTex(GameObject parent, string name) { return Texture(parent, name, name); }
         static ParticleSystem Particles(GameObject parent, string name) { return Add<ParticleSystem>(Go(name, parent)); }

@@ -136,12 +136,12 @@ namespace UnityEngine
             if (file != null && (type == typeof(Object) || type == typeof(TextAsset))) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
             return Placeholder(type, path);
         }
-        /// Art that is not here (textures, audio, materials) comes back as a blank placeholder named by its path.
+        /// Art that is not here (textures, materials, sprites) comes back as a blank placeholder named by its path;
+        /// an audio clip that no file or registration provides is not found, as in Unity.
         static Object Placeholder(Type type, string path)
         {
             Object o = null;
             if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D(4, 4);
-            else if (type == typeof(AudioClip)) o = new AudioClip();
             else if (type == typeof(Material)) o = new Material((Shader)null);
             else if (type == typeof(Sprite)) o = new Sprite();
             if (o != null) o.name = Path.GetFileName(path);
