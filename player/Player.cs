@@ -154,7 +154,7 @@ namespace StandInPlayer
         static void Describe(Transform t, int depth, StringBuilder sb)
         {
             var rect = t.GetComponent<UIRect>();
-            if (!t.gameObject.activeInHierarchy || rect != null && rect.alpha <= 0) return;
+            if (!t.gameObject.activeInHierarchy || rect != null && (rect.alpha <= 0 || rect is UIPanel && !rect.enabled)) return;
             var what = new List<string>();
             var label = t.GetComponent<UILabel>();
             if (label != null && label.enabled) what.Add("\"" + label.text.Replace("\n", "\\n") + "\"");

@@ -45,6 +45,7 @@ namespace StandInPlayer
             c.CoverStartButton = Sprite(menu, "CoverStartButton", "cover").gameObject;
             c.SoloPlayButton = Button(menu, "SoloPlayButton", c, "StartTour");
             Button(menu, "QuitToMainButton", c, "QuitToMainApplication");
+            foreach (var o in new[] { "Music", "Arrows", "BallTarget" }) CheckBox(menu, o + "Toggle", c, "Toggle" + o);
 
             // HUD: score, countdown, help, the hoop and monster icons
             var hud = c.HudElements = Go("HudElements", uiRoot, false);
@@ -52,6 +53,8 @@ namespace StandInPlayer
             c.countdownLabel = Label(hud, "Countdown");
             c.helpTextLabel = Label(hud, "HelpText").gameObject;
             c.finalLevelText = Label(hud, "FinalLevelText", "Final level!").gameObject;
+            c.targetIndicatorPanel = Add<UIPanel>(Go("TargetIndicator", hud));
+            Sprite(c.targetIndicatorPanel.gameObject, "BallTarget", "target");
             Add<Animation>(c.helpTextLabel);
             Add<Animation>(c.finalLevelText);
             for (int i = 1; i <= 4; i++)

@@ -71,6 +71,8 @@ namespace StandInPlayer
             slider.onChange.Add(new EventDelegate(main, "ChangeDifficulty") { parameters = new[] { new EventDelegate.Parameter(slider, "value") } });
             Add<DifficultyDescriptions>(start, d => { d.sliderBar = slider; d.titleLabel = Label(start, "DifficultyTitle"); d.descLabel = Label(start, "DifficultyDescription"); });
             Label(Button(start, "MenuButton", main, "BackToMainMenu"), "Label", "MENU");
+            Label(CheckBox(start, "TableClothToggle", main, "ToggleTableCloth").gameObject, "Label", "TABLE CLOTH");
+            Label(Button(start, "ResetHighScoreButton", main, "ResetHighScore"), "Label", "RESET HIGH SCORE");
 
             var play = Go("PlayScreen", ui, false);
             main.bugsSmashedLabel = Label(play, "Score", "0");
