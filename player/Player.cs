@@ -75,6 +75,7 @@ namespace StandInPlayer
             try { command(parts); }
             catch (PlayerException e) { Console.WriteLine(e.Message); return false; }
             catch (TargetInvocationException e) when (e.InnerException is PlayerException) { Console.WriteLine(e.InnerException.Message); return false; }
+            catch (Exception e) { StandIn.LogException(e is TargetInvocationException ? e.InnerException : e); }
             StandIn.Frame();
             return true;
         }
@@ -154,7 +155,7 @@ namespace StandInPlayer
         static void Describe(Transform t, int depth, StringBuilder sb)
         {
             var rect = t.GetComponent<UIRect>();
-            if (!t.gameObject.activeInHierarchy || rect != null && rect.alpha <= 0) return;
+            if (!t.gameObject.activeInHierarchy || rect != null && (rect.alpha <= 0 || rect is UIPanel && !rect.enabled)) return;
             var what = new List<string>();
             var label = t.GetComponent<UILabel>();
             if (label != null && label.enabled) what.Add("\"" + label.text.Replace("\n", "\\n") + "\"");

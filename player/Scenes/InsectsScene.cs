@@ -71,6 +71,8 @@ namespace StandInPlayer
             slider.onChange.Add(new EventDelegate(main, "ChangeDifficulty") { parameters = new[] { new EventDelegate.Parameter(slider, "value") } });
             Add<DifficultyDescriptions>(start, d => { d.sliderBar = slider; d.titleLabel = Label(start, "DifficultyTitle"); d.descLabel = Label(start, "DifficultyDescription"); });
             Label(Button(start, "MenuButton", main, "BackToMainMenu"), "Label", "MENU");
+            Label(CheckBox(start, "TableClothToggle", main, "ToggleTableCloth").gameObject, "Label", "TABLE CLOTH");
+            Label(Button(start, "ResetHighScoreButton", main, "ResetHighScore"), "Label", "RESET HIGH SCORE");
 
             var play = Go("PlayScreen", ui, false);
             main.bugsSmashedLabel = Label(play, "Score", "0");
@@ -152,6 +154,7 @@ namespace StandInPlayer
             var go = Prefab(name);
             go.transform.rotation = Quaternion.Euler(0, -90, 0); // facing the table's centre from its place on the ring
             Add<BoxCollider>(go, c => c.size = Vector3.one * size);
+            Add<Rigidbody>(go, r => r.isKinematic = true); // moved by its script; the food's trigger meets it
             Model(go, clips);
             Add<BugController>(go, b => { Animations(b, clips); b.canSmash = smash; b.canSlice = slice; b.canPinch = pinch; });
             return go;

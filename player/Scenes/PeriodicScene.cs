@@ -43,15 +43,10 @@ namespace StandInPlayer
             Add<PT.HideShow>(close, h => { h.show = new GameObject[0]; h.hide = new[] { tutorials.ARTutorial, tutorials.VRTutorial }; h.UImode = true; });
         }
 
-        static AudioClip Clip(string name) { return Resources.Load<AudioClip>("audio/" + name); }
+        static AudioClip Clip(string name) { return new AudioClip { name = name }; }
         static Texture2D Tex(string name) { return new Texture2D(4, 4) { name = name }; }
         static UITexture UiTex(GameObject parent, string name) { return Texture(parent, name, name); }
         static ParticleSystem Particles(GameObject parent, string name) { return Add<ParticleSystem>(Go(name, parent)); }
-        /// An EventDelegate passing the widget's own value, as NGUI's inspector binds it.
-        static EventDelegate Bound(MonoBehaviour target, string method, MonoBehaviour widget)
-        {
-            return new EventDelegate(target, method) { parameters = new[] { new EventDelegate.Parameter(widget, "value") } };
-        }
         static UIToggle Toggle(GameObject parent, string name, bool on, MonoBehaviour target, string method, bool passValue = true)
         {
             var t = Add<UIToggle>(Go(name, parent), x => x.startsActive = on);

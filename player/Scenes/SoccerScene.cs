@@ -85,12 +85,6 @@ namespace StandInPlayer
             ShowHide(menu, name, null, new[] { menu }).GetComponent<UIButton>().onClick.Add(Call(main, method));
         }
 
-        /// An inspector-wired call whose argument is read from a widget's value when it fires.
-        static EventDelegate Bound(MonoBehaviour target, string method, MonoBehaviour widget)
-        {
-            return new EventDelegate(target, method) { parameters = new[] { new EventDelegate.Parameter(widget, "value") } };
-        }
-
         static UILabel NameInput(GameObject parent, string name, MonoBehaviour main, string method, string text)
         {
             var input = Add<UIInput>(Go(name, parent), i => i.defaultText = text);
