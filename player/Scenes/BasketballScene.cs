@@ -38,14 +38,14 @@ namespace StandInPlayer
                 var profile = Add<PlayerProfile>(Go(n, players));
                 var field = Go(n + "Name", menu);
                 var input = Add<UIInput>(field, i => i.label = Label(field, "Label"));
-                input.onSubmit.Add(new EventDelegate(profile, "SetMyPlayer") { parameters = new[] { new EventDelegate.Parameter(input, "value") } });
+                input.onSubmit.Add(Bound(profile, "SetMyPlayer", input));
             }
             c.player1Object = players.transform.Find("Player1").gameObject;
             Button(menu, "StartButton", c, "StartTour");
             c.CoverStartButton = Sprite(menu, "CoverStartButton", "cover").gameObject;
             c.SoloPlayButton = Button(menu, "SoloPlayButton", c, "StartTour");
             Button(menu, "QuitToMainButton", c, "QuitToMainApplication");
-            foreach (var o in new[] { "Music", "Arrows", "BallTarget" }) CheckBox(menu, o + "Toggle", c, "Toggle" + o);
+            foreach (var o in new[] { "Music", "Arrows", "BallTarget" }) Toggle(menu, o + "Toggle", true, c, "Toggle" + o);
 
             // HUD: score, countdown, help, the hoop and monster icons
             var hud = c.HudElements = Go("HudElements", uiRoot, false);

@@ -68,10 +68,10 @@ namespace StandInPlayer
             Label(StateButton(start, "PlayButton", State.Pause), "Label", "PLAY");
             Add<GetHighScore>(Label(start, "HighScore", "HIGH SCORE: ").gameObject);
             var slider = Add<UISlider>(Go("DifficultySlider", start), s => { s.numberOfSteps = 3; s.value = 0; });
-            slider.onChange.Add(new EventDelegate(main, "ChangeDifficulty") { parameters = new[] { new EventDelegate.Parameter(slider, "value") } });
+            slider.onChange.Add(Bound(main, "ChangeDifficulty", slider));
             Add<DifficultyDescriptions>(start, d => { d.sliderBar = slider; d.titleLabel = Label(start, "DifficultyTitle"); d.descLabel = Label(start, "DifficultyDescription"); });
             Label(Button(start, "MenuButton", main, "BackToMainMenu"), "Label", "MENU");
-            Label(CheckBox(start, "TableClothToggle", main, "ToggleTableCloth").gameObject, "Label", "TABLE CLOTH");
+            Label(Toggle(start, "TableClothToggle", true, main, "ToggleTableCloth").gameObject, "Label", "TABLE CLOTH");
             Label(Button(start, "ResetHighScoreButton", main, "ResetHighScore"), "Label", "RESET HIGH SCORE");
 
             var play = Go("PlayScreen", ui, false);

@@ -85,15 +85,9 @@ namespace StandInPlayer
             var optionsPanel = Go("OptionsPanel", menu);
             foreach (var (name, target, method) in new (string, MonoBehaviour, string)[] { ("MusicToggle", appMusic, "ToggleMusic"), ("BGMusicToggle", audio, "ToggleBGMusic"),
                 ("DisableMusicCheckbox", opts, "DisableMusicCheckbox"), ("FlipControlsCheckbox", opts, "FlipControlsCheckbox"), ("PowerupNotificationsCheckbox", opts, "PowerupNotificationsCheckbox") })
-            {
-                var toggle = Add<UIToggle>(Go(name, optionsPanel), t => t.startsActive = target != opts);
-                toggle.onChange.Add(Bound(target, method, toggle));
-            }
+                Toggle(optionsPanel, name, target != opts, target, method);
             foreach (var method in new[] { "ChangeMusicSlider", "ChangeSoundSlider" })
-            {
-                var slider = Add<UISlider>(Go(method.Substring("Change".Length), optionsPanel));
-                slider.onChange.Add(Bound(audio, method, slider));
-            }
+                Slider(optionsPanel, method.Substring("Change".Length), audio, method);
 
             // AR puzzle list
             var select = main.screen_SelectPuzzle = Go("SelectPuzzle", uiRoot, false);

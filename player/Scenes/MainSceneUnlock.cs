@@ -118,7 +118,7 @@ namespace StandInPlayer
             var menu = main.screen_MainMenu;
             var any = Go("CodeNoSelection", uiRoot, false);
             var n = Add<RedemptionScreen_NoSelection>(any, x => x.mainController = main);
-            n.codeInput = Add<UIInput>(Go("CodeInput", any), i => { i.label = Label(i.gameObject, "Label"); i.onSubmit.Add(new EventDelegate(n, "EnterCode") { parameters = new[] { new EventDelegate.Parameter(i, "value") } }); });
+            n.codeInput = Add<UIInput>(Go("CodeInput", any), i => { i.label = Label(i.gameObject, "Label"); i.onSubmit.Add(Bound(n, "EnterCode", i)); });
             Label(Button(CodeWindows(n, any)["CR_CodeValid"], "RedeemButton", n, "RedeemCode"), "Label", "Redeem", "RedeemCode");
             ShowHide(any, "CloseButton", new[] { menu }, new[] { any });
             Label(ShowHide(menu, "BuyPuzzleButton", new[] { screen, r.Screen_SelectIAP }, new[] { r.Screen_CodeOrIAP }), "Label", "Buy", "Buy");

@@ -47,18 +47,6 @@ namespace StandInPlayer
         static Texture2D Tex(string name) { return new Texture2D(4, 4) { name = name }; }
         static UITexture UiTex(GameObject parent, string name) { return Texture(parent, name, name); }
         static ParticleSystem Particles(GameObject parent, string name) { return Add<ParticleSystem>(Go(name, parent)); }
-        static UIToggle Toggle(GameObject parent, string name, bool on, MonoBehaviour target, string method, bool passValue = true)
-        {
-            var t = Add<UIToggle>(Go(name, parent), x => x.startsActive = on);
-            t.onChange.Add(passValue ? Bound(target, method, t) : Call(target, method));
-            return t;
-        }
-        static UISlider Slider(GameObject parent, string name, MonoBehaviour target = null, string method = null)
-        {
-            var s = Add<UISlider>(Go(name, parent));
-            if (target != null) s.onChange.Add(Bound(target, method, s));
-            return s;
-        }
 
         /// Table cell (column, row) of an element: rows 9 and 10 hold the lanthanides and actinides.
         static (int col, int row) Cell(int z)
