@@ -54,6 +54,7 @@ namespace Tests
         [Fact]
         public void PowerupsGiveTimeAFireballAndIceBallsThatFreezeTheGoalie()
         {
+            Random.InitState(1); // powerups spawn at random places, and a kick that flies through one collects it
             var s = Minigame().Do("wait 5");
             Assert.Equal(MultiplayerPowerup.PowerupType.TimeBonus, Get<MultiplayerPowerup>("MultiplayerPowerup(Clone)").powerupType);
             s.Do("hit Ball(Clone) MultiplayerPowerup(Clone)");
