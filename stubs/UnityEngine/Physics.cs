@@ -148,7 +148,7 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             foreach (var r in Object.FindObjectsOfType<Rigidbody>()) r.Step(dt);
-            var all = Colliders(AllLayers).Select(c => new { c, body = c.attachedRigidbody }).ToList();
+            var all = Colliders(AllLayers).Select(c => new { c, body = c.attachedRigidbody, bounds = c.bounds }).ToList();
             var now = new HashSet<KeyValuePair<Collider, Collider>>();
             var entered = new List<KeyValuePair<Collider, Collider>>();
             for (int i = 0; i < all.Count; i++)
@@ -158,7 +158,7 @@ namespace UnityEngine
                     if (a.body == b.body) continue;
                     bool trigger = a.c.isTrigger || b.c.isTrigger;
                     if (!trigger && (a.body == null || a.body.isKinematic) && (b.body == null || b.body.isKinematic)) continue;
-                    if (!a.c.bounds.Intersects(b.c.bounds)) continue;
+                    if (!a.bounds.Intersects(b.bounds)) continue;
                     var pair = new KeyValuePair<Collider, Collider>(a.c, b.c);
                     now.Add(pair);
                     now.Add(new KeyValuePair<Collider, Collider>(b.c, a.c));
