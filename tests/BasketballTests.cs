@@ -26,6 +26,15 @@ namespace Tests
         }
 
         [Fact]
+        public void TheMusicToggleKeepsTheGamesMusicOff()
+        {
+            var s = new Scene("Basketball").Do("frames 1", "toggle MusicToggle off", "track ImageTarget found", "tap SoloPlayButton", "wait 2");
+            var music = Game.GetComponent<AudioSource>();
+            Assert.Equal("BasketballMusic", music.clip.name);
+            Assert.False(music.isPlaying);
+        }
+
+        [Fact]
         public void TheTargetFoundPlaysLostPausesAndFoundPlaysAgain()
         {
             var s = new Scene("Basketball").Do("tap SoloPlayButton");

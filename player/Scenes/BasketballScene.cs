@@ -22,7 +22,7 @@ namespace StandInPlayer
             var stampClip = new AnimationClip();
             stampClip.AddEvent(new AnimationEvent { time = 0.9f, functionName = "ActivateCheck" });
             Add<Animation>(c.gameObject, a => { a.playAutomatically = false; a.AddClip(stampClip, "Stamp"); });
-            Add<AudioSource>(c.gameObject);
+            Add<AudioSource>(c.gameObject, a => a.loop = true); // the music
             c.StampAnimation = c.gameObject;
             c.cState = c.lState = Basketball_MainController.GameState.Menu;
             c.arCamera = arCamera;

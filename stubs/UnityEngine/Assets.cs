@@ -206,12 +206,14 @@ namespace UnityEngine
         public bool loop, mute, playOnAwake = true;
         bool playing;
         float startedAt;
-        public bool isPlaying { get { return playing && (loop || clip == null || Time.time - startedAt < clip.length / Mathf.Max(pitch, 0.01f)); } }
-        public void Play() { playing = true; startedAt = Time.time; }
+        /// As Unity's: only an enabled source with a clip plays; disabling stops it, and enabling plays it again on playOnAwake.
+        public bool isPlaying { get { return playing && clip != null && (loop || Time.time - startedAt < clip.length / Mathf.Max(pitch, 0.01f)); } }
+        public void Play() { if (!live) Debug.LogWarning("Can not play a disabled audio source"); else { playing = true; startedAt = Time.time; } }
         public void Stop() { playing = false; }
         public void Pause() { playing = false; }
         public void PlayOneShot(AudioClip c) { Debug.Log("[sound] " + (c != null ? c.name : "none")); }
         public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
-        void Awake() { if (playOnAwake && clip != null) Play(); }
+        void OnEnable() { if (playOnAwake && clip != null) Play(); }
+        void OnDisable() { playing = false; }
     }
 }
