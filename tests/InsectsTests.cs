@@ -113,6 +113,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheStartScreensMusicSliderSetsTheBossMusicsVolume()
+        {
+            var s = Open().Do("slide MusicSlider 0.4", "tap PlayButton", "track ImageTarget found", "frames 3", "wait 0.5", "touch Tutorial0", "wait 3.1");
+            Main.bugsSmashed = 14;
+            s.Do("touch FireAnt(Clone)", "wait 2");
+            var music = Scene.Find("BossMusic").GetComponent<AudioSource>();
+            Assert.True(music.isPlaying);
+            Assert.Equal(0.4f, music.volume, 3);
+        }
+
+        [Fact]
         public void TheDifficultySliderSetsTheDifficultyItsDescriptionAndScoreFactor()
         {
             var s = Open();

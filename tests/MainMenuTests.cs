@@ -67,20 +67,12 @@ namespace Tests
         }
 
         [Fact]
-        public void TheOptionsSwitchTheMusicAndSetTheVolumesAndCheckBoxes()
+        public void TheMusicToggleStopsAndRestartsTheMenuMusic()
         {
-            var s = new Scene().Do("toggle MusicToggle off", "toggle DisableMusicCheckbox on", "toggle FlipControlsCheckbox on",
-                "toggle PowerupNotificationsCheckbox on", "slide SoundSlider 0.3", "slide MusicSlider 0.5", "frames 1");
+            var s = new Scene().Do("toggle MusicToggle off", "frames 1");
             Assert.False(AppMusic.i.GetComponent<AudioSource>().isPlaying);
-            Assert.False(Options.instance.GetComponent<AudioSource>().isPlaying);
-            Assert.Equal(0.3f, Options.instance.GetComponent<AudioSource>().volume);
-            Assert.Equal(0.5f, AudioController.instance.MusicVolume);
-            Assert.True(Options.instance.flipControls && Options.instance.powerupNotifications);
-            s.Do("toggle BGMusicToggle off");
-            Assert.Equal(0f, AudioController.instance.MusicVolume);
-            s.Do("toggle MusicToggle on", "toggle BGMusicToggle on");
+            s.Do("toggle MusicToggle on");
             Assert.True(AppMusic.i.GetComponent<AudioSource>().isPlaying);
-            Assert.Equal(0.5f, AudioController.instance.MusicVolume);
         }
     }
 }

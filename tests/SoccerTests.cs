@@ -123,6 +123,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheMenusDisableMusicCheckboxStopsAndRestartsTheMusic()
+        {
+            var s = new Scene("Soccer").Do("frames 1");
+            var music = Options.instance.GetComponent<AudioSource>();
+            Assert.True(music.isPlaying);
+            s.Do("toggle DisableMusicCheckbox on");
+            Assert.False(music.isPlaying);
+            s.Do("toggle DisableMusicCheckbox off");
+            Assert.True(music.isPlaying);
+        }
+
+        [Fact]
         public void PowerupNotificationsStayHiddenWhenTheOptionIsOff()
         {
             var s = new Scene("Soccer").Do("track SoccerPuzzle found", "tap WorldCupButton", "wait 10", "hit Powerup(Clone) Player2");

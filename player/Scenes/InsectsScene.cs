@@ -22,7 +22,7 @@ namespace StandInPlayer
             var cam = Camera("ARCamera", true);
             cam.transform.position = new Vector3(0, 90, 0);
             cam.transform.rotation = Quaternion.Euler(90, 0, 0);
-            Add<AudioController>(Go("AudioController"));
+            var audio = Add<AudioController>(Go("AudioController"));
 
             var main = Add<Insects_MainController>(Go("Insects_MainController"));
             main.knownTrackers = new List<GameObject>();
@@ -72,6 +72,9 @@ namespace StandInPlayer
             Add<DifficultyDescriptions>(start, d => { d.sliderBar = slider; d.titleLabel = Label(start, "DifficultyTitle"); d.descLabel = Label(start, "DifficultyDescription"); });
             Label(Button(start, "MenuButton", main, "BackToMainMenu"), "Label", "MENU");
             Label(Toggle(start, "TableClothToggle", true, main, "ToggleTableCloth").gameObject, "Label", "TABLE CLOTH");
+            Label(Toggle(start, "BGMusicToggle", true, audio, "ToggleBGMusic").gameObject, "Label", "MUSIC");
+            Label(Slider(start, "MusicSlider", audio, "ChangeMusicSlider").gameObject, "Label", "MUSIC VOLUME");
+            Label(Slider(start, "SoundSlider", audio, "ChangeSoundSlider").gameObject, "Label", "SOUND VOLUME");
             Label(Button(start, "ResetHighScoreButton", main, "ResetHighScore"), "Label", "RESET HIGH SCORE");
 
             var play = Go("PlayScreen", ui, false);

@@ -44,10 +44,6 @@ namespace StandInPlayer
             var music = Go("AppMusic", managers);
             Add<AudioSource>(music, a => { a.clip = new AudioClip { name = "MainMusic" }; a.loop = true; a.volume = 0.8f; });
             var appMusic = Add<AppMusic>(music);
-            var audio = Add<AudioController>(Go("AudioController", managers));
-            var options = Go("Options", managers);
-            Add<AudioSource>(options);
-            var opts = Add<Options>(options);
             var content = Add<ContentManager>(Go("ContentManager", managers));
             var bundles = Add<AssetBundleReference>(Go("AssetBundleReference"));
             var stats = Add<PuzzleStatsController>(Go("PuzzleStatsController", managers));
@@ -81,13 +77,8 @@ namespace StandInPlayer
                 Add<LanguageButton>(b, l => l.language = lang);
             }
             Add<LanguageFlag>(Go("Flag", menu).AddComponent<UITexture>().gameObject);
-            // options: a toggle or slider per setting, handing on its value as the inspector binds onChange
-            var optionsPanel = Go("OptionsPanel", menu);
-            foreach (var (name, target, method) in new (string, MonoBehaviour, string)[] { ("MusicToggle", appMusic, "ToggleMusic"), ("BGMusicToggle", audio, "ToggleBGMusic"),
-                ("DisableMusicCheckbox", opts, "DisableMusicCheckbox"), ("FlipControlsCheckbox", opts, "FlipControlsCheckbox"), ("PowerupNotificationsCheckbox", opts, "PowerupNotificationsCheckbox") })
-                Toggle(optionsPanel, name, target != opts, target, method);
-            foreach (var method in new[] { "ChangeMusicSlider", "ChangeSoundSlider" })
-                Slider(optionsPanel, method.Substring("Change".Length), audio, method);
+            // options: the music switch, handing on its value as the inspector binds onChange
+            Toggle(Go("OptionsPanel", menu), "MusicToggle", true, appMusic, "ToggleMusic");
 
             // AR puzzle list
             var select = main.screen_SelectPuzzle = Go("SelectPuzzle", uiRoot, false);

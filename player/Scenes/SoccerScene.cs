@@ -20,7 +20,7 @@ namespace StandInPlayer
             Add<UIPanel>(ui);
             UICamera(ui);
             var options = Go("Options");
-            Add<AudioSource>(options);
+            Add<AudioSource>(options, a => { a.clip = new AudioClip { name = "SoccerMusic" }; a.loop = true; });
             var opts = Add<Options>(options);
             var main = Add<Soccer_MainController>(Go("Soccer_MainController"));
             Add<AudioSource>(main.gameObject);
@@ -37,8 +37,8 @@ namespace StandInPlayer
             StartButton(menu, "WorldCupButton", main, "StartGame_WorldCup");
             StartButton(menu, "MinigameButton", main, "StartGame_Minigame");
             Button(menu, "BackButton", main, "BackToMainMenu");
-            var notifications = Add<UIToggle>(Go("PowerupNotifications", menu));
-            notifications.onChange.Add(Bound(opts, "PowerupNotificationsCheckbox", notifications));
+            foreach (var (name, method) in new[] { ("PowerupNotifications", "PowerupNotificationsCheckbox"), ("DisableMusicCheckbox", "DisableMusicCheckbox"), ("FlipControlsCheckbox", "FlipControlsCheckbox") })
+                Toggle(menu, name, false, opts, method);
             var names = Go("NameEntry", menu);
             main.player1NameLabel = NameInput(names, "Player1Input", main, "SetPlayer1", "Player 1");
             main.player2NameLabel = NameInput(names, "Player2Input", main, "SetPlayer2", "Player 2");
