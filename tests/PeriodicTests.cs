@@ -155,10 +155,10 @@ namespace Tests
         }
 
         [Fact]
-        public void TouchingAGraphBarOpensItsElement()
+        public void TouchingTheTablesGraphIconThenABarOpensItsElement()
         {
-            Open(null, "tap GraphButton", "wait 3", "touch Bar-O", "frames 2");
-            Assert.Equal("Oxygen", Scene.Text("1-Name"));
+            Open(null, "touch GraphIcon", "wait 3", "touch Bar-Li", "frames 2");
+            Assert.Equal("Lithium", Scene.Text("1-Name"));
         }
 
         [Fact]

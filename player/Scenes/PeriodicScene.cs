@@ -79,6 +79,7 @@ namespace StandInPlayer
             manualCamera.orthographic = true;
             manualCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
             manualCamera.gameObject.SetActive(false);
+            foreach (var c in new[] { arCamera, manualCamera }) Add<UICamera>(c.gameObject); // NGUI's events for the table's own buttons
             main.ARCamera = arCamera.gameObject;
             main.ManualCamera = manualCamera.gameObject;
             var authCheck = Go("AuthCheck", null, false);

@@ -295,8 +295,31 @@ public class UIDragScrollView : MonoBehaviour
 
 public class UICamera : MonoBehaviour
 {
-    public static Camera mainCamera { get { var c = FindObjectOfType<UICamera>(); return c != null ? c.GetComponent<Camera>() : null; } }
+    public static Camera mainCamera { get { var c = Cameras().FirstOrDefault(); return c != null ? c.GetComponent<Camera>() : null; } }
     public static GameObject hoveredObject;
+    static GameObject pressed;
+
+    /// The live event cameras, the deepest first: the order in which they are asked for the touched collider.
+    static IEnumerable<UICamera> Cameras() { return FindObjectsOfType<UICamera>().OrderByDescending(u => u.GetComponent<Camera>().depth); }
+
+    /// A touch that goes up on the collider it went down on clicks that object; the first camera whose ray meets a collider takes the touch.
+    void Update()
+    {
+        bool down = Input.GetMouseButtonDown(0);
+        if (!down && !Input.GetMouseButtonUp(0) || Cameras().First() != this) return;
+        GameObject touched = null;
+        foreach (var cam in Cameras().Select(u => u.GetComponent<Camera>()).Where(c => c.enabled))
+        {
+            RaycastHit hit;
+            if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, cam.farClipPlane - cam.nearClipPlane)) { touched = hit.collider.gameObject; break; }
+        }
+        if (down) pressed = touched;
+        else if (touched != null && touched == pressed)
+        {
+            hoveredObject = touched;
+            touched.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+    }
 }
 
 public static class NGUITools
