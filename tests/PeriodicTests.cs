@@ -143,7 +143,9 @@ namespace Tests
         {
             var s = Open(null, "tap ElementsButton", "tap ARButton", "frames 4", "tap ElementOverlay/BackButton", "frames 2");
             Assert.True(Scene.Active("MainMenu"));
-            s.Do("tap CompoundsButton", "tap DigitalButton", "frames 4", "tap CompoundBackButton", "wait 1", "tap GraphButton");
+            s.Do("tap CompoundsButton", "tap DigitalButton", "frames 4", "tap CompoundBackButton", "wait 1");
+            Assert.False(Scene.Active("CompoundHelp"));
+            s.Do("tap GraphButton");
             Assert.True(Scene.Active("GraphMenu"));
             s.Do("tap GraphBackButton", "frames 2", "tap ElementsButton", "tap DigitalButton", "wait 1", "drag BGImage 100 0", "pinch 100");
             var camera = Scene.Find("ManualCamera");

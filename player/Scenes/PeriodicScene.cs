@@ -316,7 +316,7 @@ namespace StandInPlayer
             compoundController.compoundViewMenuSimple = Add<CompoundViewMenuSimple>(simple, s => { s.label_name = L(simple, "Name"); s.label_formula_line1 = L(simple, "Formula-1"); s.label_formula_line2 = L(simple, "Formula-2"); });
             compoundController.CompoundSplash = Go("CompoundSplash", ui, false);
             B(compoundController.CompoundSplash, "CloseButton", null, (compoundController, "CloseSplash", null));
-            compoundController.helpMenu = Go("CompoundHelp", ui, false);
+            compoundController.helpMenu = Go("CompoundHelp", current, false);
             HelpButtons(compoundController.helpMenu, compoundController, tutorials);
             B(current, "HelpButton", null, (compoundController, "ShowHelp", null));
             Add<CompoundMatchMenuToggle>(B(matchGo, "ToggleButton", null));
