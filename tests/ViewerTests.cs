@@ -153,6 +153,10 @@ namespace Tests
             s.Do("tap FunFactTab");
             Assert.Equal("Tyrannosaurus had teeth as long as bananas.", Scene.Text("VCard/FunFact/Text"));
             Assert.False(Scene.Active("VCard/Labels"));
+            Assert.True(Scene.Find("VCard/FunFactAudio").GetComponent<AudioSource>().isPlaying);
+            s.Do("tap NameButton");
+            Assert.True(Scene.Find("VCard/NameAudio").GetComponent<AudioSource>().isPlaying);
+            Assert.False(Scene.Find("VCard/FunFactAudio").GetComponent<AudioSource>().isPlaying);
             s.Do("tap VCard/ExitButton");
             Assert.False(Scene.Active("VCard"));
         }

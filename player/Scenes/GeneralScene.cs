@@ -250,10 +250,18 @@ namespace StandInPlayer
             card.audio_FunFact = Add<AudioSource>(Go("FunFactAudio", card.gameObject));
             card.tabSprites = new[] { Sprite(Button(card.gameObject, "LabelsTab", card, "SelectLabels"), "Background", "tab"), Sprite(Button(card.gameObject, "FunFactTab", card, "SelectFunFact"), "Background", "tab") };
             Button(card.gameObject, "ExitButton", card, "ExitVCard");
+            Button(card.gameObject, "NameButton", card, "PlayNameAudio");
+            Button(card.gameObject, "VideoTab", card, "SelectVideo");
             var names = Nodes[scene];
             card.labelAndDataObjects = names.Select((n, i) =>
             {
-                var data = Add<VCardData>(Go(n.name, card.selection_LabelObjects), d => { d.text_Name = n.name; d.text_funFact = n.fact; });
+                var data = Add<VCardData>(Go(n.name, card.selection_LabelObjects), d =>
+                {
+                    d.text_Name = n.name;
+                    d.text_funFact = n.fact;
+                    d.audio_name = new AudioClip { name = Key(n.name) + "-n" };
+                    d.audio_funFact = new AudioClip { name = Key(n.name) + "-ff" };
+                });
                 Label(data.gameObject, "PartLabel", n.name);
                 var b = ShowHide(gui, "Card_" + Key(n.name), new[] { card.gameObject }, null);
                 b.GetComponent<UIButton>().onClick.Add(Call(card, "SetData", i));
