@@ -259,8 +259,8 @@ namespace StandInPlayer
                 {
                     d.text_Name = n.name;
                     d.text_funFact = n.fact;
-                    d.audio_name = new AudioClip { name = Key(n.name) + "-n" };
-                    d.audio_funFact = new AudioClip { name = Key(n.name) + "-ff" };
+                    d.audio_name = Clip(Key(n.name) + "-n");
+                    d.audio_funFact = Clip(Key(n.name) + "-ff");
                 });
                 Label(data.gameObject, "PartLabel", n.name);
                 var b = ShowHide(gui, "Card_" + Key(n.name), new[] { card.gameObject }, null);

@@ -113,8 +113,6 @@ namespace StandInPlayer
 
         static GameObject[] Stages(string fruit) { return Enumerable.Range(0, 3).Select(i => Prefab(fruit + i)).ToArray(); }
 
-        static AudioClip Clip(string name) { return new AudioClip { name = name }; }
-
         static GameObject Music(string name, bool active)
         {
             var go = Go(name, null, active);

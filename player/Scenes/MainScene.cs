@@ -42,7 +42,7 @@ namespace StandInPlayer
 
             var language = Add<LanguageAssets>(Go("LanguageAssets", managers));
             var music = Go("AppMusic", managers);
-            Add<AudioSource>(music, a => { a.clip = new AudioClip { name = "MainMusic" }; a.loop = true; a.volume = 0.8f; });
+            Add<AudioSource>(music, a => { a.clip = Clip("MainMusic"); a.loop = true; a.volume = 0.8f; });
             var appMusic = Add<AppMusic>(music);
             var content = Add<ContentManager>(Go("ContentManager", managers));
             var bundles = Add<AssetBundleReference>(Go("AssetBundleReference"));

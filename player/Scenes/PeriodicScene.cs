@@ -43,7 +43,6 @@ namespace StandInPlayer
             Add<PT.HideShow>(close, h => { h.show = new GameObject[0]; h.hide = new[] { tutorials.ARTutorial, tutorials.VRTutorial }; h.UImode = true; });
         }
 
-        static AudioClip Clip(string name) { return new AudioClip { name = name }; }
         static Texture2D Tex(string name) { return new Texture2D(4, 4) { name = name }; }
         static UITexture UiTex(GameObject parent, string name) { return Texture(parent, name, name); }
         static ParticleSystem Particles(GameObject parent, string name) { return Add<ParticleSystem>(Go(name, parent)); }

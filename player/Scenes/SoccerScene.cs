@@ -20,7 +20,7 @@ namespace StandInPlayer
             Add<UIPanel>(ui);
             UICamera(ui);
             var options = Go("Options");
-            Add<AudioSource>(options, a => { a.clip = new AudioClip { name = "SoccerMusic" }; a.loop = true; });
+            Add<AudioSource>(options, a => { a.clip = Clip("SoccerMusic"); a.loop = true; });
             var opts = Add<Options>(options);
             var main = Add<Soccer_MainController>(Go("Soccer_MainController"));
             Add<AudioSource>(main.gameObject);
