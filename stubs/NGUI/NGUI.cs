@@ -306,9 +306,11 @@ public class UICamera : MonoBehaviour
     void Update()
     {
         bool down = Input.GetMouseButtonDown(0);
-        if (!down && !Input.GetMouseButtonUp(0) || Cameras().First() != this) return;
+        if (!down && !Input.GetMouseButtonUp(0)) return;
+        var cameras = Cameras().ToList();
+        if (cameras[0] != this) return;
         GameObject touched = null;
-        foreach (var cam in Cameras().Select(u => u.GetComponent<Camera>()).Where(c => c.enabled))
+        foreach (var cam in cameras.Select(u => u.GetComponent<Camera>()).Where(c => c.enabled))
         {
             RaycastHit hit;
             if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, cam.farClipPlane - cam.nearClipPlane)) { touched = hit.collider.gameObject; break; }
