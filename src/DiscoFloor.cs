@@ -80,7 +80,7 @@ public class DiscoFloor : MonoBehaviour
                 {
                     colors[i] = possColors[UnityEngine.Random.Range(0, possColors.Length)];
                 }
-                while (neighbors.Contains(colors[i]));
+                while (neighbors.Contains(colors[i]) && possColors.Any(c => !neighbors.Contains(c)));
 
             }
             floor.SetPixels(colors);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -196,6 +197,16 @@ namespace Tests
             s.Do("tap NextAction", "tap EffectsTab");
             Assert.True(anim.IsPlaying("jump"));
             Assert.Equal(new Color32(0xFF, 0xA5, 0xA5, 0xFF), (Color32)Sprite("EffectsTab"));
+        }
+
+        [Fact]
+        public void TheDiscoFloorRedrawsWithASingleColour()
+        {
+            var s = new Scene("Princess");
+            var floor = Scene.Find("DiscoFloor");
+            floor.GetComponent<DiscoFloor>().possColors = new[] { Color.red };
+            Assert.True(Task.Run(() => s.Do("wait 1.1")).Wait(10000), "the floor's redraw never ends");
+            Assert.All(((Texture2D)floor.GetComponent<Renderer>().sharedMaterial.mainTexture).GetPixels(), p => Assert.Equal(Color.red, p));
         }
 
         [Fact]
