@@ -573,8 +573,12 @@ public class Basketball_MainController : MonoBehaviour
 
 	void HighScore ()
 	{
-		currentLevelHighScorePlayer = activePlayer.playerName;
-		currentLevelHighScore = score;
+		bool _newRecord = score > PlayerPrefs.GetInt (currentLevel.name + "HighScore", 25000);
+		if(_newRecord)
+		{
+			currentLevelHighScorePlayer = activePlayer.playerName;
+			currentLevelHighScore = score;
+		}
 
 		int _currentLevel = int.Parse(currentLevel.name.Replace("Level", string.Empty)) + 1;
 		Debug.LogWarning("NEW MAX LEVEL: " + _currentLevel);
@@ -584,8 +588,11 @@ public class Basketball_MainController : MonoBehaviour
 			maxLevelBeaten = _currentLevel;
 		}
 
-		PlayerPrefs.SetString (currentLevel.name + "HighScorePlayer", activePlayer.playerName);
-		PlayerPrefs.SetInt (currentLevel.name + "HighScore", score);
+		if(_newRecord)
+		{
+			PlayerPrefs.SetString (currentLevel.name + "HighScorePlayer", activePlayer.playerName);
+			PlayerPrefs.SetInt (currentLevel.name + "HighScore", score);
+		}
 		PlayerPrefs.SetInt ("maxLevelBeaten", maxLevelBeaten);
 
 		PlayerPrefs.Save();

@@ -110,6 +110,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ALowerScoreKeepsTheLevelsRecordAndItsHolder()
+        {
+            var s = new Scene("Basketball");
+            PlayerPrefs.SetInt("Level00HighScore", 140000);
+            PlayerPrefs.SetString("Level00HighScorePlayer", "Ann");
+            Tutorial(s, "Bob");
+            Assert.True(Scene.Active("WinScreen"));
+            Assert.Equal((140000, "Ann", 1), (PlayerPrefs.GetInt("Level00HighScore"), PlayerPrefs.GetString("Level00HighScorePlayer"), PlayerPrefs.GetInt("maxLevelBeaten")));
+        }
+
+        [Fact]
         public void TheLevelStatsTakeTheLevelsSavedHighScore()
         {
             var s = new Scene("Basketball");
