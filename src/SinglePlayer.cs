@@ -81,6 +81,7 @@ public class SinglePlayer : MonoBehaviour
 		this.playerScore = 0;
 		this.enemyScore = 0;
 		this.gameTime = 0f;
+		this.passingBall = false;
 	}
 
 	private void Update()
@@ -97,7 +98,7 @@ public class SinglePlayer : MonoBehaviour
 
 	private void OnTap(Vector2 fingerPos)
 	{
-		if (this.cState == SinglePlayer.PlayState.Defending)
+		if (!this.currentlyPlaying || this.cState == SinglePlayer.PlayState.Defending)
 		{
 			return;
 		}
@@ -129,6 +130,7 @@ public class SinglePlayer : MonoBehaviour
 		this.activePlayer = this.allyGoalie;
 		this.activeEnemy = this.enemyGoalie;
 		this.SetPlayerTo(this.allyGoalie);
+		this.currentlyPlaying = true;
 	}
 
 	public void GainPoint()
@@ -153,6 +155,8 @@ public class SinglePlayer : MonoBehaviour
 
 	private void GameOver()
 	{
+		this.currentlyPlaying = false;
+		base.StopAllCoroutines();
 		this.ResetValues();
 	}
 

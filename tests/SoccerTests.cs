@@ -187,6 +187,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheTapGameStopsWhenItsTimeRunsOutDuringAPass()
+        {
+            var s = new Scene("Soccer").Do("frames 1");
+            SinglePlayer.instance.maxGameTimeSeconds = 3;
+            s.Do("wait 2", "touch Ally1", "wait 2"); // the pass lands after the time is up
+            Assert.False(Scene.Active("SoccerField(Clone)"));
+            s.Do("wait 1");
+            Assert.Equal(0f, SinglePlayer.instance.gameTime);
+        }
+
+        [Fact]
         public void BackGoesToTheMainMenu()
         {
             new Scene("Soccer").Do("tap BackButton");
