@@ -200,7 +200,7 @@ public class Basketball_MainController : MonoBehaviour
 			GetComponent<AudioSource>().Play();
 		}
 
-		if(playerList[0].playerName == "Player1")
+		if(playerList.Count > 0 && playerList[0].playerName == "Player1")
 		{
 			player1Object.SendMessage ("ResetMyPlayer");
 		}

@@ -160,5 +160,15 @@ namespace Tests
             Assert.Equal("Main", Application.loadedLevelName);
             Assert.True(Scene.Active("PlayButton"));
         }
+
+        [Fact]
+        public void QuittingAfterThePlayersCardIsRemovedGoesBackToTheMenu()
+        {
+            var s = new Scene("Basketball").Do("type Player1Name Ann", "tap StartButton");
+            Scene.Find("Player1").SendMessage("ResetMyPlayer"); // as the card's remove button does
+            s.Do("tap PauseScreen/QuitButton");
+            Assert.True(Scene.Active("MainMenuScreen"));
+            Assert.True(Scene.Active("CoverStartButton"));
+        }
     }
 }
