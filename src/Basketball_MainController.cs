@@ -346,7 +346,7 @@ public class Basketball_MainController : MonoBehaviour
 			}
 			else if (tutorialIndex == 1 || tutorialIndex == 2)
 			{
-				if (hoops.Count == 0)
+				if (!hoops.Contains (_hoop))
 					return;
 				
 				shotXToActivate = _hoop.GetComponent<PointSensor> ();

@@ -80,12 +80,14 @@ namespace Tests
         }
 
         [Fact]
-        public void AScriptExceptionFailsTheTestButThePlayerLogsItAndGoesOn()
+        public void AHoopScoredTwiceInTheSecondStageCountsOnce()
         {
             var s = new Scene("Basketball").Do("tap SoloPlayButton", "track ImageTarget found").Do(Stages[0]);
-            // a hoop scored twice in the second stage: its fifth stamp has no shot icon
-            Assert.Throws<System.ArgumentOutOfRangeException>(() => s.Do("hit Ball4 Hoop1", "hit Ball5 Hoop1", "hit Ball6 Hoop2", "hit Ball7 Hoop3", "hit Ball8 Hoop4"));
-            Assert.Throws<System.ArgumentOutOfRangeException>(() => s.Do("wait 2.5")); // the fourth stamp's end checks five shots
+            s.Do("hit Ball4 Hoop1", "hit Ball5 Hoop1", "hit Ball6 Hoop2", "hit Ball7 Hoop3", "wait 1");
+            Assert.Equal("45000", Scene.Text("Score"));
+            s.Do("hit Ball8 Hoop4", "wait 1");
+            Assert.True(Shown("ShotX4"));
+            s.Do("wait 1.5");
             Assert.StartsWith("Let's go a little more urban!", Scene.Text("HelpText"));
         }
 
