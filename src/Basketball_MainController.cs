@@ -209,6 +209,7 @@ public class Basketball_MainController : MonoBehaviour
 		score = 0;
 		tutorialIndex = 0;
 		tutorialShots = 0;
+		StampAnimation.GetComponent<Animation>().Stop();
 		HideAllScreens();
 		MainMenuScreen.SetActive(true);
 		HudElements.SetActive(false);
@@ -246,6 +247,7 @@ public class Basketball_MainController : MonoBehaviour
 		}
 
 		hoops = new List<GameObject>();
+		StampAnimation.GetComponent<Animation>().Stop();
 		StampAnimation.transform.position += Vector3.right * 100f;
 
 		HudElements.SetActive(true);

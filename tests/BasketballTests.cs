@@ -164,6 +164,13 @@ namespace Tests
         }
 
         [Fact]
+        public void QuittingRightAfterABasketLeavesNoStampToFallOnTheMenu()
+        {
+            new Scene("Basketball").Do("tap SoloPlayButton", "hit Ball1 Hoop1", "tap PauseScreen/QuitButton", "wait 1");
+            Assert.False(Game.shotXSprites[0].GetComponent<UISprite>().enabled);
+        }
+
+        [Fact]
         public void QuittingAfterThePlayersCardIsRemovedGoesBackToTheMenu()
         {
             var s = new Scene("Basketball").Do("type Player1Name Ann", "tap StartButton");
