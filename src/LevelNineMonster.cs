@@ -87,7 +87,7 @@ public class LevelNineMonster : MonoBehaviour
 		{
 			lastPathTarget = currentPathTarget;
 			// set next destination randomly
-			currentPathTarget = pathPoints [Random.Range (0, pathPoints.Length - 1)].transform;
+			currentPathTarget = pathPoints [Random.Range (0, pathPoints.Length)].transform;
 			transform.LookAt(currentPathTarget);
 			pathCache = Time.time;
 			pathTime = pathTime + Random.Range(-0.3f,0.3f);

@@ -131,12 +131,18 @@ namespace Tests
             Assert.Equal(12000, Game.currentLevel.GetComponent<LevelStats>().oldHighScore);
         }
 
-        [Fact]
-        public void OnLevelEightALiveBallKillsAMonsterAndScoresADeadOneDoesNothing()
+        /// Solo play from the tutorial through level 7 into level 8, the monsters.
+        static Scene LevelEight()
         {
             var s = Tutorial(new Scene("Basketball")).Do("tap NextRoundButton", "hit Ball1 Hoop1", "hit Ball2 Hoop2", "hit Ball3 Crate", "hit Ball3 Hoop3");
             for (int i = 2; i < 8; i++) s.Do("tap NextRoundButton", "hit Ball1 Hoop1");
-            s.Do("tap NextRoundButton");
+            return s.Do("tap NextRoundButton");
+        }
+
+        [Fact]
+        public void OnLevelEightALiveBallKillsAMonsterAndScoresADeadOneDoesNothing()
+        {
+            var s = LevelEight();
             Assert.Equal("Level08", Game.currentLevel.name);
             s.Do("hit Ball1 Court", "hit Ball1 MonsterA");
             Assert.Equal("0", Scene.Text("Score"));
@@ -148,6 +154,17 @@ namespace Tests
             Assert.False(Scene.Active("MonsterA"));
             s.Do("wait 12");
             Assert.True(Scene.Active("WinScreen"));
+        }
+
+        [Fact]
+        public void OnLevelEightTheLookoutMonsterAlsoRunsToItsLastPathPoint()
+        {
+            var s = LevelEight().Do("wait 3.5"); // its first run ends at the first path point
+            Random.InitState(1); // its next points are drawn at random
+            var monster = Scene.Find("MonsterD").transform;
+            float furthest = 0;
+            for (int f = 0; f < 600; f++) { s.Do("frames 1"); furthest = Mathf.Max(furthest, monster.position.z); }
+            Assert.True(furthest > 0.5f);
         }
 
         [Fact]

@@ -127,6 +127,7 @@ namespace StandInPlayer
                 var dad = Monster(level, "MonsterD", "MonsterD-Special", 2, LevelNineMonster.WhichMonster.MonsterC);
                 dad.pathPoints = Enumerable.Range(0, 3).Select(i => Go("PathPoint" + i, level)).ToArray();
                 dad.pathPoints[1].transform.position = Vector3.right;
+                dad.pathPoints[2].transform.position = Vector3.forward;
                 dad.monsterPals.Add(pal.transform.parent.gameObject);
             }
             else
