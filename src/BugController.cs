@@ -44,7 +44,7 @@ public class BugController : MonoBehaviour
 
 	void Awake ()
 	{
-		mColor = new Color(Random.Range(0, 1), Random.Range(0, 1), Random.Range(0, 1));
+		mColor = new Color(Random.Range(0f, 1f), Random.Range(0f, 1f), Random.Range(0f, 1f));
 	}
 
 	void Start ()
