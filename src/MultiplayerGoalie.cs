@@ -78,8 +78,10 @@ public class MultiplayerGoalie : MonoBehaviour
 			
 			if (isFrozen)
 			{
-				GetComponent<Animation>()["portero_guardia_izquierda"].speed = .25f;
-				GetComponent<Animation>()["portero_guardia_izquierda"].speed = .25f;
+				if (runningBack)
+					GetComponent<Animation>()["portero_guardia_izquierda"].speed = .25f;
+				else
+					GetComponent<Animation>()["portero_guardia_izquierda"].speed = -.25f;
 			}
 		}
 	}
