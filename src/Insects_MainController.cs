@@ -118,13 +118,9 @@ public class Insects_MainController : MonoBehaviour {
 		TableCloth = GameObject.Find ("TableCloth");
 		FingerGestures.OnTap += TapScreen;
 		FingerGestures.OnPinchMove += PinchScreen;
-		FingerGestures.OnPinchEnd += delegate(Vector2 fingerPos1, Vector2 fingerPos2) {
-			isPinch=false;
-		};
+		FingerGestures.OnPinchEnd += PinchEnd;
 		FingerGestures.OnDragMove += SliceScreen;
-		FingerGestures.OnDragEnd += delegate(Vector2 fingerPos) {
-			isDrag=false;
-		};
+		FingerGestures.OnDragEnd += DragEnd;
 
 		Fruits.Add(AppleBreakdown);
 		Fruits.Add(MelonBreakdown);
@@ -138,13 +134,17 @@ public class Insects_MainController : MonoBehaviour {
 	private void OnDestroy (){
 		FingerGestures.OnTap -= TapScreen;
 		FingerGestures.OnPinchMove -= PinchScreen;
-		FingerGestures.OnPinchEnd -= delegate(Vector2 fingerPos1, Vector2 fingerPos2) {
-			isPinch=false;
-		};
+		FingerGestures.OnPinchEnd -= PinchEnd;
 		FingerGestures.OnDragMove -= SliceScreen;
-		FingerGestures.OnDragEnd -= delegate(Vector2 fingerPos) {
-			isDrag=false;
-		};
+		FingerGestures.OnDragEnd -= DragEnd;
+	}
+	
+	private void PinchEnd (Vector2 fingerPos1, Vector2 fingerPos2){
+		isPinch=false;
+	}
+	
+	private void DragEnd (Vector2 fingerPos){
+		isDrag=false;
 	}
 	
 	
