@@ -296,6 +296,7 @@ public class Insects_MainController : MonoBehaviour {
 		isSetup = false;
 
 		hasShownTut[0]=hasShownTut[1]=hasShownTut[2]=hasShownTut[3]=false;
+		BossGraphics2Shown = false;
 		CheckHighScore();
 	}
 
