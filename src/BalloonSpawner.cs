@@ -22,7 +22,7 @@ public class BalloonSpawner : MonoBehaviour
     {
         cachedSpawnTime = Time.time + UnityEngine.Random.Range(minTime, maxTime);
         Vector3 spawnLoc = new Vector3(gameObject.transform.position.x - UnityEngine.Random.Range(-7, 7), gameObject.transform.position.y, gameObject.transform.position.z - UnityEngine.Random.Range(-7, 7));
-        Quaternion spawnRot = new Quaternion(UnityEngine.Random.Range(-90, 90), UnityEngine.Random.Range(-90, 90), UnityEngine.Random.Range(-90, 90), 0);
+        Quaternion spawnRot = Quaternion.Euler(UnityEngine.Random.Range(-90, 90), UnityEngine.Random.Range(-90, 90), UnityEngine.Random.Range(-90, 90));
         var cachedBalloon = Instantiate(balloonPrefab, spawnLoc, spawnRot) as GameObject;
         cachedBalloon.transform.parent = gameObject.transform;
     }
