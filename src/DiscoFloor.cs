@@ -35,6 +35,11 @@ public class DiscoFloor : MonoBehaviour
         floor.filterMode = FilterMode.Point;
     }
 
+    void OnDestroy()
+    {
+        DestroyImmediate(floor);
+    }
+
     void Update()
     {
         if (Application.isPlaying)
