@@ -299,6 +299,7 @@ public class SinglePlayer : MonoBehaviour
 		this.soccerBall.transform.parent = this.allyGoalie.transform.Find("BallHolder");
 		this.soccerBall.transform.localPosition = Vector3.zero;
 		this.activeEnemy = this.enemyGoalie;
+		this.activePlayer.GetComponent<AllyPlayer>().playerControlled = false;
 		this.activePlayer = this.allyGoalie;
 		this.activePlayer.GetComponent<AllyPlayer>().playerControlled = true;
 		this.activePlayer.GetComponent<AllyPlayer>().hasBall = true;
