@@ -265,6 +265,7 @@ public class SinglePlayer : MonoBehaviour
 		yield return new WaitForSeconds(kickDistance * 0.05f);
 		this.soccerBall.transform.parent = this.enemyGoalie.transform.Find("BallHolder");
 		this.soccerBall.transform.localPosition = Vector3.zero;
+		this.activeEnemy = this.enemyGoalie;
 		this.activePlayer.GetComponent<AllyPlayer>().playerControlled = false;
 		this.activePlayer = this.allyGoalie;
 		this.activePlayer.GetComponent<AllyPlayer>().playerControlled = true;
