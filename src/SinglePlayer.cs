@@ -102,7 +102,7 @@ public class SinglePlayer : MonoBehaviour
 		{
 			return;
 		}
-		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+		Ray ray = Camera.main.ScreenPointToRay(fingerPos);
 		RaycastHit raycastHit;
 		if (!Physics.Raycast(ray, out raycastHit))
 		{
