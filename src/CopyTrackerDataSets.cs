@@ -25,6 +25,7 @@ public class CopyTrackerDataSets : MonoBehaviour
 	        if (!string.IsNullOrEmpty(www.error))
 	        {
 	            Debug.Log("Couldn't retrieve " + trackerSetNames[i] + ".dat\n" + www.error);
+                www.Dispose();
                 trackersInitialized = true;
 	            yield break;
 	        }
@@ -32,6 +33,7 @@ public class CopyTrackerDataSets : MonoBehaviour
 	            Directory.CreateDirectory(Application.persistentDataPath + "/QCAR/");
 	        }
 	        File.WriteAllBytes(Application.persistentDataPath + "/QCAR/" + trackerSetNames[i] + ".dat", www.bytes);
+	        www.Dispose();
 
 			www = new WWW(uri + ".xml");
 	        while (!www.isDone) {
@@ -40,10 +42,12 @@ public class CopyTrackerDataSets : MonoBehaviour
 	        if (!string.IsNullOrEmpty(www.error))
 	        {
 	            Debug.Log("Couldn't retrieve " + trackerSetNames[i] + ".xml\n" + www.error);
+                www.Dispose();
                 trackersInitialized = true;
 	            yield break;
 	        }
 	        File.WriteAllBytes(Application.persistentDataPath + "/QCAR/" + trackerSetNames[i] + ".xml", www.bytes);
+	        www.Dispose();
 	    }
         trackersInitialized = true;
     }
