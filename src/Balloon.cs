@@ -40,7 +40,7 @@ public class Balloon : MonoBehaviour
     //each unicorn's hand. I know it's a little tedious, but hey - it's a little unicorn app.
     void OnCollisionEnter(Collision _col)
     {
-        if (_col.collider.name == "BalloonHit")
+        if (_col.collider.name == "BalloonHit" && GetComponent<Renderer>().enabled)
         {
             PopBalloon();
         }
