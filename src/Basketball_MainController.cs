@@ -194,7 +194,7 @@ public class Basketball_MainController : MonoBehaviour
 	{
 		if(currentLevel != null)
 			Destroy(currentLevel);
-		if(finalLevelActive)
+		if(GetComponent<AudioSource>().clip != songs[0])
 		{
 			GetComponent<AudioSource>().clip = songs[0];
 			GetComponent<AudioSource>().Play();
