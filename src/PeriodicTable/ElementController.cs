@@ -94,7 +94,7 @@ namespace PeriodicTable
                 return;
             }
             RaycastHit hit;
-            if (Physics.Raycast(MainController.mainCamera.ScreenPointToRay(hitPosition), out hit, Mathf.Infinity, -LayerMask.NameToLayer("CastShadows")))
+            if (Physics.Raycast(MainController.mainCamera.ScreenPointToRay(hitPosition), out hit, Mathf.Infinity, ~(1 << LayerMask.NameToLayer("CastShadows"))))
             {
 
 

@@ -32,6 +32,8 @@ namespace UnityEngine
                 case "Ignore Raycast": return 2;
                 case "Water": return 4;
                 case "UI": return 5;
+                case "CastShadows": return 8; // the app's own layers (its Tags and Layers settings)
+                case "ElementBlock": return 9;
                 default: return -1;
             }
         }
