@@ -45,6 +45,7 @@ namespace Tests
         [InlineData("Aluminium sulfate||Al2(SO4)3", "Al2 S3 O12")]
         [InlineData("Magnesium nitrate||Mg(NO3)2", "Mg1 N2 O6")]
         [InlineData("Hydrogen peroxide||H2O2", "H2 O2")]
+        [InlineData("Malachite||Cu2(OH)2CO3", "Cu2 O5 H2 C1")]
         public void TheFormulaParserCountsGroupsAndCounts(string line, string counts)
         {
             Molecules.AllMolecules = new List<Molecule>();

@@ -246,6 +246,7 @@ namespace PeriodicTable
 					
 				if (tokens[i] == ")" && parenCollection)
 				{
+					if (currentToken != string.Empty) { currentCollection.AddElement(currentToken, 1f); m.AddElement(currentToken, 1f); currentToken = string.Empty; }
 					parenCollection = false;
 					buildCounter = true;
 					continue;
