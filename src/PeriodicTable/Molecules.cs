@@ -37,7 +37,7 @@ namespace PeriodicTable
 			
 			if (didDownloadMolecules)
 				BuildMoleculeList();
-			if (didDownloadDescriptions)
+			if (didDownloadDescriptions || didDownloadMolecules)
 				AssignDescriptions();
 			if (didDownloadDescriptions || didDownloadMolecules)
 			{
