@@ -81,6 +81,17 @@ namespace Tests
         }
 
         [Fact]
+        public void AnElementShownAsAForestColoursTheForest()
+        {
+            var data = Path.Combine(Path.GetTempPath(), "ip-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "Elements.csv"), File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "Elements.csv")).Replace("|chunk|909090|", "|forest|909090|"));
+            Open(data, "tap ElementsButton", "tap DigitalButton", "wait 3", "touch C");
+            Assert.True(Scene.Active("Appearance/Forest"));
+            Assert.Equal(new Color(0x90 / 255f, 0x90 / 255f, 0x90 / 255f), Get<MeshRenderer>("Forest/Mesh").material.color);
+        }
+
+        [Fact]
         public void FluorineAndLutetiumOpenWithTheirRowsAndEveryElementHasAColourAndUses()
         {
             var s = Mode("ElementsButton").Do("touch F");

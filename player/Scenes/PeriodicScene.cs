@@ -265,7 +265,7 @@ namespace StandInPlayer
                 a.obj_Solid_Crystal = Go("Crystal", look);
                 a.obj_Solid_Gravel = Go("Gravel", look);
                 a.obj_Solid_Chunk = Go("Chunk", look);
-                a.obj_Solid_Forest = Go("Forest", look);
+                Add<MeshRenderer>(Go("Mesh", a.obj_Solid_Forest = Go("Forest", look)));
                 foreach (var n in new[] { "Sand", "Pieces" }) Add<MeshRenderer>(Go("Mesh", Go(n, look)));
                 a.obj_Solid_Sand = look.transform.Find("Sand").gameObject;
                 a.obj_Solid_Pieces = look.transform.Find("Pieces").gameObject;

@@ -139,7 +139,7 @@ namespace PeriodicTable {
 		public void ShowForest(Color color, bool isShiny=false) {
 			HideAll();
 			obj_Solid_Forest.SetActive(true);	
-			foreach (Renderer gen in obj_Solid_Pieces.GetComponentsInChildren<Renderer>()) {	
+			foreach (Renderer gen in obj_Solid_Forest.GetComponentsInChildren<Renderer>()) {	
 				if (isShiny) {
 					gen.material = rockShiny[Random.Range(0, rockShiny.Length)];
 				}
