@@ -195,6 +195,15 @@ namespace Tests
         }
 
         [Fact]
+        public void TheQuizOffersFourDifferentAnswers()
+        {
+            UnityEngine.Random.InitState(3);
+            var s = Open(null, "tap QuizButton");
+            for (int round = 0; round < 20; round++, s.Do("tap Choice1"))
+                Assert.Equal(4, Enumerable.Range(1, 4).Select(i => Scene.Text("Choice" + i + "/Label")).Distinct().Count());
+        }
+
+        [Fact]
         public void OptionsAreSavedAndAppliedAfterARestart()
         {
             var s = Open(null, "select MusicType Synth", "slide MusicVolume 0.4", "slide FocusTime 1", "toggle Tutorials off", "frames 2");

@@ -117,10 +117,10 @@ namespace PeriodicTable
 			while (otherElement1 == selectedElement) {
 				otherElement1 = MainController.i.allE[(int)(Random.Range(0f, 1f) * 118) + 1];
 			}
-			while (otherElement2 == selectedElement) {
+			while (otherElement2 == selectedElement || otherElement2 == otherElement1) {
 				otherElement2 = MainController.i.allE[(int)(Random.Range(0f, 1f) * 118) + 1];
 			}
-			while (otherElement3 == selectedElement) {
+			while (otherElement3 == selectedElement || otherElement3 == otherElement1 || otherElement3 == otherElement2) {
 				otherElement3 = MainController.i.allE[(int)(Random.Range(0f, 1f) * 118) + 1];
 			}
 
