@@ -15,6 +15,7 @@ namespace PeriodicTable {
 			base.UpdateLabel();
 
 			if (keys.Length == 0) { return; }
+			if (LanguageAssets.GetText(key.Trim()) == string.Empty) { mLabel.text = string.Empty; }
 
 			mLabel.text += delimiter;
 
