@@ -33,7 +33,10 @@ namespace PeriodicTable
 		}
 
 		void OnDisable() {
+			FingerGestures.OnFingerUp -= HandleFingerGesturesOnFingerUp;
+			FingerGestures.OnDragBegin -= HandleFingerGesturesOnDragBegin;
 			FingerGestures.OnPinchMove -= HandleFingerGesturesOnPinchMove;
+			isDragging = false;
 			overlay.SetActive(false);
 		}
 
