@@ -31,7 +31,7 @@ namespace PeriodicTable
 
 			EtceteraAndroidManager.alertButtonClickedEvent -= HandleAlert;
 			
-			if (response == "Yes") {
+			if (response == LanguageAssets.GetText("btn_yes")) {
 				OpenEmail();
 			}
 		}
