@@ -238,12 +238,12 @@ namespace PeriodicTable
                             break;
                     }
 
-                    if (!ElementController.i.enabled)
+                    if (!ElementController.i.enabled && (mode == 0 || mode == 3))
                     {
                         mode = -1;
                     }
                     
-                    if (!CompoundController.i.enabled)
+                    if (!CompoundController.i.enabled && (mode == 1 || mode == 2))
                     {
                         mode = -1;
                     }
