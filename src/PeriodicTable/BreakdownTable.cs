@@ -194,8 +194,7 @@ namespace PeriodicTable {
 	    }
 
 	    Color GetNextColor() {
-	    	c++;
-	    	switch (c) {
+	    	switch (c++) {
 	    		case 0:
 	    		return new Color(1,.0f, .0f);
 	    		case 1:
