@@ -1,5 +1,7 @@
 using System;
 
+using System.Globalization;
+
 using System.IO;
 
 using System.Collections.Generic;
@@ -202,7 +204,7 @@ namespace PeriodicTable
 			while ((line = sreader.ReadLine()) != null)
 
 			{
-				if (line[0] == '#')
+				if (line.Length == 0 || line[0] == '#')
 				{
 					continue;
 				}
@@ -237,7 +239,7 @@ namespace PeriodicTable
 
 				newElement.atomicMass_Str = parts[3];
 
-				float.TryParse(parts[3].Replace("(","").Replace(")",""), out newElement.atomicMass);
+				float.TryParse(parts[3].Replace("(","").Replace(")",""), NumberStyles.Float, CultureInfo.InvariantCulture, out newElement.atomicMass);
 
 				newElement.state = parts[4];
 
