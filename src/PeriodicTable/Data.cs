@@ -144,12 +144,14 @@ namespace PeriodicTable
 			if (www.error != null)
 			{
 				Debug.Log("wwwError on Elements.csv\n" + www.error);
+				www.Dispose();
 				yield break;
 			}
 
 			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "Elements.csv"), www.bytes);
 
             ElementRawTextFile = www.text;
+            www.Dispose();
             didDownloadElement = true;
 			Debug.Log("Downloaded Elements: " + (Time.realtimeSinceStartup - startTime));
 		}

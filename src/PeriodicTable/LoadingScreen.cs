@@ -41,6 +41,8 @@ namespace PeriodicTable
 				}
 				File.WriteAllBytes(Application.persistentDataPath + "/Vuforia/" +  trackers + ".dat", file1.bytes);
 				File.WriteAllBytes(Application.persistentDataPath + "/Vuforia/" + trackers + ".xml", file2.bytes);
+				file1.Dispose();
+				file2.Dispose();
 
 				
 			WWW textFile = new WWW(LanguageAssets.remoteTextFilePath);
@@ -54,13 +56,13 @@ namespace PeriodicTable
 
 			if (timeOut >= maxTime)
 			{
-				textFile.Dispose();
 				Debug.Log("remotefile timeout");
 			}
 			else if (textFile.error == null || textFile.error == string.Empty)
 			{
 				File.WriteAllText(LanguageAssets.downloadedTextFilePath, textFile.text);
 			}
+			textFile.Dispose();
 
 			loadingBar.fillAmount = 0.2f;
 

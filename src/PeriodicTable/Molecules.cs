@@ -68,10 +68,12 @@ namespace PeriodicTable
 			if (www.error != null)
 			{
 				Debug.Log("wwwError on Molecules.csv\n" + www.error);
+				www.Dispose();
 				yield break;
 			}
 			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "Molecules.csv"), www.bytes);
 			MoleculeRawText = www.text;
+			www.Dispose();
 			didDownloadMolecules = true;
 			Debug.Log("Downloaded Molecules: " + (Time.realtimeSinceStartup - startTime));
 		}
@@ -121,10 +123,12 @@ namespace PeriodicTable
 			if (www.error != null)
 			{
 				Debug.Log("wwwError on CompoundDescriptions.txt\n" + www.error);
+				www.Dispose();
 				yield break;
 			}
 			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "CompoundDescriptions.txt"), www.bytes);
 			descData = www.text;
+			www.Dispose();
 			didDownloadDescriptions = true;
 			Debug.Log("Downloaded Descriptions: " + (Time.realtimeSinceStartup - startTime));
 		}
