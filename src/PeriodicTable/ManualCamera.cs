@@ -65,7 +65,7 @@ namespace PeriodicTable
 			if (isDragging) {
 				
 				RaycastHit[] hits = Physics.RaycastAll(GetComponent<Camera>().ScreenPointToRay(Input.mousePosition));
-				Vector3 newPoint = Vector3.zero;
+				Vector3 newPoint = lastPoint;
 				foreach (RaycastHit rh in hits)
 				{
 					if (rh.collider.name == "BGImage")
