@@ -11,9 +11,9 @@ namespace PeriodicTable
 		
 		void Update()
 		{
-			transform.RotateAroundLocal(Vector3.right, rotDegree.x * Time.deltaTime);
-			transform.RotateAroundLocal(Vector3.up, rotDegree.y * Time.deltaTime);
-			transform.RotateAroundLocal(Vector3.forward, rotDegree.z * Time.deltaTime);
+			transform.RotateAroundLocal(Vector3.right, rotDegree.x * Mathf.Deg2Rad * Time.deltaTime);
+			transform.RotateAroundLocal(Vector3.up, rotDegree.y * Mathf.Deg2Rad * Time.deltaTime);
+			transform.RotateAroundLocal(Vector3.forward, rotDegree.z * Mathf.Deg2Rad * Time.deltaTime);
 		}
 	}
 }
