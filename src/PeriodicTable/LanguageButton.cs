@@ -20,6 +20,11 @@ namespace PeriodicTable {
 			buttons.Add(this);
 			UpdateButton();
 		}
+
+		void OnDisable()
+		{
+			buttons.Remove(this);
+		}
 		
 		static void UpdateButtons()
 		{
