@@ -54,6 +54,7 @@ public class LaserPointer : MonoBehaviour
 		    laserBeam.enabled = false;
         isLaser = false;
         ReleaseHighlight();
+        selectedObject = null;
     }
 
 	// Update is called once per frame
