@@ -32,6 +32,7 @@ namespace PeriodicTable
             Vector3 font = Vector3.one * 75;
             if (commonNameSize.x * font.x > 600)
                 font /= commonNameSize.x * font.x / 600;
+            label_commonName.transform.localScale = font;
 
 
             label_Description.text = LanguageAssets.GetText(mol.name + "_desc");

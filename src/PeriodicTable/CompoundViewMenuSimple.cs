@@ -13,9 +13,9 @@ namespace PeriodicTable
 
             float n = label_name.text.Length;
             if (n >= 36)
-                label_formula_line1.transform.localScale = label_formula_line2.transform.localScale = (Vector3.one * 1800) / n;
+                label_name.transform.localScale = (Vector3.one * 1800) / n;
             else
-                label_formula_line1.transform.localScale = label_formula_line2.transform.localScale = Vector3.one * 50f;
+                label_name.transform.localScale = Vector3.one * 50f;
 
             float atomsWidth = label_formula_line1.text.Length;
             if (atomsWidth >= 18)
