@@ -45,6 +45,7 @@ namespace Tests
         [InlineData("Aluminium sulfate||Al2(SO4)3", "Al2 S3 O12")]
         [InlineData("Magnesium nitrate||Mg(NO3)2", "Mg1 N2 O6")]
         [InlineData("Hydrogen peroxide||H2O2", "H2 O2")]
+        [InlineData("Malachite||Cu2(OH)2CO3", "Cu2 O5 H2 C1")]
         public void TheFormulaParserCountsGroupsAndCounts(string line, string counts)
         {
             Molecules.AllMolecules = new List<Molecule>();
@@ -77,6 +78,17 @@ namespace Tests
             s.Do("tap ElementView/CloseButton", "wait 1", "touch S");
             Assert.Equal("Sulfur", Scene.Text("1-Name"));
             Assert.True(Scene.Active("Appearance/Sand"));
+        }
+
+        [Fact]
+        public void AnElementShownAsAForestColoursTheForest()
+        {
+            var data = Path.Combine(Path.GetTempPath(), "ip-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "Elements.csv"), File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "Elements.csv")).Replace("|chunk|909090|", "|forest|909090|"));
+            Open(data, "tap ElementsButton", "tap DigitalButton", "wait 3", "touch C");
+            Assert.True(Scene.Active("Appearance/Forest"));
+            Assert.Equal(new Color(0x90 / 255f, 0x90 / 255f, 0x90 / 255f), Get<MeshRenderer>("Forest/Mesh").material.color);
         }
 
         [Fact]
@@ -180,6 +192,15 @@ namespace Tests
             Assert.Equal("1 / 2", Scene.Text("Score"));
             s.Do("tap MatchingGame/ResetButton");
             Assert.Equal("0/0", Scene.Text("Score"));
+        }
+
+        [Fact]
+        public void TheQuizOffersFourDifferentAnswers()
+        {
+            UnityEngine.Random.InitState(3);
+            var s = Open(null, "tap QuizButton");
+            for (int round = 0; round < 20; round++, s.Do("tap Choice1"))
+                Assert.Equal(4, Enumerable.Range(1, 4).Select(i => Scene.Text("Choice" + i + "/Label")).Distinct().Count());
         }
 
         [Fact]

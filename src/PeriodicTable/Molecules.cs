@@ -37,7 +37,7 @@ namespace PeriodicTable
 			
 			if (didDownloadMolecules)
 				BuildMoleculeList();
-			if (didDownloadDescriptions)
+			if (didDownloadDescriptions || didDownloadMolecules)
 				AssignDescriptions();
 			if (didDownloadDescriptions || didDownloadMolecules)
 			{
@@ -68,10 +68,12 @@ namespace PeriodicTable
 			if (www.error != null)
 			{
 				Debug.Log("wwwError on Molecules.csv\n" + www.error);
+				www.Dispose();
 				yield break;
 			}
 			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "Molecules.csv"), www.bytes);
 			MoleculeRawText = www.text;
+			www.Dispose();
 			didDownloadMolecules = true;
 			Debug.Log("Downloaded Molecules: " + (Time.realtimeSinceStartup - startTime));
 		}
@@ -121,10 +123,12 @@ namespace PeriodicTable
 			if (www.error != null)
 			{
 				Debug.Log("wwwError on CompoundDescriptions.txt\n" + www.error);
+				www.Dispose();
 				yield break;
 			}
 			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "CompoundDescriptions.txt"), www.bytes);
 			descData = www.text;
+			www.Dispose();
 			didDownloadDescriptions = true;
 			Debug.Log("Downloaded Descriptions: " + (Time.realtimeSinceStartup - startTime));
 		}
@@ -246,6 +250,7 @@ namespace PeriodicTable
 					
 				if (tokens[i] == ")" && parenCollection)
 				{
+					if (currentToken != string.Empty) { currentCollection.AddElement(currentToken, 1f); m.AddElement(currentToken, 1f); currentToken = string.Empty; }
 					parenCollection = false;
 					buildCounter = true;
 					continue;
