@@ -24,6 +24,7 @@ public class AnimatePanel : MonoBehaviour
 
     private void OnEnable()
     {
+        isTweening = false; //a tween cut off by deactivation never cleared the flag
 		panelAnimation_Sprite.width = panelAnimation_MinX;
 		panelAnimation_Sprite.height = panelAnimation_MinY;
 

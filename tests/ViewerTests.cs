@@ -125,6 +125,13 @@ namespace Tests
         }
 
         [Fact]
+        public void FullscreenDuringTheOpeningTweenLeavesTheViewerClosable()
+        {
+            Bundled("Dinosaurs").Do("touch CenterPlatter", "frames 5", "tap FullscreenButton", "tap ExitFullscreenButton", "wait 2", "tap CloseButton", "wait 2");
+            Assert.False(Scene.Active("MainUI"));
+        }
+
+        [Fact]
         public void VRLookAroundFollowsTheGyroThenTheDPadAndPinchZooms()
         {
             var s = Bundled("Dinosaurs").Do("tap VRButton", "gyro 90 0 0", "frames 20");
