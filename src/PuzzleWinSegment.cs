@@ -77,6 +77,7 @@ public class PuzzleWinSegment : MonoBehaviour {
 
     void InstantAnimation() {
         StopCoroutine("AnimateWinSequence");
+        StopCoroutine("AnimateOut");
 
         foreach(Renderer blob in disableRenderers) {
             blob.enabled = false;

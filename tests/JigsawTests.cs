@@ -168,5 +168,15 @@ namespace Tests
             Assert.True(Scene.Active("WinScreen"));
             Assert.Equal(Vector3.one, Scene.Find("Piece_1_0_B").transform.localScale);
         }
+
+        [Fact]
+        public void ATapWhileLeavingTheFunFactBringsItBackAndNextStillEndsOnTheWinScreen()
+        {
+            var s = Solve().Do("touch", "tap NextButton", "frames 80", "touch", "wait 4");
+            Assert.False(Scene.Active("WinScreen"));
+            s.Do("tap NextButton", "wait 4");
+            Assert.True(Scene.Active("WinScreen"));
+            Assert.Equal(Vector3.one, Scene.Find("Piece_1_0_B").transform.localScale);
+        }
     }
 }
