@@ -486,6 +486,11 @@ public class Solar_Viewer : MonoBehaviour
         FingerGestures.OnPinchMove -= HandleOnPinchMove;
     }
 
+    private void OnDestroy()
+    {
+        RemoveListeners();
+    }
+
     #region Audio Play/Stop
 
     public void PlayPlanetName()

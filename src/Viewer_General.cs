@@ -373,6 +373,10 @@ public class Viewer_General : MonoBehaviour {
 		FingerGestures.OnPinchMove -= HandleOnPinchMove;
 	}
 
+	void OnDestroy(){
+		RemoveListeners();
+	}
+
 	public void PlayObjectName(){
 		titleAudio.Stop();
 		descriptionAudio.Stop();
