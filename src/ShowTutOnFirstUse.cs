@@ -6,7 +6,7 @@ public class ShowTutOnFirstUse : MonoBehaviour {
 
     int seenTutBefore;
 	// Use this for initialization
-	void Start () 
+	void Awake () 
     {
         seenTutBefore = PlayerPrefs.GetInt("seenTutBefore", 0);
 	}

@@ -66,6 +66,27 @@ namespace Tests
             Assert.Equal("Salir", Scene.Text("PauseMenu/QuitButton/Label"));
         }
 
+        /// A screen carrying ShowTutOnFirstUse, shown: whether its tutorial came up.
+        static bool FirstUseTutorialShows()
+        {
+            var screen = new GameObject("Screen");
+            screen.SetActive(false);
+            var tutorial = new GameObject("Tutorial");
+            tutorial.SetActive(false);
+            screen.AddComponent<ShowTutOnFirstUse>().tutorialScreen = tutorial;
+            screen.SetActive(true);
+            return tutorial.activeSelf;
+        }
+
+        [Fact]
+        public void TheFirstUseTutorialShowsOnlyInTheFirstSession()
+        {
+            var s = new Scene();
+            Assert.True(FirstUseTutorialShows());
+            s.Restart();
+            Assert.False(FirstUseTutorialShows());
+        }
+
         [Fact]
         public void TheMusicToggleStopsAndRestartsTheMenuMusic()
         {
