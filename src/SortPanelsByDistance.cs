@@ -29,7 +29,7 @@ public class SortPanelsByDistance : MonoBehaviour
         panelList.AddRange(panels);
         List<UIPanel> panelsSortedX = panelList.OrderBy(go => go.transform.position.x).ToList();
         List<UIPanel> panelsSortedY = panelsSortedX.OrderBy(go => go.transform.position.y).ToList();
-        List<UIPanel> panelsSortedZ = panelsSortedY.OrderBy(go => go.transform.position.z).ToList();
+        List<UIPanel> panelsSortedZ = panelsSortedY.OrderBy(go => Vector3.Distance(go.transform.position, sortFromObject.transform.position)).ToList();
 
         for (int i = 0; i < panelsSortedZ.Count; i++)
         {

@@ -151,6 +151,22 @@ namespace Tests
         }
 
         [Fact]
+        public void SortedPanelsPutTheOneNearestTheViewerOnTop()
+        {
+            var s = new Scene("Solar");
+            var viewer = new GameObject("PanelViewer");
+            viewer.transform.position = new Vector3(0, 0, 10);
+            var near = new GameObject("NearPanel").AddComponent<UIPanel>();
+            near.transform.position = new Vector3(0, 0, 8);
+            var far = new GameObject("FarPanel").AddComponent<UIPanel>();
+            var sorter = viewer.AddComponent<SortPanelsByDistance>();
+            sorter.sortFromObject = viewer;
+            sorter.panels = new[] { far, near };
+            s.Do("frames 3");
+            Assert.True(near.depth > far.depth);
+        }
+
+        [Fact]
         public void VCardShowsTheObjectsNameAndFunFactTabs()
         {
             var s = Bundled("Dinosaurs").Do("tap Card_Tyrannosaurus");
