@@ -133,7 +133,7 @@ public class LanguageAssets : MonoBehaviour {
             SetLanguage(currentLanguage);
 
         int i = supportedLanguages.IndexOf(currentLanguage);
-        if (attemptEnglish)
+        if (attemptEnglish || i == -1) //a stored language the text file lacks reads as English
             i = supportedLanguages.IndexOf(defaultLangauge);
 
         if (mainDictionary.ContainsKey(key) && mainDictionary[key][i] != string.Empty)
