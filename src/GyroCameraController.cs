@@ -140,6 +140,7 @@ public class GyroCameraController : MonoBehaviour
 
 		FingerGestures.OnFingerMove -= CheckFingerMove;
 		FingerGestures.OnFingerUp -= CheckFingerUp;
+		FingerGestures.OnFingerDown -= CheckFingerDown;
 		FingerGestures.OnFingerDown += CheckFingerDown;
 	}
 	
@@ -171,7 +172,7 @@ public class GyroCameraController : MonoBehaviour
 		MeasureAccelerometer();
 	}
 	
-	Vector3 lastVRRotation;
+	Vector3 lastVRRotation = Vector3.forward;
 	float accelerometerTimer;
 	
 	void MeasureAccelerometer()
