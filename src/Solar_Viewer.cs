@@ -434,11 +434,11 @@ public class Solar_Viewer : MonoBehaviour
             //On drag horizontally
             if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y))
             {
-                viewedObjectParent.Rotate(Vector3.up * (float)(Screen.width / Screen.height) * delta.x * Time.deltaTime * -5f, Space.World);
+                viewedObjectParent.Rotate(Vector3.up * ((float)Screen.width / Screen.height) * delta.x * Time.deltaTime * -5f, Space.World);
             }
             else
             {
-                viewedObjectParent.Rotate(Vector3.left * (float)(Screen.width / Screen.height) * delta.y * Time.deltaTime * -5f, Space.World);
+                viewedObjectParent.Rotate(Vector3.left * ((float)Screen.width / Screen.height) * delta.y * Time.deltaTime * -5f, Space.World);
             }
 
             tutorial.SetActive(false);
@@ -449,7 +449,7 @@ public class Solar_Viewer : MonoBehaviour
     {
         if (fingerPos1.x < Screen.width * pinchDragXCutoff || fullscreenActive)
         {
-            viewedObjectParent.localScale += Vector3.one * (float)(Screen.width / Screen.height) * delta * Time.deltaTime * 0.1f;
+            viewedObjectParent.localScale += Vector3.one * ((float)Screen.width / Screen.height) * delta * Time.deltaTime * 0.1f;
 
             if (viewedObjectParent.localScale.x > 2.5f)
             {

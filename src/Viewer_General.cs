@@ -330,9 +330,9 @@ public class Viewer_General : MonoBehaviour {
 	private void HandleOnFingerDragMove (int fingerIndex, Vector2 fingerPos, Vector2 delta){
 		if(fingerPos.x < Screen.width * pinchDragXCutoff || fullscreenActive){
 			if(Mathf.Abs(delta.x) > Mathf.Abs(delta.y)){
-				viewedObjectParent.Rotate(Vector3.up * (Screen.width/Screen.height) * delta.x * Time.deltaTime * (-25), Space.World);
+				viewedObjectParent.Rotate(Vector3.up * ((float)Screen.width/Screen.height) * delta.x * Time.deltaTime * (-25), Space.World);
 			}else{
-				viewedObjectParent.Rotate(Vector3.left * (Screen.width/Screen.height) * delta.y * Time.deltaTime * (-25), Space.World);
+				viewedObjectParent.Rotate(Vector3.left * ((float)Screen.width/Screen.height) * delta.y * Time.deltaTime * (-25), Space.World);
 			}
 			if(tutorial){
 				tutorial.SetActive(false);
@@ -342,7 +342,7 @@ public class Viewer_General : MonoBehaviour {
 
 	private void HandleOnPinchMove (Vector2 fingerPos1, Vector2 fingerPos2, float delta){
 		if(fingerPos1.x < Screen.width * pinchDragXCutoff || fullscreenActive){
-			viewedObjectParent.localScale += Vector3.one * (Screen.width/Screen.height) * delta * Time.deltaTime * .1f;
+			viewedObjectParent.localScale += Vector3.one * ((float)Screen.width/Screen.height) * delta * Time.deltaTime * .1f;
 			if(viewedObjectParent.localScale.x > 2.5f){
 				viewedObjectParent.localScale = Vector3.one * 2.5f;
 			}else if(viewedObjectParent.localScale.x < .25f){
