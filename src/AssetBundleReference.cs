@@ -80,6 +80,7 @@ public class AssetBundleReference : MonoBehaviour
             {
                 Debug.Log(www.error);
                 cannotConnectToInternetPrompt.SetActive(true);
+                www.Dispose();
                 yield break;
             }
             sceneBundle = www.assetBundle;
@@ -103,6 +104,7 @@ public class AssetBundleReference : MonoBehaviour
             {
                 Debug.Log(www.error);
                 cannotConnectToInternetPrompt.SetActive(true);
+                www.Dispose();
                 yield break;
             }
             bundle = www.assetBundle;
@@ -160,6 +162,7 @@ public class AssetBundleReference : MonoBehaviour
         {
             Debug.Log(www.error);
             cannotConnectToInternetPrompt.SetActive(true);
+            www.Dispose();
             yield break;
         }
         bundle = www.assetBundle;
