@@ -125,6 +125,13 @@ namespace Tests
         }
 
         [Fact]
+        public void FullscreenDuringTheOpeningTweenLeavesTheViewerClosable()
+        {
+            Bundled("Dinosaurs").Do("touch CenterPlatter", "frames 5", "tap FullscreenButton", "tap ExitFullscreenButton", "wait 2", "tap CloseButton", "wait 2");
+            Assert.False(Scene.Active("MainUI"));
+        }
+
+        [Fact]
         public void VRLookAroundFollowsTheGyroThenTheDPadAndPinchZooms()
         {
             var s = Bundled("Dinosaurs").Do("tap VRButton", "gyro 90 0 0", "frames 20");
@@ -141,6 +148,22 @@ namespace Tests
             Assert.Equal(turned, cam.transform.forward);
             s.Do("pinch 300");
             Assert.Equal(42.5f, cam.fieldOfView, 1);
+        }
+
+        [Fact]
+        public void SortedPanelsPutTheOneNearestTheViewerOnTop()
+        {
+            var s = new Scene("Solar");
+            var viewer = new GameObject("PanelViewer");
+            viewer.transform.position = new Vector3(0, 0, 10);
+            var near = new GameObject("NearPanel").AddComponent<UIPanel>();
+            near.transform.position = new Vector3(0, 0, 8);
+            var far = new GameObject("FarPanel").AddComponent<UIPanel>();
+            var sorter = viewer.AddComponent<SortPanelsByDistance>();
+            sorter.sortFromObject = viewer;
+            sorter.panels = new[] { far, near };
+            s.Do("frames 3");
+            Assert.True(near.depth > far.depth);
         }
 
         [Fact]
