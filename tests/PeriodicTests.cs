@@ -25,14 +25,20 @@ namespace Tests
 
         static Scene Mode(string mode) { return Open(null, "tap " + mode, "tap DigitalButton", "wait 3"); }
         static T Get<T>(string name) where T : Component { return Scene.Find(name).GetComponent<T>(); }
+        /// A data folder whose cached (downloaded) Elements.csv holds the given text.
+        static string CachedElements(string csv)
+        {
+            var data = Path.Combine(Path.GetTempPath(), "ip-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "Elements.csv"), csv);
+            return data;
+        }
         static string[] Rows() { return UnityEngine.Object.FindObjectsOfType<CompoundMatchMenuItem>().Select(i => i.mMolecule.name).OrderBy(n => n).ToArray(); }
 
         [Fact]
         public void AMalformedCachedFileFallsBackToTheShippedElementsAndSkipsTheBadMolecule()
         {
-            var data = Path.Combine(Path.GetTempPath(), "ip-tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(data);
-            File.WriteAllText(Path.Combine(data, "Elements.csv"), "Hydrogen|H|1\n");
+            var data = CachedElements("Hydrogen|H|1\n");
             File.WriteAllText(Path.Combine(data, "Molecules.csv"), "Water|Dihydrogen monoxide|H2O\nBroken line\n");
             Open(data);
             Assert.Equal(118, PT.MainController.i.allE.Count(e => e != null));
@@ -83,9 +89,7 @@ namespace Tests
         [Fact]
         public void AnElementShownAsAForestColoursTheForest()
         {
-            var data = Path.Combine(Path.GetTempPath(), "ip-tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(data);
-            File.WriteAllText(Path.Combine(data, "Elements.csv"), File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "Elements.csv")).Replace("|chunk|909090|", "|forest|909090|"));
+            var data = CachedElements(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "Elements.csv")).Replace("|chunk|909090|", "|forest|909090|"));
             Open(data, "tap ElementsButton", "tap DigitalButton", "wait 3", "touch C");
             Assert.True(Scene.Active("Appearance/Forest"));
             Assert.Equal(new Color(0x90 / 255f, 0x90 / 255f, 0x90 / 255f), Get<MeshRenderer>("Forest/Mesh").material.color);
