@@ -10,7 +10,7 @@ public class Powerup : MonoBehaviour
 		MegaBall
 	}
 
-	public Powerup.PowerupType powerupType;
+	public PowerupType powerupType;
 
 	public GameObject lightningSpeedObject;
 
@@ -33,17 +33,17 @@ public class Powerup : MonoBehaviour
 		int num = UnityEngine.Random.Range(0, 3);
 		if (num == 0)
 		{
-			this.powerupType = Powerup.PowerupType.LightningSpeed;
+			this.powerupType = PowerupType.LightningSpeed;
 			this.lightningSpeedObject.SetActiveRecursively(true);
 		}
 		if (num == 1)
 		{
-			this.powerupType = Powerup.PowerupType.MegaKick;
+			this.powerupType = PowerupType.MegaKick;
 			this.megaKickObject.SetActiveRecursively(true);
 		}
 		if (num == 2)
 		{
-			this.powerupType = Powerup.PowerupType.MegaBall;
+			this.powerupType = PowerupType.MegaBall;
 			this.monsterBallObject.SetActiveRecursively(true);
 		}
 	}
@@ -59,17 +59,17 @@ public class Powerup : MonoBehaviour
 		{
 			foreach (GameObject gameObject in InGameState_Script.instance.players)
 			{
-				if (this.powerupType == Powerup.PowerupType.LightningSpeed)
+				if (this.powerupType == PowerupType.LightningSpeed)
 				{
 					gameObject.SendMessage("SetSpeedPowerup");
 					PowerupHUDAnimation.instance.LightingSpeedPowerup();
 				}
-				if (this.powerupType == Powerup.PowerupType.MegaKick)
+				if (this.powerupType == PowerupType.MegaKick)
 				{
 					gameObject.SendMessage("SetKickPowerup");
 					PowerupHUDAnimation.instance.MegaKickPowerup();
 				}
-				if (this.powerupType == Powerup.PowerupType.MegaBall)
+				if (this.powerupType == PowerupType.MegaBall)
 				{
 					gameObject.SendMessage("SetBallPowerup");
 					_col.gameObject.GetComponent<Player_Script>().MegaBallMe();

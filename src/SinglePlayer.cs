@@ -13,9 +13,9 @@ public class SinglePlayer : MonoBehaviour
 
 	public static SinglePlayer instance;
 
-	public SinglePlayer.PlayState cState;
+	public PlayState cState;
 
-	public SinglePlayer.PlayState lState;
+	public PlayState lState;
 
 	public bool currentlyPlaying;
 
@@ -77,7 +77,7 @@ public class SinglePlayer : MonoBehaviour
 		{
 			UnityEngine.Object.Destroy(this.soccerField);
 		}
-		this.cState = SinglePlayer.PlayState.Attacking;
+		this.cState = PlayState.Attacking;
 		this.playerScore = 0;
 		this.enemyScore = 0;
 		this.gameTime = 0f;
@@ -98,7 +98,7 @@ public class SinglePlayer : MonoBehaviour
 
 	private void OnTap(Vector2 fingerPos)
 	{
-		if (!this.currentlyPlaying || this.cState == SinglePlayer.PlayState.Defending)
+		if (!this.currentlyPlaying || this.cState == PlayState.Defending)
 		{
 			return;
 		}
@@ -135,11 +135,11 @@ public class SinglePlayer : MonoBehaviour
 
 	public void GainPoint()
 	{
-		if (this.cState == SinglePlayer.PlayState.Attacking)
+		if (this.cState == PlayState.Attacking)
 		{
 			this.playerScore++;
 		}
-		if (this.cState == SinglePlayer.PlayState.Defending)
+		if (this.cState == PlayState.Defending)
 		{
 			this.enemyScore++;
 		}
@@ -162,13 +162,13 @@ public class SinglePlayer : MonoBehaviour
 
 	public void SwitchSides()
 	{
-		if (this.cState == SinglePlayer.PlayState.Attacking)
+		if (this.cState == PlayState.Attacking)
 		{
-			this.cState = SinglePlayer.PlayState.Defending;
+			this.cState = PlayState.Defending;
 		}
-		else if (this.cState == SinglePlayer.PlayState.Defending)
+		else if (this.cState == PlayState.Defending)
 		{
-			this.cState = SinglePlayer.PlayState.Attacking;
+			this.cState = PlayState.Attacking;
 		}
 		this.SetPlayerTo(this.allyGoalie);
 	}
@@ -178,7 +178,7 @@ public class SinglePlayer : MonoBehaviour
 		this.activePlayer.GetComponent<AllyPlayer>().hasBall = false;
 		this.activePlayer.GetComponent<AllyPlayer>().playerControlled = false;
 		this.activePlayer = _player;
-		if (this.cState == SinglePlayer.PlayState.Attacking)
+		if (this.cState == PlayState.Attacking)
 		{
 			this.soccerBall.transform.parent = this.activePlayer.transform.Find("BallHolder");
 			this.soccerBall.transform.localPosition = Vector3.zero;

@@ -13,9 +13,9 @@ public class Soccer_MainController : MonoBehaviour
 
 	public static Soccer_MainController instance;
 
-	public Soccer_MainController.GameState cState;
+	public GameState cState;
 
-	public Soccer_MainController.GameState lState;
+	public GameState lState;
 
 	public GameObject singleplayerGamePrefab;
 
@@ -130,19 +130,19 @@ public class Soccer_MainController : MonoBehaviour
 		if (this.knownTrackers.Count <= 0)
 		{
 			this.PauseScreen.SetActive(true);
-			this.cState = Soccer_MainController.GameState.Pause;
+			this.cState = GameState.Pause;
 		}
 		else
 		{
 			this.PauseScreen.SetActive(false);
-			this.cState = Soccer_MainController.GameState.Play;
+			this.cState = GameState.Play;
 		}
 	}
 
 	public void SinglePlayerGameOver(int _homeScore, int _awayScore)
 	{
 		base.GetComponent<AudioSource>().Play();
-		this.cState = Soccer_MainController.GameState.Menu;
+		this.cState = GameState.Menu;
 		UnityEngine.Object.Destroy(this.currentGameLevel);
 		this.GameHUD.SetActive(false);
 		this.WinScreen.SetActive(true);
@@ -185,12 +185,12 @@ public class Soccer_MainController : MonoBehaviour
 		if (this.knownTrackers.Count <= 0)
 		{
 			this.PauseScreen.SetActive(true);
-			this.cState = Soccer_MainController.GameState.Pause;
+			this.cState = GameState.Pause;
 		}
 		else
 		{
 			this.PauseScreen.SetActive(false);
-			this.cState = Soccer_MainController.GameState.Play;
+			this.cState = GameState.Play;
 		}
 	}
 
@@ -205,7 +205,7 @@ public class Soccer_MainController : MonoBehaviour
 		this.player2BestPowerups = (float)MultiplayerController.instance.player2Powerups;
 		this.player2BestAccuracy = MultiplayerController.instance.player2Accuracy;
 		this.player2BestTime = MultiplayerController.instance.player2Time;
-		this.cState = Soccer_MainController.GameState.Menu;
+		this.cState = GameState.Menu;
 		UnityEngine.Object.Destroy(this.currentGameLevel);
 		this.MultiGameHUD.SetActive(false);
 		this.WinScreenMulti2.SetActive(true);
@@ -229,7 +229,7 @@ public class Soccer_MainController : MonoBehaviour
 			this.player2BestAccuracy = MultiplayerController.instance.player1Accuracy;
 			this.player2BestTime = MultiplayerController.instance.player1Time;
 		}
-		this.cState = Soccer_MainController.GameState.Menu;
+		this.cState = GameState.Menu;
 		UnityEngine.Object.Destroy(this.currentGameLevel);
 		this.MultiGameHUD.SetActive(false);
 		this.WinScreenMulti1.SetActive(true);
@@ -240,7 +240,7 @@ public class Soccer_MainController : MonoBehaviour
 	{
 		this.MultiplayerIntermissionScreen.SetActive(false);
 		MultiplayerController.instance.intermission = false;
-		this.cState = Soccer_MainController.GameState.Play;
+		this.cState = GameState.Play;
 	}
 
 	private void SetPlayer1(string _name)
@@ -393,7 +393,7 @@ public class Soccer_MainController : MonoBehaviour
 		{
 			this.knownTrackers.Add(go);
 		}
-		if (this.cState == Soccer_MainController.GameState.Menu)
+		if (this.cState == GameState.Menu)
 		{
 			return;
 		}
@@ -404,7 +404,7 @@ public class Soccer_MainController : MonoBehaviour
 		if (this.knownTrackers.Count <= 0)
 		{
 			this.PauseScreen.SetActive(true);
-			this.cState = Soccer_MainController.GameState.Pause;
+			this.cState = GameState.Pause;
 			Time.timeScale = 0f;
 		}
 		else
@@ -417,7 +417,7 @@ public class Soccer_MainController : MonoBehaviour
 			{
 				this.PauseScreen.SetActive(false);
 			}
-			this.cState = Soccer_MainController.GameState.Play;
+			this.cState = GameState.Play;
 			Time.timeScale = 1f;
 		}
 	}
@@ -428,7 +428,7 @@ public class Soccer_MainController : MonoBehaviour
 		{
 			this.knownTrackers.Remove(go);
 		}
-		if (this.cState == Soccer_MainController.GameState.Menu)
+		if (this.cState == GameState.Menu)
 		{
 			return;
 		}
@@ -439,12 +439,12 @@ public class Soccer_MainController : MonoBehaviour
 		if (this.knownTrackers.Count <= 0)
 		{
 			this.PauseScreen.SetActive(true);
-			this.cState = Soccer_MainController.GameState.Pause;
+			this.cState = GameState.Pause;
 		}
 		else
 		{
 			this.PauseScreen.SetActive(false);
-			this.cState = Soccer_MainController.GameState.Play;
+			this.cState = GameState.Play;
 		}
 	}
 }
