@@ -30,18 +30,18 @@ public class Powerup : MonoBehaviour
 		this.lightningSpeedObject.SetActiveRecursively(false);
 		this.megaKickObject.SetActiveRecursively(false);
 		this.monsterBallObject.SetActiveRecursively(false);
-		int num = UnityEngine.Random.Range(0, 3);
-		if (num == 0)
+		int roll = UnityEngine.Random.Range(0, 3);
+		if (roll == 0)
 		{
 			this.powerupType = PowerupType.LightningSpeed;
 			this.lightningSpeedObject.SetActiveRecursively(true);
 		}
-		if (num == 1)
+		if (roll == 1)
 		{
 			this.powerupType = PowerupType.MegaKick;
 			this.megaKickObject.SetActiveRecursively(true);
 		}
-		if (num == 2)
+		if (roll == 2)
 		{
 			this.powerupType = PowerupType.MegaBall;
 			this.monsterBallObject.SetActiveRecursively(true);
@@ -57,21 +57,21 @@ public class Powerup : MonoBehaviour
 	{
 		if (_col.tag == "PlayerTeam1")
 		{
-			foreach (GameObject gameObject in InGameState_Script.instance.players)
+			foreach (GameObject player in InGameState_Script.instance.players)
 			{
 				if (this.powerupType == PowerupType.LightningSpeed)
 				{
-					gameObject.SendMessage("SetSpeedPowerup");
+					player.SendMessage("SetSpeedPowerup");
 					PowerupHUDAnimation.instance.LightingSpeedPowerup();
 				}
 				if (this.powerupType == PowerupType.MegaKick)
 				{
-					gameObject.SendMessage("SetKickPowerup");
+					player.SendMessage("SetKickPowerup");
 					PowerupHUDAnimation.instance.MegaKickPowerup();
 				}
 				if (this.powerupType == PowerupType.MegaBall)
 				{
-					gameObject.SendMessage("SetBallPowerup");
+					player.SendMessage("SetBallPowerup");
 					_col.gameObject.GetComponent<Player_Script>().MegaBallMe();
 					PowerupHUDAnimation.instance.MegaBallPowerup();
 				}

@@ -96,9 +96,9 @@ public class Soccer_Joystick : MonoBehaviour
 				this.joystickThumb.GetComponent<UISprite>().color = Color.white;
 			}
 		}
-		Vector3 vector = new Vector3(0f, 0f, 0f);
-		vector.x = this.joystickThumb.localPosition.x / this.xDistanceLimit;
-		vector.y = this.joystickThumb.localPosition.y / this.yDistanceLimit;
-		this.baseMovementDirection = vector;
+		Vector3 direction = new Vector3(0f, 0f, 0f);
+		direction.x = this.joystickThumb.localPosition.x / this.xDistanceLimit;
+		direction.y = this.joystickThumb.localPosition.y / this.yDistanceLimit;
+		this.baseMovementDirection = direction;
 	}
 }
