@@ -83,14 +83,14 @@ public class BugController : MonoBehaviour
 
 	void SpawnBaby()
 	{
-		GameObject GenB = (GameObject)Instantiate(spawnBug);
-		Insects_MainController.instance.knownBugs.Add(GenB);
-		NavMeshAgent nav = GenB.GetComponent<NavMeshAgent>();
+		GameObject baby = (GameObject)Instantiate(spawnBug);
+		Insects_MainController.instance.knownBugs.Add(baby);
+		NavMeshAgent nav = baby.GetComponent<NavMeshAgent>();
 		if (nav != null)
 		{
 			nav.destination = transform.position;
 			nav.enabled = false;
-			GenB.transform.position = transform.position;
+			baby.transform.position = transform.position;
 			nav.enabled = true;
 		}
 		

@@ -393,9 +393,9 @@ public class Insects_MainController : MonoBehaviour {
 			if(canContinue){
 				tutComplete = true;
 				PlayTutorialSound();
-				GameObject SAK = GameObject.Find("Fire Ant FBX");
-				((Animation)SAK.GetComponentInChildren(typeof(Animation))).CrossFade("fireant_death");
-				Destroy(Instantiate(squashEffects[0],SAK.transform.position,SAK.transform.rotation),2);
+				GameObject tutorialBug = GameObject.Find("Fire Ant FBX");
+				((Animation)tutorialBug.GetComponentInChildren(typeof(Animation))).CrossFade("fireant_death");
+				Destroy(Instantiate(squashEffects[0],tutorialBug.transform.position,tutorialBug.transform.rotation),2);
 				Invoke("HideTutorial",3);
 			}
 			return;
@@ -435,9 +435,9 @@ public class Insects_MainController : MonoBehaviour {
 			if(canContinue){
 				tutComplete = true;
 				PlayTutorialSound();
-				GameObject SAK = GameObject.Find("House Fly");
-				((Animation)SAK.GetComponentInChildren(typeof(Animation))).CrossFade("housefly_death");
-				Destroy(Instantiate(squashEffects[0],SAK.transform.position,SAK.transform.rotation),2);
+				GameObject tutorialBug = GameObject.Find("House Fly");
+				((Animation)tutorialBug.GetComponentInChildren(typeof(Animation))).CrossFade("housefly_death");
+				Destroy(Instantiate(squashEffects[0],tutorialBug.transform.position,tutorialBug.transform.rotation),2);
 				Invoke("HideTutorial",3);
 			}
 			return;
@@ -470,9 +470,9 @@ public class Insects_MainController : MonoBehaviour {
 			if(canContinue){
 				tutComplete = true;
 				PlayTutorialSound();
-				GameObject SAK = GameObject.Find("Recluse Spider");
-				((Animation)SAK.GetComponentInChildren(typeof(Animation))).CrossFade("recluse_spider_death");
-				Destroy(Instantiate(squashEffects[0],SAK.transform.position,SAK.transform.rotation),2);
+				GameObject tutorialBug = GameObject.Find("Recluse Spider");
+				((Animation)tutorialBug.GetComponentInChildren(typeof(Animation))).CrossFade("recluse_spider_death");
+				Destroy(Instantiate(squashEffects[0],tutorialBug.transform.position,tutorialBug.transform.rotation),2);
 				Invoke("HideTutorial",3);
 			}
 			return;
