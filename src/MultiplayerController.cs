@@ -416,7 +416,7 @@ public class MultiplayerController : MonoBehaviour
 				Destroy(hit.collider.gameObject);
 		
 		// Spawn a new Ball
-		currentBall = (GameObject)Instantiate(ballPrefab, ballSpawn.position, Quaternion.identity);
+		currentBall = Instantiate(ballPrefab, ballSpawn.position, Quaternion.identity);
 	}
 	
 	public void FoundTracker()

@@ -76,7 +76,7 @@ public class MultiplayerPowerup : MonoBehaviour
 				PowerupHUDAnimation.instance.IceBallPowerup();
 			}
 				
-			GameObject strike = (GameObject)Instantiate(lightingStrikePrefab, gameObject.transform.position, Quaternion.identity);
+			GameObject strike = Instantiate(lightingStrikePrefab, gameObject.transform.position, Quaternion.identity);
 			Destroy(strike, 2);
 			
 			Destroy(gameObject);

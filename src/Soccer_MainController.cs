@@ -148,7 +148,7 @@ public class Soccer_MainController : MonoBehaviour
 		this.WinScreen.SetActive(true);
 		this.gameoverSprite.SetActive(false);
 		this.winnerSprite.SetActive(false);
-		this.singlePlayerBestScore = (float)_homeScore;
+		this.singlePlayerBestScore = _homeScore;
 		this.CheckHighScores();
 		if (_homeScore > _awayScore)
 		{
@@ -197,12 +197,12 @@ public class Soccer_MainController : MonoBehaviour
 	public void MultiPlayerGameOver(int _player1Score, int _player2Score)
 	{
 		base.GetComponent<AudioSource>().Play();
-		this.player1BestScore = (float)MultiplayerController.instance.player1Points;
-		this.player1BestPowerups = (float)MultiplayerController.instance.player1Powerups;
+		this.player1BestScore = MultiplayerController.instance.player1Points;
+		this.player1BestPowerups = MultiplayerController.instance.player1Powerups;
 		this.player1BestAccuracy = MultiplayerController.instance.player1Accuracy;
 		this.player1BestTime = MultiplayerController.instance.player1Time;
-		this.player2BestScore = (float)MultiplayerController.instance.player2Points;
-		this.player2BestPowerups = (float)MultiplayerController.instance.player2Powerups;
+		this.player2BestScore = MultiplayerController.instance.player2Points;
+		this.player2BestPowerups = MultiplayerController.instance.player2Powerups;
 		this.player2BestAccuracy = MultiplayerController.instance.player2Accuracy;
 		this.player2BestTime = MultiplayerController.instance.player2Time;
 		this.cState = GameState.Menu;
@@ -217,15 +217,15 @@ public class Soccer_MainController : MonoBehaviour
 		base.GetComponent<AudioSource>().Play();
 		if (this.player1Name != "Player 1")
 		{
-			this.player1BestScore = (float)MultiplayerController.instance.player1Points;
-			this.player1BestPowerups = (float)MultiplayerController.instance.player1Powerups;
+			this.player1BestScore = MultiplayerController.instance.player1Points;
+			this.player1BestPowerups = MultiplayerController.instance.player1Powerups;
 			this.player1BestAccuracy = MultiplayerController.instance.player1Accuracy;
 			this.player1BestTime = MultiplayerController.instance.player1Time;
 		}
 		else
 		{
-			this.player2BestScore = (float)MultiplayerController.instance.player1Points;
-			this.player2BestPowerups = (float)MultiplayerController.instance.player1Powerups;
+			this.player2BestScore = MultiplayerController.instance.player1Points;
+			this.player2BestPowerups = MultiplayerController.instance.player1Powerups;
 			this.player2BestAccuracy = MultiplayerController.instance.player1Accuracy;
 			this.player2BestTime = MultiplayerController.instance.player1Time;
 		}
