@@ -83,7 +83,7 @@ public class BugController : MonoBehaviour
 
 	void SpawnBaby()
 	{
-		GameObject baby = (GameObject)Instantiate(spawnBug);
+		GameObject baby = Instantiate(spawnBug);
 		Insects_MainController.instance.knownBugs.Add(baby);
 		NavMeshAgent nav = baby.GetComponent<NavMeshAgent>();
 		if (nav != null)

@@ -359,7 +359,7 @@ public class Insects_MainController : MonoBehaviour {
 				Destroy(activeFruit);
 			}
 
-			activeFruit = (GameObject)GameObject.Instantiate(Fruits[currentFruit][currentFruitStage]);
+			activeFruit = GameObject.Instantiate(Fruits[currentFruit][currentFruitStage]);
 			Debug.Log("new Fruit!");
 
 		}
@@ -658,9 +658,9 @@ public class Insects_MainController : MonoBehaviour {
 				skip = 1;//skips next
 			}
 			if(bugSpawned == activeBossBug){
-				bugSpawned = activeBossBug = (GameObject)Instantiate(bugSpawned);	
+				bugSpawned = activeBossBug = Instantiate(bugSpawned);	
 			}else{
-				bugSpawned = (GameObject)Instantiate(bugSpawned);
+				bugSpawned = Instantiate(bugSpawned);
 			}
 			knownBugs.Add(bugSpawned);
 
