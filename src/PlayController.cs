@@ -196,7 +196,7 @@ public class PlayController : MonoBehaviour {
 		if(confettiIndex==0){
 			return;
 		}
-		activeConfetti=(GameObject)Instantiate(confettiEffects[confettiIndex]);
+		activeConfetti=Instantiate(confettiEffects[confettiIndex]);
 
 	}
 	

@@ -217,7 +217,7 @@ public class UIController : MonoBehaviour
             topChoices.SetActive(false);
         }
 
-        if ((bool)hideChoiceToggle)
+        if (hideChoiceToggle)
         {
             hideChoiceToggle.SetActive(false);
         }
