@@ -41,8 +41,7 @@ public class Soccer_Joystick : MonoBehaviour
 			this.animationHand.SetActive(false);
 		}
 		this.isDragging = true;
-		Vector3 vector = new Vector3(fingerDelta.x, fingerDelta.y, 0f);
-		this.joystickThumb.localPosition += vector;
+		this.joystickThumb.localPosition += new Vector3(fingerDelta.x, fingerDelta.y, 0f);
 		if (this.joystickThumb.localPosition.x > this.xDistanceLimit)
 		{
 			this.joystickThumb.localPosition = new Vector3(this.xDistanceLimit, this.joystickThumb.localPosition.y, 0f);

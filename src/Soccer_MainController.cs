@@ -120,8 +120,7 @@ public class Soccer_MainController : MonoBehaviour
 		GameObject[] tutorials = this.Tutorials;
 		for (int i = 0; i < tutorials.Length; i++)
 		{
-			GameObject gameObject = tutorials[i];
-			gameObject.SetActive(false);
+			tutorials[i].SetActive(false);
 		}
 		base.GetComponent<AudioSource>().Stop();
 		this.currentGameLevel = (UnityEngine.Object.Instantiate(this.singleplayerGamePrefab, Vector3.zero, Quaternion.identity) as GameObject);
@@ -175,8 +174,7 @@ public class Soccer_MainController : MonoBehaviour
 		GameObject[] tutorials = this.Tutorials;
 		for (int i = 0; i < tutorials.Length; i++)
 		{
-			GameObject gameObject = tutorials[i];
-			gameObject.SetActive(false);
+			tutorials[i].SetActive(false);
 		}
 		base.GetComponent<AudioSource>().Stop();
 		this.currentGameLevel = (UnityEngine.Object.Instantiate(this.multiplayerGamePrefab, Vector3.zero, Quaternion.identity) as GameObject);
