@@ -18,8 +18,8 @@ public class DressController : MonoBehaviour {
     public UnityEngine.AI.NavMeshAgent dollAgent;
 
 	public float autoRotateSpeed = 10.0f;
-    private Vector3 startingHoldZ;
-    private Vector3 startingHeadZ;
+    private Vector3 startingHoldPos;
+    private Vector3 startingHeadPos;
     public ZoomMode lZoom;
     bool isWaving = false;
     bool isPositioning = false;
@@ -33,8 +33,8 @@ public class DressController : MonoBehaviour {
 	Vector3 dragPosition;
 
 	void Start() {
-        startingHoldZ = princessHoldPos.localPosition;
-        startingHeadZ = princessHeadPos.localPosition;
+        startingHoldPos = princessHoldPos.localPosition;
+        startingHeadPos = princessHeadPos.localPosition;
 		
         ResetDoll();
     }
@@ -199,10 +199,10 @@ public class DressController : MonoBehaviour {
     public void ResetDoll() {
         doll.GetComponent<Animation>().Play("idle_01");
 
-		if (startingHoldZ == Vector3.zero)
+		if (startingHoldPos == Vector3.zero)
 			return;
-        princessHoldPos.localPosition = startingHoldZ;
-        princessHeadPos.localPosition = startingHeadZ;
+        princessHoldPos.localPosition = startingHoldPos;
+        princessHeadPos.localPosition = startingHeadPos;
 		if (cZoom == ZoomMode.Body) {
             doll.transform.parent = princessHoldPos;
             doll.transform.localPosition = Vector3.zero;

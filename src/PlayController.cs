@@ -52,9 +52,9 @@ public class PlayController : MonoBehaviour {
 		if (Physics.Raycast(arCam.ScreenPointToRay(new Vector3(pos.x,pos.y,0)),out hit)){
 			Debug.DrawLine(arCam.transform.position,hit.point,Color.red,5f);
 			
-			Vector3 dif=new Vector3(hit.point.x,0,hit.point.z);
-			if(Vector3.Distance(dif,transform.position)>2){
-				MoveCharacter(dif);
+			Vector3 destination=new Vector3(hit.point.x,0,hit.point.z);
+			if(Vector3.Distance(destination,transform.position)>2){
+				MoveCharacter(destination);
 			}
 		}
 	}
@@ -67,9 +67,9 @@ public class PlayController : MonoBehaviour {
 		if (Physics.Raycast(arCam.ScreenPointToRay(new Vector3(pos.x,pos.y,0)),out hit)){
 			Debug.DrawLine(arCam.transform.position,hit.point,Color.red,5f);
 			
-			Vector3 dif=new Vector3(hit.point.x,0,hit.point.z);
-			if(Vector3.Distance(dif,transform.position)>2){
-				MoveCharacter(dif);
+			Vector3 destination=new Vector3(hit.point.x,0,hit.point.z);
+			if(Vector3.Distance(destination,transform.position)>2){
+				MoveCharacter(destination);
 			}
 		}else{
 			return;	

@@ -311,61 +311,61 @@ public void ShowChoices()
         }
 
 
-        int temp = 0;
+        int index = 0;
 
         if (choice.Contains("DRESSPATTERN"))
         {
-            if (int.TryParse(choice.Replace("DRESSPATTERN", string.Empty), out temp))
+            if (int.TryParse(choice.Replace("DRESSPATTERN", string.Empty), out index))
             {
-                doll.SetDressTexture(temp, false);
+                doll.SetDressTexture(index, false);
                 return;
             }
         }
         else if (choice.Contains("DRESSPRINT"))
         {
-            if (int.TryParse(choice.Replace("DRESSPRINT", string.Empty), out temp))
+            if (int.TryParse(choice.Replace("DRESSPRINT", string.Empty), out index))
             {
-                doll.SetDressTexture(temp, true);
+                doll.SetDressTexture(index, true);
                 return;
             }
         }
         else if (choice.Contains("DRESS"))
         {
-            if (int.TryParse(choice.Replace("DRESS", string.Empty), out temp))
+            if (int.TryParse(choice.Replace("DRESS", string.Empty), out index))
             {
-                doll.SetDressModel(temp);
+                doll.SetDressModel(index);
                 return;
             }
         }
         else if (choice.Contains("HAIR"))
         {
-            if (int.TryParse(choice.Replace("HAIR", string.Empty), out temp))
+            if (int.TryParse(choice.Replace("HAIR", string.Empty), out index))
             {
-                doll.SetHairModel(temp);
+                doll.SetHairModel(index);
                 return;
             }
         }
         else if (choice.Contains("SKIN"))
         {
-            if (int.TryParse(choice.Replace("SKIN", string.Empty), out temp))
+            if (int.TryParse(choice.Replace("SKIN", string.Empty), out index))
             {
-                doll.SetFace(temp);
+                doll.SetFace(index);
                 return;
             }
         }
         else if (choice.Contains("EFFECT"))
         {
-            if (int.TryParse(choice.Replace("EFFECT", string.Empty), out temp))
+            if (int.TryParse(choice.Replace("EFFECT", string.Empty), out index))
             {
-                doll.play.SetEffect(temp);
+                doll.play.SetEffect(index);
                 return;
             }
         }
         else if (choice.Contains("ACTION"))
         {
-            if (int.TryParse(choice.Replace("ACTION", string.Empty), out temp))
+            if (int.TryParse(choice.Replace("ACTION", string.Empty), out index))
             {
-                doll.play.ChangeAction(temp);
+                doll.play.ChangeAction(index);
                 return;
             }
         }
