@@ -359,7 +359,7 @@ public class Insects_MainController : MonoBehaviour {
 				Destroy(activeFruit);
 			}
 
-			activeFruit = (GameObject)GameObject.Instantiate(Fruits[currentFruit][currentFruitStage]);
+			activeFruit = GameObject.Instantiate(Fruits[currentFruit][currentFruitStage]);
 			Debug.Log("new Fruit!");
 
 		}
@@ -393,9 +393,9 @@ public class Insects_MainController : MonoBehaviour {
 			if(canContinue){
 				tutComplete = true;
 				PlayTutorialSound();
-				GameObject SAK = GameObject.Find("Fire Ant FBX");
-				((Animation)SAK.GetComponentInChildren(typeof(Animation))).CrossFade("fireant_death");
-				Destroy(Instantiate(squashEffects[0],SAK.transform.position,SAK.transform.rotation),2);
+				GameObject tutorialBug = GameObject.Find("Fire Ant FBX");
+				((Animation)tutorialBug.GetComponentInChildren(typeof(Animation))).CrossFade("fireant_death");
+				Destroy(Instantiate(squashEffects[0],tutorialBug.transform.position,tutorialBug.transform.rotation),2);
 				Invoke("HideTutorial",3);
 			}
 			return;
@@ -435,9 +435,9 @@ public class Insects_MainController : MonoBehaviour {
 			if(canContinue){
 				tutComplete = true;
 				PlayTutorialSound();
-				GameObject SAK = GameObject.Find("House Fly");
-				((Animation)SAK.GetComponentInChildren(typeof(Animation))).CrossFade("housefly_death");
-				Destroy(Instantiate(squashEffects[0],SAK.transform.position,SAK.transform.rotation),2);
+				GameObject tutorialBug = GameObject.Find("House Fly");
+				((Animation)tutorialBug.GetComponentInChildren(typeof(Animation))).CrossFade("housefly_death");
+				Destroy(Instantiate(squashEffects[0],tutorialBug.transform.position,tutorialBug.transform.rotation),2);
 				Invoke("HideTutorial",3);
 			}
 			return;
@@ -470,9 +470,9 @@ public class Insects_MainController : MonoBehaviour {
 			if(canContinue){
 				tutComplete = true;
 				PlayTutorialSound();
-				GameObject SAK = GameObject.Find("Recluse Spider");
-				((Animation)SAK.GetComponentInChildren(typeof(Animation))).CrossFade("recluse_spider_death");
-				Destroy(Instantiate(squashEffects[0],SAK.transform.position,SAK.transform.rotation),2);
+				GameObject tutorialBug = GameObject.Find("Recluse Spider");
+				((Animation)tutorialBug.GetComponentInChildren(typeof(Animation))).CrossFade("recluse_spider_death");
+				Destroy(Instantiate(squashEffects[0],tutorialBug.transform.position,tutorialBug.transform.rotation),2);
 				Invoke("HideTutorial",3);
 			}
 			return;
@@ -658,9 +658,9 @@ public class Insects_MainController : MonoBehaviour {
 				skip = 1;//skips next
 			}
 			if(bugSpawned == activeBossBug){
-				bugSpawned = activeBossBug = (GameObject)Instantiate(bugSpawned);	
+				bugSpawned = activeBossBug = Instantiate(bugSpawned);	
 			}else{
-				bugSpawned = (GameObject)Instantiate(bugSpawned);
+				bugSpawned = Instantiate(bugSpawned);
 			}
 			knownBugs.Add(bugSpawned);
 

@@ -41,8 +41,7 @@ public class Soccer_Joystick : MonoBehaviour
 			this.animationHand.SetActive(false);
 		}
 		this.isDragging = true;
-		Vector3 vector = new Vector3(fingerDelta.x, fingerDelta.y, 0f);
-		this.joystickThumb.localPosition += vector;
+		this.joystickThumb.localPosition += new Vector3(fingerDelta.x, fingerDelta.y, 0f);
 		if (this.joystickThumb.localPosition.x > this.xDistanceLimit)
 		{
 			this.joystickThumb.localPosition = new Vector3(this.xDistanceLimit, this.joystickThumb.localPosition.y, 0f);
@@ -96,9 +95,9 @@ public class Soccer_Joystick : MonoBehaviour
 				this.joystickThumb.GetComponent<UISprite>().color = Color.white;
 			}
 		}
-		Vector3 vector = new Vector3(0f, 0f, 0f);
-		vector.x = this.joystickThumb.localPosition.x / this.xDistanceLimit;
-		vector.y = this.joystickThumb.localPosition.y / this.yDistanceLimit;
-		this.baseMovementDirection = vector;
+		Vector3 direction = new Vector3(0f, 0f, 0f);
+		direction.x = this.joystickThumb.localPosition.x / this.xDistanceLimit;
+		direction.y = this.joystickThumb.localPosition.y / this.yDistanceLimit;
+		this.baseMovementDirection = direction;
 	}
 }

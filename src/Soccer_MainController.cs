@@ -13,9 +13,9 @@ public class Soccer_MainController : MonoBehaviour
 
 	public static Soccer_MainController instance;
 
-	public Soccer_MainController.GameState cState;
+	public GameState cState;
 
-	public Soccer_MainController.GameState lState;
+	public GameState lState;
 
 	public GameObject singleplayerGamePrefab;
 
@@ -120,8 +120,7 @@ public class Soccer_MainController : MonoBehaviour
 		GameObject[] tutorials = this.Tutorials;
 		for (int i = 0; i < tutorials.Length; i++)
 		{
-			GameObject gameObject = tutorials[i];
-			gameObject.SetActive(false);
+			tutorials[i].SetActive(false);
 		}
 		base.GetComponent<AudioSource>().Stop();
 		this.currentGameLevel = (UnityEngine.Object.Instantiate(this.singleplayerGamePrefab, Vector3.zero, Quaternion.identity) as GameObject);
@@ -130,25 +129,25 @@ public class Soccer_MainController : MonoBehaviour
 		if (this.knownTrackers.Count <= 0)
 		{
 			this.PauseScreen.SetActive(true);
-			this.cState = Soccer_MainController.GameState.Pause;
+			this.cState = GameState.Pause;
 		}
 		else
 		{
 			this.PauseScreen.SetActive(false);
-			this.cState = Soccer_MainController.GameState.Play;
+			this.cState = GameState.Play;
 		}
 	}
 
 	public void SinglePlayerGameOver(int _homeScore, int _awayScore)
 	{
 		base.GetComponent<AudioSource>().Play();
-		this.cState = Soccer_MainController.GameState.Menu;
+		this.cState = GameState.Menu;
 		UnityEngine.Object.Destroy(this.currentGameLevel);
 		this.GameHUD.SetActive(false);
 		this.WinScreen.SetActive(true);
 		this.gameoverSprite.SetActive(false);
 		this.winnerSprite.SetActive(false);
-		this.singlePlayerBestScore = (float)_homeScore;
+		this.singlePlayerBestScore = _homeScore;
 		this.CheckHighScores();
 		if (_homeScore > _awayScore)
 		{
@@ -175,8 +174,7 @@ public class Soccer_MainController : MonoBehaviour
 		GameObject[] tutorials = this.Tutorials;
 		for (int i = 0; i < tutorials.Length; i++)
 		{
-			GameObject gameObject = tutorials[i];
-			gameObject.SetActive(false);
+			tutorials[i].SetActive(false);
 		}
 		base.GetComponent<AudioSource>().Stop();
 		this.currentGameLevel = (UnityEngine.Object.Instantiate(this.multiplayerGamePrefab, Vector3.zero, Quaternion.identity) as GameObject);
@@ -185,27 +183,27 @@ public class Soccer_MainController : MonoBehaviour
 		if (this.knownTrackers.Count <= 0)
 		{
 			this.PauseScreen.SetActive(true);
-			this.cState = Soccer_MainController.GameState.Pause;
+			this.cState = GameState.Pause;
 		}
 		else
 		{
 			this.PauseScreen.SetActive(false);
-			this.cState = Soccer_MainController.GameState.Play;
+			this.cState = GameState.Play;
 		}
 	}
 
 	public void MultiPlayerGameOver(int _player1Score, int _player2Score)
 	{
 		base.GetComponent<AudioSource>().Play();
-		this.player1BestScore = (float)MultiplayerController.instance.player1Points;
-		this.player1BestPowerups = (float)MultiplayerController.instance.player1Powerups;
+		this.player1BestScore = MultiplayerController.instance.player1Points;
+		this.player1BestPowerups = MultiplayerController.instance.player1Powerups;
 		this.player1BestAccuracy = MultiplayerController.instance.player1Accuracy;
 		this.player1BestTime = MultiplayerController.instance.player1Time;
-		this.player2BestScore = (float)MultiplayerController.instance.player2Points;
-		this.player2BestPowerups = (float)MultiplayerController.instance.player2Powerups;
+		this.player2BestScore = MultiplayerController.instance.player2Points;
+		this.player2BestPowerups = MultiplayerController.instance.player2Powerups;
 		this.player2BestAccuracy = MultiplayerController.instance.player2Accuracy;
 		this.player2BestTime = MultiplayerController.instance.player2Time;
-		this.cState = Soccer_MainController.GameState.Menu;
+		this.cState = GameState.Menu;
 		UnityEngine.Object.Destroy(this.currentGameLevel);
 		this.MultiGameHUD.SetActive(false);
 		this.WinScreenMulti2.SetActive(true);
@@ -217,19 +215,19 @@ public class Soccer_MainController : MonoBehaviour
 		base.GetComponent<AudioSource>().Play();
 		if (this.player1Name != "Player 1")
 		{
-			this.player1BestScore = (float)MultiplayerController.instance.player1Points;
-			this.player1BestPowerups = (float)MultiplayerController.instance.player1Powerups;
+			this.player1BestScore = MultiplayerController.instance.player1Points;
+			this.player1BestPowerups = MultiplayerController.instance.player1Powerups;
 			this.player1BestAccuracy = MultiplayerController.instance.player1Accuracy;
 			this.player1BestTime = MultiplayerController.instance.player1Time;
 		}
 		else
 		{
-			this.player2BestScore = (float)MultiplayerController.instance.player1Points;
-			this.player2BestPowerups = (float)MultiplayerController.instance.player1Powerups;
+			this.player2BestScore = MultiplayerController.instance.player1Points;
+			this.player2BestPowerups = MultiplayerController.instance.player1Powerups;
 			this.player2BestAccuracy = MultiplayerController.instance.player1Accuracy;
 			this.player2BestTime = MultiplayerController.instance.player1Time;
 		}
-		this.cState = Soccer_MainController.GameState.Menu;
+		this.cState = GameState.Menu;
 		UnityEngine.Object.Destroy(this.currentGameLevel);
 		this.MultiGameHUD.SetActive(false);
 		this.WinScreenMulti1.SetActive(true);
@@ -240,7 +238,7 @@ public class Soccer_MainController : MonoBehaviour
 	{
 		this.MultiplayerIntermissionScreen.SetActive(false);
 		MultiplayerController.instance.intermission = false;
-		this.cState = Soccer_MainController.GameState.Play;
+		this.cState = GameState.Play;
 	}
 
 	private void SetPlayer1(string _name)
@@ -393,7 +391,7 @@ public class Soccer_MainController : MonoBehaviour
 		{
 			this.knownTrackers.Add(go);
 		}
-		if (this.cState == Soccer_MainController.GameState.Menu)
+		if (this.cState == GameState.Menu)
 		{
 			return;
 		}
@@ -404,7 +402,7 @@ public class Soccer_MainController : MonoBehaviour
 		if (this.knownTrackers.Count <= 0)
 		{
 			this.PauseScreen.SetActive(true);
-			this.cState = Soccer_MainController.GameState.Pause;
+			this.cState = GameState.Pause;
 			Time.timeScale = 0f;
 		}
 		else
@@ -417,7 +415,7 @@ public class Soccer_MainController : MonoBehaviour
 			{
 				this.PauseScreen.SetActive(false);
 			}
-			this.cState = Soccer_MainController.GameState.Play;
+			this.cState = GameState.Play;
 			Time.timeScale = 1f;
 		}
 	}
@@ -428,7 +426,7 @@ public class Soccer_MainController : MonoBehaviour
 		{
 			this.knownTrackers.Remove(go);
 		}
-		if (this.cState == Soccer_MainController.GameState.Menu)
+		if (this.cState == GameState.Menu)
 		{
 			return;
 		}
@@ -439,12 +437,12 @@ public class Soccer_MainController : MonoBehaviour
 		if (this.knownTrackers.Count <= 0)
 		{
 			this.PauseScreen.SetActive(true);
-			this.cState = Soccer_MainController.GameState.Pause;
+			this.cState = GameState.Pause;
 		}
 		else
 		{
 			this.PauseScreen.SetActive(false);
-			this.cState = Soccer_MainController.GameState.Play;
+			this.cState = GameState.Play;
 		}
 	}
 }
