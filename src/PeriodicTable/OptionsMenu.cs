@@ -102,8 +102,8 @@ public class OptionsMenu : MonoBehaviour
 
                 break;
             case "RANDOM":
-                int rrr = Random.Range(0, 4);
-                MusicType = rrr == 0 ? MainMusicType.Upbeat : (rrr == 1 ? MainMusicType.Synth : (rrr == 2 ? MainMusicType.Energetic : MainMusicType.Smooth));
+                int roll = Random.Range(0, 4);
+                MusicType = roll == 0 ? MainMusicType.Upbeat : (roll == 1 ? MainMusicType.Synth : (roll == 2 ? MainMusicType.Energetic : MainMusicType.Smooth));
                 break;
 		}
 
