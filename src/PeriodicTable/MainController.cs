@@ -193,8 +193,8 @@ namespace PeriodicTable
 			{
 				TrackerHandler th = knownTrackers [0].GetComponent<TrackerHandler> ();
 
-				Quaternion diff = th.diffRotation;
-				Vector3 diff2 = th.diffPosition;
+				Quaternion diffRotation = th.diffRotation;
+				Vector3 diffPosition = th.diffPosition;
 
 				Vector3 avgCenter = th.transform.position;
 
@@ -202,19 +202,19 @@ namespace PeriodicTable
 				foreach (GameObject go in knownTrackers) {
                     avgCenter = Vector3.Lerp(avgCenter, go.transform.position, 0.5f);
 
-                    TrackerHandler th2 = go.GetComponent<TrackerHandler>();
+                    TrackerHandler tracker = go.GetComponent<TrackerHandler>();
 
 					Renderer[] rends = go.GetComponentsInChildren<Renderer>();
 					foreach (Renderer r in rends) r.material.color = Color.white;
-					trackers.Add(th2);
+					trackers.Add(tracker);
 				}
 
 				trackers.Sort(delegate(TrackerHandler x, TrackerHandler y) {
 					return Vector3.Angle(table.transform.up, x.transform.up).CompareTo(Vector3.Angle(table.transform.up, y.transform.up));
 				});
 
-				foreach (TrackerHandler th2 in trackers) {
-					Renderer[] rends = th2.GetComponentsInChildren<Renderer>();
+				foreach (TrackerHandler tracker in trackers) {
+					Renderer[] rends = tracker.GetComponentsInChildren<Renderer>();
 					foreach (Renderer r in rends) r.material.color = Color.green;
 				}
 
@@ -230,19 +230,19 @@ namespace PeriodicTable
 					trackers.Remove(trackers[trackers.Count-1]);
 				}
 
-				diff2 = trackers[0].diffPosition;
-				diff = trackers[0].diffRotation;
+				diffPosition = trackers[0].diffPosition;
+				diffRotation = trackers[0].diffRotation;
 
-				foreach (TrackerHandler th2 in trackers) {
-					Renderer[] rends = th2.GetComponentsInChildren<Renderer>();
+				foreach (TrackerHandler tracker in trackers) {
+					Renderer[] rends = tracker.GetComponentsInChildren<Renderer>();
 					foreach (Renderer r in rends) r.material.color = Color.yellow;
 
-					diff2 = Vector3.Lerp(diff2, th2.diffPosition, 0.5f);
-					diff = Quaternion.Slerp(diff, th2.diffRotation, 0.5f);
+					diffPosition = Vector3.Lerp(diffPosition, tracker.diffPosition, 0.5f);
+					diffRotation = Quaternion.Slerp(diffRotation, tracker.diffRotation, 0.5f);
 				}
 
-				table.transform.localPosition = diff2;
-				table.transform.localRotation = Quaternion.Slerp (table.transform.localRotation, diff, 5 * Time.deltaTime);
+				table.transform.localPosition = diffPosition;
+				table.transform.localRotation = Quaternion.Slerp (table.transform.localRotation, diffRotation, 5 * Time.deltaTime);
             }
 		}
 
