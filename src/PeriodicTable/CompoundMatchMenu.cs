@@ -29,8 +29,8 @@ namespace PeriodicTable
         {
             startPosition = Vector3.zero;
             UIRoot uiRoot = FindObjectOfType(typeof(UIRoot)) as UIRoot;
-            int width = uiRoot.activeHeight;
-            startPosition = Vector3.right * ((float)width / ScreenHeight * ScreenWidth / 2 + 10);
+            int activeHeight = uiRoot.activeHeight;
+            startPosition = Vector3.right * ((float)activeHeight / ScreenHeight * ScreenWidth / 2 + 10);
             HideMenu();
 
             CompoundController.OnNextListUpdated += UpdateItems;

@@ -23,8 +23,8 @@ namespace PeriodicTable
 
 		{
 
-            string letters = "1234567890.";
-            return letters.Contains("" + c);
+            string digits = "1234567890.";
+            return digits.Contains("" + c);
         }
 
         public static T BetterCast<T>(this UnityEngine.Collider collider) where T : UnityEngine.Collider
