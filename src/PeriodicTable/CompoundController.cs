@@ -364,8 +364,8 @@ namespace PeriodicTable
 
 
 
-            List<string> temp = new List<string>();
-            temp.AddRange(mMole.ElementList);
+            List<string> selection = new List<string>();
+            selection.AddRange(mMole.ElementList);
 
             for (int m = 0; m < Molecules.AllMolecules.Count; m++)
             {
@@ -383,12 +383,12 @@ namespace PeriodicTable
 
 
 
-                List<string> el2 = new List<string>();
-                el2.AddRange(Molecules.AllMolecules[m].ElementList);
+                List<string> remaining = new List<string>();
+                remaining.AddRange(Molecules.AllMolecules[m].ElementList);
 
 
                 // check if number of molecule elements is bigger than the input selection
-                if (temp.Count > el2.Count)
+                if (selection.Count > remaining.Count)
                 {
 
                     continue;
@@ -396,11 +396,11 @@ namespace PeriodicTable
 
                 // check to see if the molecule contains all of the input elements
                 bool contains = true;
-                for (int i = 0; i < temp.Count; i++)
+                for (int i = 0; i < selection.Count; i++)
                 {
-                    if (el2.Contains(temp[i]))
+                    if (remaining.Contains(selection[i]))
                     {
-                        el2.Remove(temp[i]);
+                        remaining.Remove(selection[i]);
                     }
                     else
                     {
@@ -415,21 +415,21 @@ namespace PeriodicTable
                 }
 
                 // if the molecule contains only what is within the input selection, add it to the render 
-                if (el2.Count == 0)
+                if (remaining.Count == 0)
                 {
                     match.Add(Molecules.AllMolecules[m]);
                 }
                 else// if the molecule contains more than the input selection, add the excess to the next list
                 {
-                    for (int j = 0; j < el2.Count; j++)
+                    for (int j = 0; j < remaining.Count; j++)
                     {
-                        if (el2[j] == string.Empty)
+                        if (remaining[j] == string.Empty)
                         {
-                            Debug.Log(Molecules.AllMolecules[m].name + " : " + el2[j]);
+                            Debug.Log(Molecules.AllMolecules[m].name + " : " + remaining[j]);
                         }
-                        if (!next.Contains(el2[j]))
+                        if (!next.Contains(remaining[j]))
                         {
-                            next.Add(el2[j]);
+                            next.Add(remaining[j]);
                         }
                     }
                 }
