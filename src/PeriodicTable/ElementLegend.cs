@@ -99,12 +99,12 @@ namespace PeriodicTable
 	
         public void UpdateChart()
         {
-            bool check = false;
+            bool anyUnchecked = false;
             for (int i = 0; i < 12; i++)
             {
                 if (!boxes[i].value)
                 {
-                    check = true;
+                    anyUnchecked = true;
                 }
                 foreach(int element in allCharts[i])
                 {
@@ -115,7 +115,7 @@ namespace PeriodicTable
                 }
             }
 
-            if (!check)
+            if (!anyUnchecked)
             {
                 legendBorder_chart.color = legendBorder_mat.color = Color.white;
             }
@@ -125,7 +125,7 @@ namespace PeriodicTable
             }
 
             if (resetButton != null)
-                resetButton.SetActive(check);
+                resetButton.SetActive(anyUnchecked);
         }
     }
 }

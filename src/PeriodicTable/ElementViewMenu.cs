@@ -210,10 +210,10 @@ namespace PeriodicTable
             if (element.symbol == "Au")
                 appearance.ShowGold();
 
-            string symbol = element.number + " - " + element.symbol + " - " + element.name;
-            GameObject temp = GameObject.Find(symbol);
+            string cubeName = element.number + " - " + element.symbol + " - " + element.name;
+            GameObject elementCube = GameObject.Find(cubeName);
             
-            SymbolCube.GetComponent<Renderer>().material.mainTexture = temp.GetComponent<Renderer>().material.mainTexture;
+            SymbolCube.GetComponent<Renderer>().material.mainTexture = elementCube.GetComponent<Renderer>().material.mainTexture;
         }
     }
 }

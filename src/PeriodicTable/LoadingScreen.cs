@@ -28,10 +28,10 @@ namespace PeriodicTable
 
 			string trackers = "PeriodicTable";
 				
-				WWW file1 = new WWW(Application.streamingAssetsPath + "/Vuforia/" + trackers + ".dat");
-				WWW file2 = new WWW(Application.streamingAssetsPath + "/Vuforia/" + trackers + ".xml");
+				WWW datFile = new WWW(Application.streamingAssetsPath + "/Vuforia/" + trackers + ".dat");
+				WWW xmlFile = new WWW(Application.streamingAssetsPath + "/Vuforia/" + trackers + ".xml");
 
-				while (!file1.isDone || !file2.isDone)
+				while (!datFile.isDone || !xmlFile.isDone)
 				{
 					yield return null;
 				}
@@ -39,10 +39,10 @@ namespace PeriodicTable
 				{
 					Directory.CreateDirectory(Application.persistentDataPath + "/Vuforia/");
 				}
-				File.WriteAllBytes(Application.persistentDataPath + "/Vuforia/" +  trackers + ".dat", file1.bytes);
-				File.WriteAllBytes(Application.persistentDataPath + "/Vuforia/" + trackers + ".xml", file2.bytes);
-				file1.Dispose();
-				file2.Dispose();
+				File.WriteAllBytes(Application.persistentDataPath + "/Vuforia/" +  trackers + ".dat", datFile.bytes);
+				File.WriteAllBytes(Application.persistentDataPath + "/Vuforia/" + trackers + ".xml", xmlFile.bytes);
+				datFile.Dispose();
+				xmlFile.Dispose();
 
 				
 			WWW textFile = new WWW(LanguageAssets.remoteTextFilePath);
