@@ -87,7 +87,7 @@ namespace PeriodicTable {
 	    	float size = Mathf.Min(circleMetric/8f);
 
 	    	for (int i = 0; i < elements.Count; i++) {
-	    		UIFilledSprite circle = (UIFilledSprite) Instantiate(circleBase);
+	    		UIFilledSprite circle = Instantiate(circleBase);
 	    		circle.transform.parent = transform;
 	    		circle.transform.localScale = new Vector3(1,1,1);
 	    		circle.width = (int) size;
@@ -97,7 +97,7 @@ namespace PeriodicTable {
 	    		circle.enabled = true;
 	    		circleThumbs.Add(circle);
 
-				UILabel label = (UILabel) Instantiate(labeler);
+				UILabel label = Instantiate(labeler);
 				label.GetComponent<LanguageLabel>().enabled = false;
 				label.text = elements[i]+String.Format(" {0:#0.#}%", percentile[i]*100);
 				label.transform.parent = transform;
@@ -109,7 +109,7 @@ namespace PeriodicTable {
 				legendLabels.Add(label);
 	    	}
 
-	    	UIFilledSprite start = (UIFilledSprite) Instantiate(circleBase);
+	    	UIFilledSprite start = Instantiate(circleBase);
 	    	start.transform.parent = transform;
 	    	Vector3 point = Quaternion.AngleAxis(percentile[0]*360/2, start.transform.forward)*start.transform.up;
 	    	start.transform.localPosition = point*0;
@@ -122,7 +122,7 @@ namespace PeriodicTable {
 
 	    	float current = start.fillAmount;
 	    	for (int i = 1; i < elements.Count; i++) {
-	    		start = (UIFilledSprite) Instantiate(circleBase);
+	    		start = Instantiate(circleBase);
 	    		start.transform.parent = transform;
 	    		start.transform.localRotation = Quaternion.Euler(0,0,360*(current-1));
 	    		point = Quaternion.AngleAxis(percentile[i]*360/2,start.transform.forward)*start.transform.up;

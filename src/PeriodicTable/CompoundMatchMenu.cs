@@ -94,7 +94,7 @@ namespace PeriodicTable
             int index = 0;
             foreach (var molecule in matchList)
             {
-                GameObject g = Instantiate(seedItem) as GameObject;
+                GameObject g = Instantiate(seedItem);
                 temporaryItems.Add(g);
                 g.transform.parent = seedItem.gameObject.transform.parent;
                 g.transform.localScale = seedItem.gameObject.transform.localScale;

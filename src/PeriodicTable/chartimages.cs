@@ -33,7 +33,7 @@ namespace PeriodicTable
 			foreach(Transform a in aList) {
 				foreach(Transform b in bList) {
 					if(a.name == b.name) {
-						GameObject go = Instantiate(a.gameObject) as GameObject;
+						GameObject go = Instantiate(a.gameObject);
 						go.transform.parent = matElements;
 						go.transform.position = b.position;
 						go.transform.rotation = b.rotation;
