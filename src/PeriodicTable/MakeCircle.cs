@@ -63,7 +63,7 @@ namespace PeriodicTable
 
             for (int i = 0; i < childs.Count; i++)
             {
-                float normal = (float)i / (float)childs.Count;
+                float normal = (float)i / childs.Count;
                 float scale = 1;
                 Debug.Log(scale);
                 float x = scale * girth * Mathf.Sin(2f * Mathf.PI * normal * loops);

@@ -184,7 +184,7 @@ namespace PeriodicTable
 			float startTime = Time.realtimeSinceStartup;
 			float maxTime = 5f;
 			
-			int commaIndex = (int)args[2].IndexOf(",");
+			int commaIndex = args[2].IndexOf(",");
 			if (commaIndex != -1)
 				args[2] = args[2].Substring(0, commaIndex);
 			
