@@ -39,8 +39,7 @@ namespace PeriodicTable
 				uiRoot = FindObjectOfType(typeof(UIRoot)) as UIRoot;
 			}
 			
-			float s = uiRoot.activeHeight/(float)Screen.height;
-			scaleFactor = s;
+			scaleFactor = uiRoot.activeHeight/(float)Screen.height;
 			
 			if(transform.localPosition.x != Screen.width * positionByX * scaleFactor + offsetX) {
 				RePosition();
@@ -71,8 +70,7 @@ namespace PeriodicTable
 		public float GetX()
 		{
 			uiRoot = FindObjectOfType(typeof(UIRoot)) as UIRoot;
-			float s = uiRoot.activeHeight/(float)Screen.height;
-			scaleFactor = s;
+			scaleFactor = uiRoot.activeHeight/(float)Screen.height;
 			return (Screen.width * positionByX * scaleFactor + offsetX);
 		}
 	}

@@ -65,8 +65,7 @@ namespace PeriodicTable
 		
 		void CheckSize()
 		{
-			float s = uiRoot.activeHeight/(float)Screen.height;
-			scaleFactor = s;
+			scaleFactor = uiRoot.activeHeight/(float)Screen.height;
 			
 			if(scaleWidth) {
 				if(transform.localScale.x != Screen.width * scaleFactor * percentWidth - widthPadding) {
@@ -117,8 +116,7 @@ namespace PeriodicTable
 		
 		void CheckSizeWidget()
 		{
-			float s = uiRoot.activeHeight/(float)Screen.height;
-			scaleFactor = s;
+			scaleFactor = uiRoot.activeHeight/(float)Screen.height;
 			
 			
 			if(scaleWidth) {

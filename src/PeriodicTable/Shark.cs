@@ -12,9 +12,7 @@ public class Shark : MonoBehaviour
 
 	void OnEnable()
 	{
-		string name = "LASER SHARK";
-
-		EasterEggPopup.ShowPopup(name);
+		EasterEggPopup.ShowPopup("LASER SHARK");
 		pointer.SetActive(false);
 
 
