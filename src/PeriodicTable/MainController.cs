@@ -38,7 +38,7 @@ namespace PeriodicTable
 
 		public static Camera mainCamera {
 			get {
-				return (cameraMode == MainController.CameraMode.ARCamera)? i.ARCamera.GetComponent<Camera>() : i.ManualCamera.GetComponent<Camera>();
+				return (cameraMode == CameraMode.ARCamera)? i.ARCamera.GetComponent<Camera>() : i.ManualCamera.GetComponent<Camera>();
 			}
 		}
 
