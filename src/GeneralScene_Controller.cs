@@ -286,7 +286,7 @@ public class GeneralScene_Controller : MonoBehaviour {
         if (spawnedPlatter == null && currentPlatterPrefab!=null)
         {
 
-            spawnedPlatter = Instantiate(currentPlatterPrefab) as GameObject;
+            spawnedPlatter = Instantiate(currentPlatterPrefab);
             spawnedPlatter.transform.parent = platterParent;
             spawnedPlatter.transform.ResetTransform();
         }
@@ -318,7 +318,7 @@ public class GeneralScene_Controller : MonoBehaviour {
             }
 
             currentPlatterPrefab = abr.asset as GameObject;
-            spawnedPlatter = Instantiate(currentPlatterPrefab) as GameObject;
+            spawnedPlatter = Instantiate(currentPlatterPrefab);
             spawnedPlatter.transform.parent = platterParent;
             spawnedPlatter.transform.ResetTransform();
 

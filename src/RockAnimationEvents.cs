@@ -21,7 +21,7 @@ public class RockAnimationEvents : MonoBehaviour {
 	public void Land() {
         if (PuzzleTrackingController.isTracking)
         {
-            GameObject clone = Instantiate(particleEffect) as GameObject;
+            GameObject clone = Instantiate(particleEffect);
             clone.SetActive(true);
             clone.transform.position = particleEffect.transform.position;
             Destroy(clone, 5f);

@@ -146,13 +146,13 @@ public class Viewer_General : MonoBehaviour {
 			loadedModel = nonAssetBundleModels[stats.objectIndex];
 			loadedPlatter = nonAssetBundlePlatters[stats.objectIndex];
 		}
-		spawnedModel = Instantiate(loadedModel) as GameObject;
+		spawnedModel = Instantiate(loadedModel);
 		spawnedModel.transform.parent = modelParent;
 		spawnedModel.transform.ResetTransform();
 		Transform labels = spawnedModel.transform.Find(labelsSearchText);
 		labelsObject = labels ? labels.gameObject : null;
 		
-		spawnedPlatter = Instantiate(loadedPlatter) as GameObject;
+		spawnedPlatter = Instantiate(loadedPlatter);
 		spawnedPlatter.transform.parent = platterParent;
 		spawnedPlatter.transform.ResetTransform();
 		
