@@ -58,20 +58,20 @@ public class PuzzleWinSegment : MonoBehaviour {
 
         if (animationSequenceBegun) {
             bool camLand = Screen.width > Screen.height;
-            float fovLandscape = camLand ? cameraFOV_MinLandscape : cameraFOV_MinPortrait;
+            float fov = camLand ? cameraFOV_MinLandscape : cameraFOV_MinPortrait;
 
             portraitAssets.SetActive(!camLand);
             landscapeAssets.SetActive(camLand);
 
             if (!isTweening || correctCameraRotation) {
                 puzzleCamera.transform.rotation = Quaternion.Euler(0, 0, (camLand? 0 : -90));
-                puzzleCamera.fieldOfView = fovLandscape;
+                puzzleCamera.fieldOfView = fov;
             }
         } else {
             puzzleCamera.transform.rotation = Quaternion.identity;
             bool camLand = Screen.width > Screen.height;
-            float fovLandscape = camLand ? cameraFOV_MaxLandscape : cameraFOV_MaxPortrait;
-            puzzleCamera.fieldOfView = fovLandscape;
+            float fov = camLand ? cameraFOV_MaxLandscape : cameraFOV_MaxPortrait;
+            puzzleCamera.fieldOfView = fov;
         }
 	}
 
