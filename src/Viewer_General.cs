@@ -69,11 +69,11 @@ public class Viewer_General : MonoBehaviour {
 
 	public void SetInfo(NodeData _stats){
 		stats = _stats;
-		string value = LanguageAssets.GetText(stats.funFactKey);
-		if(value == string.Empty){
-			value = stats.funFact;
+		string funFact = LanguageAssets.GetText(stats.funFactKey);
+		if(funFact == string.Empty){
+			funFact = stats.funFact;
 		}
-		SetData(value, true);
+		SetData(funFact, true);
 		SpawnViewedObjects();
 		SetModel();
 		LoadVoiceoverData();
@@ -81,11 +81,11 @@ public class Viewer_General : MonoBehaviour {
 
 	public void SetInfoAlreadyOpen(NodeData _stats){
 		stats = _stats;
-		string value = LanguageAssets.GetText(stats.funFactKey);
-		if(value == string.Empty){
-			value = stats.funFact;
+		string funFact = LanguageAssets.GetText(stats.funFactKey);
+		if(funFact == string.Empty){
+			funFact = stats.funFact;
 		}
-		SetData(value, true);
+		SetData(funFact, true);
 		SpawnViewedObjects();
 		if(platterActive){
 			platterActive = false;
@@ -170,11 +170,11 @@ public class Viewer_General : MonoBehaviour {
 			platterParent.gameObject.SetActive(!_modelOn);
 		}
 
-		string value = LanguageAssets.GetText(stats.objectName);
-		if(value == string.Empty){
-			value = stats.objectName;
+		string title = LanguageAssets.GetText(stats.objectName);
+		if(title == string.Empty){
+			title = stats.objectName;
 		}
-		label_TitleText.text = value;
+		label_TitleText.text = title;
 		if(_modelOn != lastToggleWasModel){
 			lastToggleWasModel = _modelOn;
 		}
